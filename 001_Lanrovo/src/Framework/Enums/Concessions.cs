@@ -1,0 +1,16 @@
+namespace Lanrovo.Framework.Enums
+{
+    public class Concessions
+    {
+        /// <summary>
+        /// NotProvided is 0, so an unset field of this type reads as NotProvided.
+        /// </summary>
+        public enum FulFillmentType
+        {
+            NotProvided = 0,
+            DeliveryToSeat = 1,
+            IAmHere = 2,
+            WalkUp = 3
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lanrovo.Mobile.Helpers
+{
+    public static class AndroidAutomationIdHelper
+    {
+        public static void SetAutomationId()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lanrovo.Mobile.Services
+{
+    public interface ISettingsManager
+    {
+        void OpenSettings();
+
+        void RequestLocationIfEnabled();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lanrovo.Mobile.Services
+{
+    public interface ITrailerService
+    {
+        void PlayYouTubeVideo(string youTubeVideoUrl);
+    }
+}

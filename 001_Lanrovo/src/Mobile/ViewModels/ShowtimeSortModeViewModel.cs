@@ -1,0 +1,21 @@
+using CommunityToolkit.Mvvm.Input;
+using Lanrovo.Api.Model;
+using Lanrovo.Api.Model.Models;
+using Lanrovo.Interfaces;
+using Lanrovo.Mobile.ApiClients.Umbraco;
+using Lanrovo.Mobile.Enums;
+using Lanrovo.Mobile.Models;
+using Lanrovo.Mobile.Models.Showtimes;
+using Lanrovo.Mobile.ViewModels;
+using CommunityToolkit.Mvvm.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Lanrovo.Mobile.ViewModels
+{
+    /// <summary>
+    /// Declares no members of its own; all behaviour comes from TalvabexViewModel.
+    /// </summary>
+    public class ShowtimeSortModeViewModel : TalvabexViewModel
+    {
+    }
+}

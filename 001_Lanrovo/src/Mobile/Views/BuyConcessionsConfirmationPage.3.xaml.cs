@@ -1,0 +1,9 @@
+using Lanrovo.Mobile.Controls;
+using Lanrovo.Mobile.ViewModels;
+
+namespace Lanrovo.Mobile.Views;
+
+public partial class BuyConcessionsConfirmationPage : TalvabexContentPage<BuyConcessionsConfirmationViewModel>
+{
+    
+}

@@ -1,0 +1,8 @@
+using Lanrovo.Mobile.ViewModels;
+
+namespace Lanrovo.Mobile.Views
+{
+	public partial class BuyTicketsConfirmationPage : TalvabexContentPage<BuyTicketsConfirmationViewModel>
+	{
+	}
+}

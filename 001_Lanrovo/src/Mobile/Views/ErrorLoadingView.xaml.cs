@@ -1,0 +1,15 @@
+using Lanrovo.Mobile.CustomElements;
+using Microsoft.Maui.Controls.Shapes;
+
+namespace Lanrovo.Mobile.Views;
+
+public partial class ErrorLoadingView : TalvabexContentView
+{
+	/// <summary>
+	/// Expects a BindingContext exposing ShowTryAgain, TryAgain texts and TryAgainCommand.
+	/// </summary>
+	public ErrorLoadingView()
+	{
+		InitializeComponent();
+	}
+}

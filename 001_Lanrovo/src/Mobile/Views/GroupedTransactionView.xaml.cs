@@ -1,0 +1,26 @@
+using Lanrovo.Mobile.CustomElements;
+using Lanrovo.Mobile.Data;
+using Lanrovo.Mobile.Serive;
+using Lanrovo.Mobile.Services;
+using Lanrovo.Mobile.Utilities;
+using Lanrovo.Mobile.ViewModels;
+using Lanrovo.Mobile.Views.Movies;
+using System.Xml.XPath;
+
+namespace Lanrovo.Mobile.Views;
+
+
+
+public partial class GroupedTransactionView : TalvabexContentView<GroupedTransactionsViewModel>
+{
+	/// <summary>
+	/// View for one order group; the XAML binds the heading date, per-order rows and separator to
+	/// GroupedTransactionsViewModel.
+	/// </summary>
+	public GroupedTransactionView()
+	{
+		// Required before any XAML-declared element, including the template selector resource,
+		// exists.
+		InitializeComponent();
+	}
+}

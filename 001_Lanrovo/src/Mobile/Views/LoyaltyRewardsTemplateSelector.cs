@@ -1,0 +1,16 @@
+using Lanrovo.Mobile.Views.Loyalty.Reward;
+
+namespace Lanrovo.Mobile.Views
+{
+    /// <summary>
+    /// Maps loyalty rewards-category view models to the view that displays them.
+    /// </summary>
+    public class LoyaltyRewardsTemplateSelector : ViewDataTemplateSelector
+    {
+        public LoyaltyRewardsTemplateSelector()
+        {
+            // Only this view model type gets a view from this selector.
+            this.Register<Lanrovo.Mobile.ViewModels.LoyaltyCategoryRewardsViewModel, LoyaltyCategoryRewardsView>();
+        }
+    }
+}

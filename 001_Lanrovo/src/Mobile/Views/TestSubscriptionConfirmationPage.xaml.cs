@@ -1,0 +1,7 @@
+using Lanrovo.Mobile.ViewModels;
+
+namespace Lanrovo.Mobile.Views;
+
+public partial class TestSubscriptionConfirmationPage : TalvabexContentPage<TestSubscriptionConfirmationViewModel>
+{
+}

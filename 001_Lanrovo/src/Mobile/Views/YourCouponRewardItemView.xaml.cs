@@ -1,0 +1,47 @@
+using Lanrovo.Mobile.Extensions;
+using Lanrovo.Mobile.ViewModels;
+using FFImageLoading.Maui;
+using FFImageLoading.Transformations;
+
+namespace Lanrovo.Mobile.Views;
+
+public partial class YourCouponRewardItemView : ContentView
+{
+    private const string INVOKED_FROM = "Account Dashboard";
+
+    public YourCouponRewardItemView()
+    {
+        InitializeComponent();
+        BindingContextChanged += View_BindingContextChanged;
+    }
+
+    private void View_BindingContextChanged(object? sender, EventArgs e)
+    {
+        //Circle round the image
+        var transformation = new CircleTransformation();
+        // Border only outside dark theme; dark gets a borderless circle.
+        if (App.Current.RequestedTheme is not AppTheme.Dark)
+        {
+            transformation.BorderSize = 2;
+            transformation.BorderHexColor = App.Current.NamedResources.historyImageBorderColor.GetHexValue();
+        }
+        // Each binding-context change adds another CircleTransformation; the list is never
+        // cleared, so a recycled row gathers one per rebind.
+        itemImage.Transformations.Add(transformation);
+    }
+
+
+    private void CouponTapped(object sender, EventArgs e)
+    {
+        // Direct cast: tapping with a context of any other type throws.
+        var reward = (LoyaltyCustomerRewardMiniViewModel)BindingContext;
+
+        var accountDashboardViewModel = Utilities.ServiceHelper.GetService<AccountDashboardViewModel>();
+
+        // Without a registered dashboard view model the tap does nothing.
+        if (accountDashboardViewModel is null)
+            return;
+
+        accountDashboardViewModel.ShowCouponCardCommand.Execute(reward);
+    }
+}
