@@ -1,6 +1,6 @@
 namespace Lanrovo.Framework.Enums
 {
-	public static class Coupon
+	namespace Coupon
     {
         /// <summary>
         /// Indicates the acceptable coupon code types

@@ -2,7 +2,7 @@ using System;
 
 namespace Lanrovo.Framework.Enums
 {
-    public static class Customer
+    namespace Customer
     {
         /// <summary>
         /// Indicates the Gender of the Customer

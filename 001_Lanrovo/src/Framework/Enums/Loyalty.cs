@@ -6,7 +6,7 @@ namespace Lanrovo.Framework.Enums
     /// Loyalty codes shared with the server; the explicit numbers are the wire values, so existing
     /// members must keep their numbers.
     /// </summary>
-    public static class Loyalty
+    namespace Loyalty
     {
         /// <summary>
         /// Sources that add points to a member's balance; numbering starts at 1, and 99 is kept

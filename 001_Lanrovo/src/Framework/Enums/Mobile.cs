@@ -3,7 +3,7 @@ namespace Lanrovo.Framework.Enums
     /// <summary>
     /// Values start at 1, so a default of 0 matches no platform.
     /// </summary>
-    public static class Mobile
+    namespace Mobile
     {
         /// <summary>
         /// Other is 99, which leaves room for new platforms between 4 and 99.

@@ -4,7 +4,7 @@ namespace Lanrovo.Framework.Enums
     /// Steps are unnumbered, so their order sets their values: TicketSelector = 0 through
     /// Confirmation = 3.
     /// </summary>
-    public static class Purchase
+    namespace Purchase
     {
         /// <summary>
         /// Reordering these members changes their values and any code that compares steps.

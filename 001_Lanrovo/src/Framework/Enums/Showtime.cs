@@ -1,6 +1,6 @@
 namespace Lanrovo.Framework.Enums
 {
-    public static class Showtime
+    namespace Showtime
     {
         /// <summary>
         /// Display choice; 0 hides the indicator, so these values are one higher than the matching

@@ -5,7 +5,7 @@ namespace Lanrovo.Framework.Enums
     /// <summary>
     /// Membership codes whose numbers are fixed wire values.
     /// </summary>
-    public static class Subscriptions
+    namespace Subscriptions
     {
         /// <summary>
         /// Status values are powers of two (1, 2, 4, 8, 16), but the type has no Flags attribute,
@@ -46,7 +46,8 @@ namespace Lanrovo.Framework.Enums
         public enum PaymentStatus
         {
             ValidCard = 1,
-            InvalidCard = 2
+            InvalidCard = 2,
+            NoCardOnFile = 3
         }
 
         /// <summary>

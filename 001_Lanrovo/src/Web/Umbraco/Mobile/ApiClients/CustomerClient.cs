@@ -1,6 +1,7 @@
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Framework.Enums;
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System;
 using System.Collections.Generic;

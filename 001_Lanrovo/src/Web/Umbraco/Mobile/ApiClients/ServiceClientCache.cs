@@ -37,7 +37,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         {
             _fileHandler = fileHandler;
             // Makes sure the cache directory exists before any read or write.
-            _fileHandler.DirectoryExists(CacheDir, throwException: true);
+            _fileHandler.DirectoryExists(CacheDir, create: true);
             // Cached dates are read as UTC so the expiry check against DateTime.UtcNow compares
             // like with like.
             jsonSettings = new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc };

@@ -1,4 +1,5 @@
 using Lanrovo.Framework.Enums.Subscriptions;
+using Action = Lanrovo.Framework.Enums.Subscriptions.Action;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System.Threading.Tasks;

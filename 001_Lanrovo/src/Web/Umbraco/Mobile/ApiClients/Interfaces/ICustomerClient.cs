@@ -1,5 +1,6 @@
 using Lanrovo.Framework.Enums;
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System;
 using System.Collections.Generic;
