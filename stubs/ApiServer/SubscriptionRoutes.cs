@@ -1,0 +1,154 @@
+// Stand-in for the app's mobile API server: the routes of SubscriptionsClient (Base/Subscriptions/).
+// The membership (status, plan, pause, credits) lives on the customer; sign-up and cancel happen on
+// the web pages of WebRoutes, change, pause and resume here. No money is taken.
+using Lanrovo.Framework.Enums.Subscriptions;
+using MembershipAction = Lanrovo.Framework.Enums.Subscriptions.Action;
+
+namespace Lanrovo.ApiServer;
+
+public static class SubscriptionRoutes
+{
+    const string S = "Base/Subscriptions/";
+
+    static ChangeMembershipConfirmation PauseInfo(Member m, bool success) => new()
+    {
+        Success = success, PauseDate = m.Club.PauseStartDate, PauseDuration = Store.Data.PauseMonths,
+        PauseBenefits = Store.PlanOf(m)?.Benefits ?? new(),
+        BenefitsText = m.Club.HasPendingPause ? $"Your membership pauses on {m.Club.PauseStartDate:MMM d, yyyy}." : null,
+        CreditsText = m.Club.HasPendingPause ? $"Billing resumes on {m.Club.PauseEndDate:MMM d, yyyy}." : null
+    };
+
+    /// <summary>Applies a membership action when the membership allows it.</summary>
+    static ChangeMembershipConfirmation Change(Member m, MembershipAction action)
+    {
+        var club = m.Club;
+        var plan = Store.PlanOf(m);
+        bool ok = false;
+        switch (action)
+        {
+            case MembershipAction.Reactivate when club.AccountStatus == AccountStatus.Cancelled && plan != null:
+                club.AccountStatus = AccountStatus.Active;
+                if (club.NextBillingDate < DateTime.Today) club.NextBillingDate = DateTime.Today.AddMonths(plan.Months);
+                ok = true;
+                break;
+            case MembershipAction.Upgrade when club.IsActive && m.Plan == PlanType.MovieClubLite:
+                m.Plan = PlanType.MovieClub;
+                ok = true;
+                break;
+            case MembershipAction.PauseMembership when club.IsActive && !club.HasPendingPause:
+                club.HasPendingPause = true;
+                club.PauseStartDate = club.NextBillingDate;
+                club.PauseEndDate = club.NextBillingDate.AddMonths(Store.Data.PauseMonths);
+                ok = true;
+                break;
+            case MembershipAction.UnpauseMembership when club.IsPaused || club.HasPendingPause:
+                if (club.IsPaused) club.NextBillingDate = DateTime.Today.AddMonths(plan?.Months ?? 1);
+                club.AccountStatus = AccountStatus.Active;
+                club.HasPendingPause = false;
+                club.PauseStartDate = club.PauseEndDate = null;
+                ok = true;
+                break;
+            case MembershipAction.RemoveScheduledPause when club.HasPendingPause:
+                club.HasPendingPause = false;
+                club.PauseStartDate = club.PauseEndDate = null;
+                ok = true;
+                break;
+        }
+        Store.SyncClub(m);
+        var r = PauseInfo(m, ok);
+        if (ok && action != MembershipAction.PauseMembership)
+        {
+            r.BenefitsText = $"Your {Store.PlanOf(m)?.PlanName} membership is {club.AccountStatus}.";
+            r.CreditsText = $"Next billing date: {club.NextBillingDate:MMM d, yyyy}.";
+        }
+        return r;
+    }
+
+    public static void Map(WebApplication app)
+    {
+        app.MapGet(S + "SubscriptionsMainV3/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        {
+            var club = m.Club;
+            var plan = Store.PlanOf(m);
+            var saved = CustomerRoutes.OrdersOf(m).Where(o => o.Ticket != null && o.UsedCredit && !o.Ticket.IsRefund).Sum(o => o.Ticket.SubscriptionSavings);
+            var benefits = Store.Data.Plans.Select(p => new Benefits { Title = p.PlanName, Program = p.Program, CurrentSubscriptionBenefits = p.Benefits }).ToList();
+            return Api.Ok(new SubscriptionsMainV3
+            {
+                AccountStatus = club.AccountStatus, NextBillingDate = club.NextBillingDate, NextCreditArrivalDate = club.NextBillingDate,
+                PauseStartDate = club.PauseStartDate, PauseEndDate = club.PauseEndDate, PaymentStatus = club.PaymentStatus,
+                ProgramBenefits = plan?.Benefits ?? new(), PlanName = plan?.PlanName, PriceLabel = plan?.PriceLabel, MovieClubPrice = plan?.Price ?? 0,
+                ActivatedAtDate = m.ActivatedAt, CumulativeMovieClubSavings = saved, AddOnTicketAmount = Store.Data.AddOnTicketAmount,
+                PauseDuration = Store.Data.PauseMonths, BenefitsList = benefits, CurrentCustomerBenefits = benefits.Where(b => b.Program == club.Program).ToList(),
+                SubscriptionUpgradeBenefits = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClub)?.Benefits ?? new(),
+                CancelBenefitsText = club.HasSubscriptionMembership ? $"Your benefits stay until {club.NextBillingDate:MMM d, yyyy}." : null,
+                CancelCreditsText = $"You have {m.Credits.Count(x => !x.IsUsed)} unused credit(s).",
+                PendingPlanChangeToolTipMessage = m.LastPlanChange?.ChangePlanConfirmationText
+            });
+        }));
+        app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(new ManageMembershipInfo
+        {
+            BillingPaymentType = m.Card?.CardType ?? "Card", BillingPaymentNumber = m.Card?.CardNumberMasked, BillingPaymentName = $"{m.Profile.FirstName} {m.Profile.LastName}",
+            NextBillingAmount = m.Club.IsActive ? Store.PlanOf(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
+        })));
+        app.MapGet(S + "SubscriptionsConfirmation/{cnum}", (HttpContext c, long cnum) => Api.Signed(c, 0, m =>
+            Store.Orders.TryGetValue(cnum, out var o) && o.Plan != null && o.CustomerId == m.Profile.Id ? Api.Ok(o.Plan) : Api.NotFound("The membership order")));
+        app.MapGet(S + "SubscriptionsCustomerStatusV2/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(m.Club)));
+        app.MapPost(S + "ChangeMembership/{id}/{action}", (HttpContext c, int id, MembershipAction action) => Api.Signed(c, id, m => Api.Ok(Change(m, action))));
+        app.MapGet(S + "GetMcPauseConfirmation/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(PauseInfo(m, m.Club.HasPendingPause || m.Club.IsPaused))));
+        app.MapGet(S + "GetSubscriptionPlans/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        {
+            var monthly = Store.Data.Plans.FirstOrDefault(p => p.Months == 1 && p.PlanType == PlanType.MovieClub)?.Price ?? 0;
+            return Api.Ok(new CustomerSubscriptionPlans
+            {
+                SubscriptionPlans = Store.Data.Plans.Select(p => new SubscriptionPlan
+                {
+                    PlanType = p.PlanType, PlanName = p.PlanName, PriceLabel = p.PriceLabel, PlanPrice = p.Price.ToString("$0.00"), BasePlanPrice = p.Price,
+                    IsCurrentPlan = m.Club.HasSubscriptionMembership && p.PlanType == m.Plan, SavingsAmount = Math.Max(0, monthly * p.Months - p.Price)
+                }).ToList(),
+                PendingPlanChangeToolTip = m.LastPlanChange?.ChangePlanConfirmationText,
+                AnnualPlanRenewalRateMessage = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClubAnnual) is PlanData a ? $"Renews at {a.Price:$0.00} a year." : null
+            });
+        }));
+        app.MapGet(S + "ChangePlan/{id}/{planType}", (HttpContext c, int id, int planType) => Api.Signed(c, id, m =>
+        {
+            var plan = Store.Data.Plans.FirstOrDefault(p => (int)p.PlanType == planType);
+            if (plan == null) return Api.NotFound("The plan");
+            if (!m.Club.IsActive || m.Plan == plan.PlanType)
+                return Api.Ok(new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No change", ChangePlanConfirmationText = "Only an active membership on another plan can change to this plan." });
+            m.Plan = plan.PlanType;
+            Store.SyncClub(m);
+            return Api.Ok(m.LastPlanChange = new ChangePlanConfirmation
+            {
+                Success = true, ChangePlanConfirmationHeader = "Plan changed",
+                ChangePlanConfirmationText = $"You are now on {plan.PlanName}; {plan.Price:$0.00}{plan.PriceLabel} from {m.Club.NextBillingDate:MMM d, yyyy}."
+            });
+        }));
+        app.MapGet(S + "ChangePlanConfirmation/{id}", (HttpContext c, int id) =>
+            Api.Signed(c, id, m => Api.Ok(m.LastPlanChange ?? new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No plan change" })));
+        app.MapGet(S + "GetCreditsHistory/{id}/{skip}/{take}/{desc}", (HttpContext c, int id, int skip, int take, bool desc) => Api.Signed(c, id, m =>
+        {
+            var items = m.Credits.Select(x => new CreditHistoryItem
+            {
+                TransactionDate = x.ShowTime ?? x.DateAvailable, Name = x.IsUsed ? x.MovieTitle : x.CreditDescription, MovieTitle = x.MovieTitle,
+                Showtime = x.ShowTime ?? default, Credits = x.IsUsed ? -1 : 1, CreditItemType = x.IsUsed ? CreditItemType.MovieDeduction : CreditItemType.Signup
+            });
+            items = desc ? items.OrderByDescending(x => x.TransactionDate) : items.OrderBy(x => x.TransactionDate);
+            return Api.Ok(new CreditsHistory { CreditHistoryItems = items.Skip(skip).Take(take).ToList() });
+        }));
+        app.MapGet(S + "GetCreditsHistoryv2/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        {
+            bool expired(SubscriptionCreditHistoryItem x) => !x.IsUsed && x.DateExpire < DateTime.Now;
+            var plan = Store.PlanOf(m);
+            return Api.Ok(new CreditsHistoryv2
+            {
+                CreditHistoryMessage = new Message { Title = "Your credits", Description = "Each credit is good for one ticket." },
+                SubscriptionCreditHistoryAvailable = m.Credits.Where(x => !x.IsUsed && !expired(x)).ToList(),
+                SubscriptionCreditHistoryUsed = m.Credits.Where(x => x.IsUsed).ToList(),
+                SubscriptionCreditHistoryExpired = m.Credits.Where(expired).ToList(),
+                SubscriptionCreditHistoryUpcoming = m.Club.IsActive && !m.Club.HasPendingPause && plan != null
+                    ? new() { new SubscriptionCreditHistoryItem { CreditDescription = plan.PlanName + " credit", DateAvailable = m.Club.NextBillingDate, AvailableUseCount = plan.Credits } }
+                    : new()
+            });
+        }));
+    }
+}
