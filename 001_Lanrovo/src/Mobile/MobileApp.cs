@@ -9,7 +9,6 @@ using Lanrovo.Mobile;
 using Lanrovo.Mobile.Common.Interfaces;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Extensions;
-using Lanrovo.Mobile.Screens;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Services.Iterable;
 using Lanrovo.Mobile.Utilities;

@@ -1,6 +1,6 @@
 namespace Lanrovo.Framework.Enums
 {
-    public class Concessions
+    namespace Concessions
     {
         /// <summary>
         /// NotProvided is 0, so an unset field of this type reads as NotProvided.

@@ -1,7 +1,5 @@
 using System.Text;
 using Lanrovo.Framework.Enums;
-using Lanrovo.Framework.Enums.Movie;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

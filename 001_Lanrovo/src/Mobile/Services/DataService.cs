@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lanrovo.Mobile.Services.Exceptions;
 using Microsoft.Maui.Storage;
 using MonkeyCache;
 using MonkeyCache.FileStore;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Lanrovo.Mobile.Enums;
-using Lanrovo.Mobile.Exceptions;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.ExtensionMethods;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Lanrovo.Framework.Enums.Mobile;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Mobile.Enums;
-using Lanrovo.Mobile.Resources.Strings;
 using Lanrovo.Mobile.Services;
 
 namespace Lanrovo.Mobile.ViewModels

@@ -1,5 +1,4 @@
 using Lanrovo.Framework.Enums.Mobile;
-using Lanrovo.Mobile.Resources.Strings;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

@@ -5,9 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Extensions;
-using Lanrovo.Mobile.Resources.Strings;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 
 namespace Lanrovo.Mobile.ViewModels

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Lanrovo.Api.Models;
 
 namespace Lanrovo.Mobile.ViewModels
 {

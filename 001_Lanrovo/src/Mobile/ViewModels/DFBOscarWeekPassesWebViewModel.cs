@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using System.Threading.Tasks;
-using Lanrovo.Api.Models;
 
 namespace Lanrovo.Mobile.ViewModels
 {

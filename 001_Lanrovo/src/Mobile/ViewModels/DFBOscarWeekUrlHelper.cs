@@ -1,4 +1,3 @@
-using Lanrovo.Api.Models;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 
 namespace Lanrovo.Mobile.ViewModels

@@ -9,7 +9,6 @@ using Microsoft.Maui.Graphics.Converters;
 using Lanrovo.Mobile.Utilities;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
-using Lanrovo.Mobile.Contracts;
 
 
 namespace Lanrovo.Mobile.ViewModels

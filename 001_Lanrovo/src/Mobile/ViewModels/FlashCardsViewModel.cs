@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Data;
 using Lanrovo.Mobile.Models;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Utilities;

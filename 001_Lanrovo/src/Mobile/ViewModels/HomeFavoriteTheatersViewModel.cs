@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.ViewModels.Popup;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 
 namespace Lanrovo.Mobile.ViewModels

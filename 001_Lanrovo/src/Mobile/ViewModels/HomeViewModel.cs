@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Messages;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.Services.Helpers;
 using Lanrovo.Mobile.Services.Optimizely;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;

@@ -1,5 +1,4 @@
 using Lanrovo.Framework.Enums.Loyalty;
-using Lanrovo.Mobile.UI.Controls;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Lanrovo.Framework.Enums.Loyalty;
-using Lanrovo.Framework.Enums.Subscription;
 
 namespace Lanrovo.Mobile.ViewModels
 {

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Lanrovo.Analytics.Enums;
 using Lanrovo.Framework.Enums;
 using Lanrovo.Framework.Enums.Loyalty;
 using Lanrovo.Mobile.Extensions;

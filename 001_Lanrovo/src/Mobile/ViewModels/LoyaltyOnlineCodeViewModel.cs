@@ -1,5 +1,3 @@
-using Lanrovo.Core.Enums;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Lanrovo.Mobile.Builders;
-using Lanrovo.Mobile.Controls;
 using Lanrovo.Mobile.Models;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Newtonsoft.Json;
-using Lanrovo.Mobile.Builders.Contracts;
 
 namespace Lanrovo.Mobile.ViewModels
 {

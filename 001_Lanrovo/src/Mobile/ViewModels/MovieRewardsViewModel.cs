@@ -1,12 +1,8 @@
 using System.Diagnostics;
 using System.Windows.Input;
 
-using Lanrovo.Mobile.Behaviors;
-using Lanrovo.Mobile.Customer;
 using Lanrovo.Mobile.Enums;
-using Lanrovo.Mobile.Exceptions;
 using Lanrovo.Mobile.Messages;
-using Lanrovo.Mobile.MymCalendar;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.Views;

@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.Input;
 using Lanrovo.Framework.Enums;
-using Lanrovo.Framework.Managers;
-using Lanrovo.RESTclient.Clients;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Microsoft.Maui.ApplicationModel;
 using Lanrovo.Mobile.Utilities;
-using Lanrovo.Mobile.ViewModels.Popups;
 using System.Linq;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

@@ -1,5 +1,3 @@
-using Lanrovo.API.Model;
-using Lanrovo.Extensions;
 using Lanrovo.Mobile.Messages;
 using CommunityToolkit.Mvvm.Messaging;
 

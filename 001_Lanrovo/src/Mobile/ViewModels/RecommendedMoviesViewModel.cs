@@ -1,9 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Helpers;
-using Lanrovo.Mobile.Models.Services;
-using Lanrovo.Mobile.Pages;
-using Lanrovo.Mobile.Pages.PopupPages;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.ComponentModel;

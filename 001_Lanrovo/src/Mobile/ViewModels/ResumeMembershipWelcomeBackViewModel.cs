@@ -1,5 +1,3 @@
-using Lanrovo.Framework.Enums.Analytics;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.Pages.PopupPages;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Plugin.Maui.CalendarStore;
-using Lanrovo.Mobile.Scripts;
 using Lanrovo.Mobile.Models;
 using System.Collections.ObjectModel;
 using Microsoft.Maui.Devices;

@@ -1,5 +1,4 @@
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.Services.ToastService;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Devices;

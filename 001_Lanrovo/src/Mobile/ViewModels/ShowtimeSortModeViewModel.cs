@@ -1,11 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
-using Lanrovo.Api.Model;
-using Lanrovo.Api.Model.Models;
-using Lanrovo.Interfaces;
-using Lanrovo.Mobile.ApiClients.Umbraco;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.Models.Showtimes;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

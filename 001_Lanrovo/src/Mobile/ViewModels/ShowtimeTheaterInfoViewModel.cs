@@ -1,7 +1,5 @@
-using Lanrovo.Framework.Tealium;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Services.Teal;
-using Lanrovo.Mobile.ViewModels.Base;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Devices;

@@ -10,7 +10,6 @@ using Mopups.Services;
 using Mopups.Pages;
 using FFImageLoading.Maui;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.Services.ApiService;
 
 namespace Lanrovo.Mobile.ViewModels
 {

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Lanrovo.Framework.Enums;
 using Lanrovo.Mobile.Extensions;
-using Lanrovo.Mobile.ViewModels.Base;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Lanrovo.Mobile.Helpers;
 using Lanrovo.Mobile.Services.Teal;
 using System.Diagnostics;
-using Lanrovo.Framework.Tealium;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 
 namespace Lanrovo.Mobile.ViewModels

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.ApiModels.Aldevik;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Services;

@@ -3,8 +3,6 @@ using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
-using Lanrovo.Web.Umbraco.Mobile.DataModels;
-using Lanrovo.Web.Umbraco.Mobile.ApiModels.Geolocations;
 
 
 

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Lanrovo.Mobile.Analytics;
 using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
-using Lanrovo.Web.Umbraco.Mobile.ApiClients.Models.Customer;
-using Lanrovo.Web.Umbraco.Mobile.ApiClients.Models.SharedModels.ExperienceCartModels.V3;
 
 namespace Lanrovo.Mobile.ViewModels
 {

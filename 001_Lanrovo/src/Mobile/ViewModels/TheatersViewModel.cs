@@ -1,7 +1,6 @@
  using Lanrovo.Mobile.Services;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using Maui.Tabs;
 
 namespace Lanrovo.Mobile.ViewModels
 {

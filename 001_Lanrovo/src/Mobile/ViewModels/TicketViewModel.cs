@@ -1,6 +1,5 @@
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.Managers;
 using System;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Lanrovo.Mobile.Extensions;

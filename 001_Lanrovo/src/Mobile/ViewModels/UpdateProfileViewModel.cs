@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Lanrovo.Framework.Enums.Customer;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Messages;

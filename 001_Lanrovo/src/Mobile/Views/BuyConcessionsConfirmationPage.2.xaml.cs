@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Core.Helpers;
 using Lanrovo.Mobile.Helpers;
 using Lanrovo.Mobile.ViewModels;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Controls;
 using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views;

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Views.Popups;
 using System.Threading.Tasks;
 
 namespace Lanrovo.Mobile.Views;

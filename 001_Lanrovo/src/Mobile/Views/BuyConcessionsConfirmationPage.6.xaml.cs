@@ -1,9 +1,6 @@
 namespace Lanrovo.Mobile.Views
 {
-    using Lanrovo.Core.Enums;
-    using Lanrovo.Mobile.Utils;
     using Lanrovo.Mobile.ViewModels;
-    using Lanrovo.Mobile.Views.Popups;
     using Lanrovo.Web.Umbraco.Mobile.ApiModels;
     using CommunityToolkit.Maui.Views;
     using Microsoft.Maui.Controls;

@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Web.Umbraco.API;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
-using Lanrovo.Mobile.Services.AnalyticsManager;
 
 namespace Lanrovo.Mobile.Views;
 

@@ -1,12 +1,8 @@
-using Lanrovo.Mobile.Behaviors;
 using Lanrovo.Mobile.CustomElements;
-using Lanrovo.Mobile.Exceptions;
 using Lanrovo.Mobile.Helpers;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.Services.Interfaces;
 using Lanrovo.Mobile.ViewModels;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
-using Lanrovo.Web.Umbraco.Mobile.ApiModels.Payment;
 using Mopups.Services;
 using CheckoutRequest = Lanrovo.Web.Umbraco.Mobile.ApiModels.CheckoutRequest;
 using PaymentMethodDto = Lanrovo.Web.Umbraco.Mobile.ApiModels.PaymentMethodDto;

@@ -1,6 +1,5 @@
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Helpers;
-using Lanrovo.Mobile.Models.Movies;
 using Lanrovo.Mobile.ViewModels;
 using Microsoft.Maui.Controls;
 

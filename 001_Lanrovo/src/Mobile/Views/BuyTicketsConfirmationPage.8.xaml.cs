@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Lanrovo.Mobile.Mappers;
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.Resources.Styles;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.ViewModels.Abstract;
 
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
-using Lanrovo.Mobile.OcelotApi;
 using System.Threading.Tasks;
 
 using Microsoft.Maui.ApplicationModel;

@@ -1,14 +1,11 @@
 using Lanrovo.Mobile.ViewModels;
 using Plugin.Fingerprint;
-using Lanrovo.Mobile.CustomRenderers;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Essentials;
 using CommunityToolkit.Mvvm.Messaging;
-using Lanrovo.Mobile.Helpers.NR;
 using Lanrovo.Mobile.Models;
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.Strings;
 using SkiaSharp.Extended.UI.Controls;
 using SkiaSharp;
 

@@ -1,6 +1,4 @@
-using Lanrovo.Mobile.Helper;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.ExtentionMethod;
 using Lanrovo.Mobile.Models;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;

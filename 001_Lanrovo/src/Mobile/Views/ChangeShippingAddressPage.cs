@@ -1,6 +1,5 @@
 namespace Lanrovo.Mobile.Views;
 
-using CustomElements;
 
 public partial class ChangeShippingAddressPage : TalvabexContentPage<ViewModels.ChangeShippingAddressViewModel>
 {

@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using ZXing.Net.Maui;
-using Lanrovo.Infrastructure;
 using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.ViewModels;
 using ZXing.Net.Maui.Controls;

@@ -1,10 +1,7 @@
 using Lanrovo.Mobile.CustomElements;
-using Lanrovo.Mobile.Data;
-using Lanrovo.Mobile.Serive;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.Views.Movies;
 using System.Xml.XPath;
 
 namespace Lanrovo.Mobile.Views;

@@ -1,5 +1,4 @@
 using Lanrovo.Mobile.Services;
-using Lanrovo.Mobile.TemplateSelectors;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Mvvm.Messaging;

@@ -1,5 +1,4 @@
 using Lanrovo.Mobile.Helpers;
-using Lanrovo.Mobile.Resources.i18n;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.ViewModels;
 

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Views.Loyalty.Reward;
 
 namespace Lanrovo.Mobile.Views
 {

@@ -1,13 +1,6 @@
-using Lanrovo.Mobile.Models.Authenticate.V20230401;
-using Lanrovo.Mobile.Models.Navigation;
-using Lanrovo.Mobile.Services.Interfaces;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.Views.Defaults;
-using Lanrovo.Mobile.Views.Popups;
-using Lanrovo.Models.Models;
 using System;
 using CommunityToolkit.Maui.Core.Extensions;
-using Lanrovo.Mobile.ViewModels.Tealium;
 using static Lanrovo.Mobile.Constants.Constants;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Models;

@@ -1,7 +1,4 @@
 using Lanrovo.Mobile.Constants;
-using Lanrovo.Mobile.CustomControls;
-using Lanrovo.Mobile.CustomControls.ContentView;
-using Lanrovo.Mobile.Domain.Models.Services.Responses;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Resources;
 using Lanrovo.Mobile.ViewModels;

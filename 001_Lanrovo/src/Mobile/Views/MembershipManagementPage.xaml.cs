@@ -1,12 +1,6 @@
-using Lanrovo.DataAccess.ErrorLog;
-using Lanrovo.Mobile.ApiInterfaces;
-using Lanrovo.Mobile.ApiServices.Generic;
-using Lanrovo.Mobile.ApiServices.Navigation.Services;
 using Lanrovo.Mobile.Common;
 using Lanrovo.Mobile.Helpers;
-using Lanrovo.Mobile.Interfaces;
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.View.Common;
 using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views;

@@ -4,11 +4,8 @@ using Lanrovo.Mobile.ViewModels;
 
 using CommunityToolkit.Maui.Markup;
 
-using Core.Default.Resources.Languages;
 
-using Core.Default.Resources.Fonts;
 
-using Maui.Tabs;
 
 using Microsoft.Maui.Controls.Shapes;
 

@@ -1,8 +1,5 @@
 using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.ViewModels.Casting;
-using Lanrovo.Mobile.ViewModels.Catalyst;
-using Lanrovo.Mobile.ViewModels.ExperienceBuilder.Elements;
 using FFImageLoading.Maui;
 using FFImageLoading.Transformations;
 using Microsoft.Maui.Controls.Shapes;

@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Lanrovo.Mobile.Interfaces;
 using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views;

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Logging;
 using Lanrovo.Mobile.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;

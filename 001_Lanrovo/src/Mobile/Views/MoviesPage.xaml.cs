@@ -1,24 +1,9 @@
-using Lanrovo.Mobile.Application;
 using Lanrovo.Mobile.CustomElements;
-using Lanrovo.Mobile.DependencyServices;
-using Lanrovo.Mobile.Models.Booking;
-using Lanrovo.Mobile.Models.Enums;
-using Lanrovo.Mobile.Models.Settings;
-using Lanrovo.Mobile.Models.Theatre;
-using Lanrovo.Mobile.Resources.Localization;
-using Lanrovo.Mobile.Services.Analytics.Enums;
-using Lanrovo.Mobile.Utils;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Maui.Alerts;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Platform;
-using Lanrovo.Mobile.Services.Identity;
-using Lanrovo.Mobile.ViewModels.FilterPage;
-using Maui.Tabs;
 using Lanrovo.Mobile.Constants;
-using Lanrovo.Mobile.Services.RemoteConfig;
-using Lanrovo.Mobile.CustomElements.Tab;
-using Lanrovo.Web.Umbraco.Mobile.ApiModels.OrderTicket;
 
 namespace Lanrovo.Mobile.Views
 {

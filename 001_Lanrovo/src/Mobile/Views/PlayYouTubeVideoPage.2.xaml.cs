@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Lanrovo.Mobile.CustomElements;
-using Lanrovo.Mobile.Navigation;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Maui.Views;
 using FFImageLoading.Maui;

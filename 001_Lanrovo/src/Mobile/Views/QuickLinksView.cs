@@ -2,7 +2,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Lanrovo.Mobile.ViewModels;
-using ConstantsManager;
 using OptimizelySDK.Entity;
 
 namespace Lanrovo.Mobile.Views;

@@ -1,7 +1,4 @@
-using Lanrovo.Mobile.ApiClient;
-using Lanrovo.Mobile.ApiClient.Concessions;
 using Lanrovo.Mobile.Constants;
-using Lanrovo.Mobile.DependencyService;
 using Lanrovo.Mobile.Resources;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Plugin.AppRating;

@@ -2,7 +2,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Lanrovo.Mobile.Converters;
-using Lanrovo.Communications;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 
 namespace Lanrovo.Mobile.Views;

@@ -2,8 +2,6 @@ using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Helpers;
 using Lanrovo.Mobile.Models;
-using Lanrovo.Mobile.Models.Templates.Shared.Movie;
-using Lanrovo.Mobile.ServiceConsumers;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Views;

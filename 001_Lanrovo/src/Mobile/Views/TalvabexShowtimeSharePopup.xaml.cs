@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using Mopups.Services;
-using Lanrovo.Models;
 using Lanrovo.Mobile.Services;
 
 namespace Lanrovo.Mobile.Views

@@ -1,4 +1,3 @@
-using Lanrovo.Mobile.Forms.CustomElements;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 

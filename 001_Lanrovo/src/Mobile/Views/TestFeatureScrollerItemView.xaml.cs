@@ -1,6 +1,4 @@
 using Lanrovo.Mobile.Extensions;
-using Lanrovo.Mobile.Localization;
-using Lanrovo.Mobile.Models.Dtos;
 using Lanrovo.Mobile.ViewModels;
 using CommunityToolkit.Maui.Core.Extensions;
 

@@ -1,6 +1,3 @@
-using Lanrovo.Mobile.Clients;
-using Lanrovo.Mobile.Controls;
-using Lanrovo.Mobile.Core;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.ViewModels;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

@@ -9,7 +9,6 @@ using System.Linq;
 
 namespace Lanrovo.Mobile.Views
 {
-    using ViewModels;
 
     public partial class TheaterInfoView : TalvabexContentView<TheaterInfoViewModel>
     {

@@ -1,5 +1,4 @@
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
-using Lanrovo.Mobile.Utils;
 using Lanrovo.Mobile.Converters;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Maui;

@@ -1,5 +1,4 @@
 using Lanrovo.Mobile.Helpers;
-using Lanrovo.Mobile.ViewModels.BuyTickets;
 
 namespace Lanrovo.Mobile.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]

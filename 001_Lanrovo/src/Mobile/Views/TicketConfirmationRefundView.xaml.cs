@@ -2,7 +2,6 @@ namespace Lanrovo.Mobile.Views;
 
 using Lanrovo.Mobile.ViewModels;
 
-using Lanrovo.Web.Models.TicketRefund;
 
 
 using Microsoft.Maui;

@@ -1,13 +1,4 @@
-using Lanrovo.Mobile.AppSettings;
-using Lanrovo.Mobile.ViewModels.TicketViewModels;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.ViewModels.TicketHistory;
-using Lanrovo.Mobile.Views.BuyTickets.GuestCheckout;
-using Lanrovo.Mobile.Views.DBoxOffices;
-using Lanrovo.Mobile.Views.MovieDetail;
-using Lanrovo.Mobile.Views.Rewards;
-using Lanrovo.Mobile.Views.Rewards.TicketBundles;
-using Lanrovo.Mobile.Views.Showtimes;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;

@@ -1,8 +1,6 @@
 using Lanrovo.Mobile.Models;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.Views.MasterDetailsPage;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
-using Lanrovo.Web.Umbraco.Mobile.Helper;
 using CommunityToolkit.Maui.Alerts;
 
 namespace Lanrovo.Mobile.Views;

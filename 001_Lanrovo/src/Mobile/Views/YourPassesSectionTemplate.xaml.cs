@@ -1,16 +1,11 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
-using Lanrovo.Mobile.Core;
 using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.ViewModels;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
-using Lanrovo.Mobile.Core.Enums;
-using Lanrovo.Mobile.Domain;
 using Microsoft.Maui.Controls;
 using System.Runtime.CompilerServices;
 using System.ComponentModel.DataAnnotations;
-using Lanrovo.Mobile.DataModels.Home;
-using Maui.Tabs.MarkupExtensions;
 using FFImageLoading.Maui;
 
 namespace Lanrovo.Mobile.Views

@@ -1,6 +1,4 @@
 using Lanrovo.Framework.Enums.Mobile;
-using Lanrovo.Mobile.Repositories;
-using Lanrovo.Mobile.Services.ApiClients.Requests;
 using Lanrovo.Mobile.Services.Iterable.Requests;
 using Lanrovo.Mobile.Services.Iterable.Responses;
 using Lanrovo.Mobile.Utilities;

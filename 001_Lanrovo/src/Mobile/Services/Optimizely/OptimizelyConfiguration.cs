@@ -1,5 +1,4 @@
 using System;
-using Lanrovo.Mobile.Diagnostics;
 using OptimizelySDK;
 using OptimizelySDK.Config;
 

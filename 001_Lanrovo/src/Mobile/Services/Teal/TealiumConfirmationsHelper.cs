@@ -1,5 +1,4 @@
 using Lanrovo.Framework.Enums.Subscriptions;
-using Lanrovo.Framework.Extensions;
 using Lanrovo.Mobile.Services.Teal;
 using Lanrovo.Mobile.ViewModels;
 using System;

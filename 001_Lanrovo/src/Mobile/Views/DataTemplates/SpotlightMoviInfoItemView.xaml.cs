@@ -1,8 +1,6 @@
 using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.Extensions;
-using Lanrovo.Mobile.Pages;
 using Lanrovo.Mobile.ViewModels;
-using Lanrovo.Mobile.Views.Popups;
 using CommunityToolkit.Mvvm.Input;
 using FFImageLoading.Transformations;
 using Microsoft.Maui.Controls;
