@@ -177,7 +177,7 @@ public static class WebRoutes
             Title = movie.Title, MovieImageUrl = movie.HiResMoviePosterUrl, StartTime = show.Start, ShowTimeId = show.Id, ConcessionItems = items,
             FulFillmentTypeId = fulfillment, PickupTime = show.Start.AddMinutes(-15), ConcessionInstructionHeader = "Your order",
             ConcessionInstruction = fulfillment == 1 ? "We bring your order to your seat." : "Pick up your order at the concession stand.",
-            ConcessionFulfillmentMessage = ((Concessions.FulFillmentType)fulfillment).ToString()
+            ConcessionFulfillmentMessage = ((Lanrovo.Framework.Enums.Concessions.FulFillmentType)fulfillment).ToString()
         };
         if (m?.Profile.OptedIntoLoyaltyProgram == true && (o.Points = (int)(subtotal * Store.Data.PointsPerDollar)) > 0)
             o.Concession.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.ConcessionPurchase, "Food and drinks", theater.Id);
