@@ -103,6 +103,12 @@ namespace Android.Graphics
     public struct Color { }
 
     public class Bitmap : Java.Lang.Object { }
+
+    public static class BitmapFactory
+    {
+        // No Android decoder here: like any JNI call, it finds no Java object.
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => null;
+    }
 }
 
 namespace Android.Graphics.Drawables

@@ -31,6 +31,8 @@ namespace FFImageLoading.Maui
 
         public bool DownsampleToViewSize { get; set; }
 
+        public double DownsampleWidth { get; set; }
+
         public bool FadeAnimationEnabled { get; set; }
 
         public TimeSpan? CacheDuration { get; set; }
@@ -67,6 +69,7 @@ namespace FFImageLoading.Transformations
     public enum CornerTransformType
     {
         AllRounded,
+        AllCut,
     }
 
     public class CornersTransformation : ITransformation

@@ -2,6 +2,8 @@ using Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators;
 
 namespace Lanrovo.Mobile.Tests;
 
+using Validation = Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators.Validation;
+
 /// <summary>
 /// The rules behind Validation.Validate that sign-up, email change, texting tickets and gift
 /// card renaming rest on.

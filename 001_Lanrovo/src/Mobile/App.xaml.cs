@@ -81,14 +81,14 @@ namespace Lanrovo.Mobile
 		protected override void OnSleep()
 		{
 			WeakReferenceMessenger.Default.Send(new AppLifeCycleEventMessage(AppLifeCycleEvent.OnSleep));
-			MobileApp.Instance.LeaveBreadcrumb(BreadcrumbLevel.Level1, "App.OnSleep",saveOnlyUnsent:true);
+			MobileApp.Instance.LeaveBreadcrumb(BreadcrumbLevel.Level1, "App.OnSleep");
 		}
 		protected override async void OnResume()
 		{
 			System.Console.WriteLine("***App OnResume Invoked***");
 			try
 			{
-				MobileApp.Instance.LeaveBreadcrumb(BreadcrumbLevel.Level1, "App.OnResume", saveOnlyUnsent: true);
+				MobileApp.Instance.LeaveBreadcrumb(BreadcrumbLevel.Level1, "App.OnResume");
 				await ShowAgreementIfNeeded();
 				WeakReferenceMessenger.Default.Send(new AppLifeCycleEventMessage(AppLifeCycleEvent.OnResume));
 			}
@@ -122,7 +122,7 @@ namespace Lanrovo.Mobile
 						MainViewModel.HasPendingNavigation = true;
 						MainViewModel.PendingNavigationUrl = uri.ToString();
 						break;
-					case MainPage:
+					case Views.MainPage:
 						await App.Current.NavigationService.Navigate(attemptedUrl);
 						break;
 				}

@@ -19,6 +19,25 @@ namespace Lanrovo.Mobile
   public static class MauiProgram
   {
     /// <summary>
+    /// Builds the app with its toolkit, pages, view models and services; the platform calls this
+    /// once at launch.
+    /// </summary>
+    public static MauiApp CreateMauiApp()
+    {
+      var builder = MauiApp.CreateBuilder();
+      builder
+        .UseMauiApp<App>()
+        .UseMauiCommunityToolkit();
+
+      RegisterViewModelsAndPages(builder);
+      RegisterPlatformServices(builder);
+      RegisterServices(builder);
+      AllowMultiLineTruncation();
+
+      return builder.Build();
+    }
+
+    /// <summary>
     /// Each pair below registers a page together with its view model, and both get the same
     /// lifetime. Singleton pages and view models are built once and keep their state for the whole
     /// app session. Transient ones are rebuilt each time they are resolved, so they start with
@@ -231,7 +250,9 @@ namespace Lanrovo.Mobile
 
             // PlatformView is the native Android WebView. Setting the client here replaces any
             // client set earlier, so it must run after the built-in mapping.
+#if ANDROID
             handler.PlatformView.SetWebViewClient(new Utilities.TalvabexAndroidInlineWebViewClient(webView));
+#endif
           }
         });
     }
@@ -286,6 +307,7 @@ namespace Lanrovo.Mobile
       // This step is shared by two mapper keys, so one delegate keeps both paths identical.
       Action<ILabelHandler, ILabel> truncateMultiLine = (ILabelHandler handler, ILabel label) =>
       {
+#if ANDROID
         var textView = handler.PlatformView;
         var mauiLabel = label as Label;
 
@@ -295,6 +317,7 @@ namespace Lanrovo.Mobile
         // left unchanged.
         if (mauiLabel != null && textView.Ellipsize == Android.Text.TextUtils.TruncateAt.End && mauiLabel.MaxLines != -1)
           textView.SetMaxLines(mauiLabel.MaxLines);
+#endif
       };
 
       // AppendToMapping runs after the built-in LineBreakMode mapping, which sets Ellipsize and

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Lanrovo.Framework.Enums;
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Mobile;
 using Lanrovo.Mobile.Common.Interfaces;
 using Lanrovo.Mobile.Enums;

@@ -72,7 +72,11 @@ namespace Lanrovo.Mobile.CustomElements
         RewardTitlePrimaryPlatinum,
         ExtraLargeLabelStylePlatinum,
         BodyTextStylePlatinum,
-        BodyTextBoldPlatinum
+        BodyTextBoldPlatinum,
+        BodySmallMedium,
+        BodyLargeMedium,
+        LabelDarkSmallMedium,
+        LabelDarkLargeMedium
     }
 
     /// <summary>

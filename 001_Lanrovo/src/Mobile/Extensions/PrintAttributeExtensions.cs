@@ -16,7 +16,7 @@ namespace Lanrovo.Mobile.Extensions
                 var printTypeViewModel = new PrintTypeViewModel();
                 switch (printAttribute.DisplayName)
                 {
-                    // These formats are shown as images whose name comes from ToImageName.
+                    // These formats are shown as images, picked by their display name.
                     case "Lanrovo XD" :
                     case "Dolby Atmos":
                     case "RealD 3D":
@@ -28,7 +28,7 @@ namespace Lanrovo.Mobile.Extensions
                     case "ScreenX":
 					case "Camp Lanrovo":
 						printTypeViewModel.ShowImage = true;
-                        printTypeViewModel.PrintTypeValue = printAttribute.DisplayName.ToImageName();
+                        printTypeViewModel.PrintTypeValue = printAttribute.DisplayName;
                         break;
                     case "Digital Cinema":
                     case "35mm Film":

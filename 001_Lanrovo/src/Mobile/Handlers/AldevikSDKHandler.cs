@@ -49,7 +49,11 @@ namespace Lanrovo.Mobile.Handlers
 
         protected override FrameLayout CreatePlatformView()
         {
+#if ANDROID
             return new FrameLayout(Context);
+#else
+            return new FrameLayout(MainActivity.Instance);
+#endif
         }
 
         protected override void DisconnectHandler(FrameLayout platformView)
@@ -67,7 +71,11 @@ namespace Lanrovo.Mobile.Handlers
                     // reconnects.
                     if (_widget == null)
                     {
+#if ANDROID
                         _aldevikAndroidView = new AldevikAndroidView(this.Context);
+#else
+                        _aldevikAndroidView = new AldevikAndroidView(MainActivity.Instance);
+#endif
                         this._widget = _aldevikAndroidView.Widget;
                         this._widget.RegisterDimensionListener(new AldevikWidgetCallBack(this));
                     }

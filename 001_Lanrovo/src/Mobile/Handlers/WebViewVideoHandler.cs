@@ -15,7 +15,9 @@ namespace Lanrovo.Mobile.Handlers
             {
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
+#if ANDROID
                     handler.PlatformView.SetWebChromeClient(new WebPlayerChromeClient(handler));
+#endif
                 }
             });
         }

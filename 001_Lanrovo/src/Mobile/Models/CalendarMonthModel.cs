@@ -23,7 +23,7 @@ public class CalendarMonthModel
         // Unknown display types fall back to the full name.
         var displayName = _monthDisplayType switch
         {
-            MonthDisplayType.Full => Name,
+            MonthDisplayType.FullName => Name,
             MonthDisplayType.Abbreviated => Abbreviation,
             _ => Name,
         };        

@@ -11,7 +11,11 @@ public class CustomTabbedPageHandler : TabbedViewHandler
     public TalvabexTabbedNavPage _talvabexTabbedNavPage = null;
     protected override Android.Views.View CreatePlatformView()
     {
+#if ANDROID
         Android.Views.View Group = base.CreatePlatformView();
+#else
+        Android.Views.View Group = null;
+#endif
 
         if (VirtualView is TalvabexTabbedNavPage tabbedNav)
         {

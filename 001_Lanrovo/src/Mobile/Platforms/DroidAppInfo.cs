@@ -2,6 +2,7 @@ using Lanrovo.Framework.Enums.Mobile;
 using Lanrovo.Mobile.Common.Interfaces;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 
 namespace Lanrovo.Mobile.Platforms
 {

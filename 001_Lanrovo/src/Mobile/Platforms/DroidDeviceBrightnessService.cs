@@ -18,11 +18,19 @@ namespace Lanrovo.Mobile.Platforms;
 /// </summary>
 public class DroidDeviceBrightnessService : IDeviceBrightnessService
 {
+#if ANDROID
     MauiAppCompatActivity _activity;
+#else
+    AppCompatActivity _activity;
+#endif
     float _savedBrightness;
     public DroidDeviceBrightnessService()
     {
+#if ANDROID
         _activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity as MauiAppCompatActivity;
+#else
+        _activity = MainActivity.Instance;
+#endif
     }
 
     public float GetBrightness()

@@ -25,6 +25,7 @@ public class DroidKeyboardService : ITalvabexKeyboardService
 
     void HideAndroidKeyboard()
     {
+#if ANDROID
         var inputMethodManager = Platform.AppContext.GetSystemService(Context.InputMethodService) as InputMethodManager;
         if (inputMethodManager is not null && Platform.CurrentActivity is not null)
         {
@@ -34,5 +35,6 @@ public class DroidKeyboardService : ITalvabexKeyboardService
             inputMethodManager.HideSoftInputFromWindow(binder, HideSoftInputFlags.None);
             Platform.CurrentActivity.Window?.DecorView?.ClearFocus();
         }
+#endif
     }
 }

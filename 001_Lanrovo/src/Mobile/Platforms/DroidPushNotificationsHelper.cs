@@ -59,7 +59,11 @@ namespace Lanrovo.Mobile.Platforms
         {
             // Reflects the user's notification setting for the app on every Android version, not
             // only 13 and later.
+#if ANDROID
             return Task.FromResult(AndroidX.Core.App.NotificationManagerCompat.From(Microsoft.Maui.ApplicationModel.Platform.AppContext).AreNotificationsEnabled());
+#else
+            return Task.FromResult(AndroidX.Core.App.NotificationManagerCompat.From(MainActivity.Instance).AreNotificationsEnabled());
+#endif
         }
 
         public async Task<bool> HasUserPreviouslyDeniedNotifications()

@@ -26,7 +26,11 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
 
     protected override Android.Webkit.WebView CreatePlatformView()
     {
+#if ANDROID
         _webView = new Android.Webkit.WebView(Context);
+#else
+        _webView = new Android.Webkit.WebView(MainActivity.Instance);
+#endif
         _webView.Settings.JavaScriptEnabled = true;
         _webView.Settings.CacheMode = CacheModes.NoCache;
         _webView.Settings.UseWideViewPort = true;
@@ -41,7 +45,11 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
         return _webView;
     }
 
+#if ANDROID
     protected override void ConnectHandler(Android.Webkit.WebView platformView)
+#else
+    protected override void ConnectHandler(object platformView)
+#endif
     {
 
         if (VirtualView is TalvabexWebView webView) webView.RequestEvaluateJavaScript += VirtualView_RequestEvaluateJavaScript;
@@ -50,7 +58,11 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
         base.ConnectHandler(PlatformView);
     }
 
+#if ANDROID
     protected override void DisconnectHandler(Android.Webkit.WebView platformView)
+#else
+    protected override void DisconnectHandler(object platformView)
+#endif
     {
         if (VirtualView is TalvabexWebView webView) webView.RequestEvaluateJavaScript -= VirtualView_RequestEvaluateJavaScript;
 
@@ -94,12 +106,16 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
 
 
 
+#if ANDROID
                     PlatformView.LoadUrl(finalUrl, talvabexWebView.Headers);
                     PlatformView.LayoutParameters = new ViewGroup.LayoutParams(PlatformView.Width, PlatformView.Height);
+#endif
 
                 } else if (talvabexWebView.Source is HtmlWebViewSource htmlWebViewSource)
                 {
+#if ANDROID
                     PlatformView.LoadData(htmlWebViewSource.Html, null, "charset=UTF-8");
+#endif
                 }
             }
         } catch (Exception ex)
@@ -112,8 +128,10 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
     {
         if (PlatformView != null)
         {
+#if ANDROID
             TalvabexWebView.CanNavigateBack = PlatformView.CanGoBack();
             TalvabexWebView.CanNavigateForward = PlatformView.CanGoForward();
+#endif
         }
     }
 
@@ -188,7 +206,9 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
 
     private void VirtualView_RequestEvaluateJavaScript(object sender, EvaluateJavaScriptAsyncRequest e)
     {
+#if ANDROID
         PlatformView.EvaluateJavascript(e.Script, null);
+#endif
     }
 
 

@@ -7,7 +7,9 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 
 using Microsoft.Maui;
+#if ANDROID
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
+#endif
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Graphics.Platform;
 using Microsoft.Maui.Handlers;
@@ -36,11 +38,15 @@ public static class TalvabexEntryMapper
                     {
                         if (!_isLanrovoRedColorSet)
                         {
+#if ANDROID
                             _lanrovoRedColor = App.Current.NamedResources.lanrovoRedColor.ToAndroid();
+#endif
                             _isLanrovoRedColorSet = true;
                         }
 
+#if ANDROID
                         PlatformView.SetBackgroundColor(CColors.Transparent.ToPlatform());
+#endif
 
                         if ((int)Android.OS.Build.VERSION.SdkInt >= 29)
                         {

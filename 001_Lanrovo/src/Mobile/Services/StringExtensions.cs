@@ -39,4 +39,28 @@ public static class StringExtensions
         }
         return -1;
     }
+
+    /// <summary>
+    /// Contains with the given comparison; a null string contains nothing.
+    /// </summary>
+    public static bool CaseInsensitiveContains(this string source, string value, StringComparison comparison)
+    {
+        return source != null && source.Contains(value, comparison);
+    }
+
+    /// <summary>
+    /// A URI segment as the app compares it: "Loyalty-Reward/" gives "loyalty-reward".
+    /// </summary>
+    public static string FormatUriSegmentName(this string segment)
+    {
+        return segment?.Replace("/", string.Empty).ToLowerInvariant();
+    }
+
+    /// <summary>
+    /// A cache key made of a prefix and an id: ("123", "HM-") gives "HM-123".
+    /// </summary>
+    public static string CreateCompositeKey(string id, string prefix)
+    {
+        return prefix + id;
+    }
 }

@@ -451,7 +451,7 @@ namespace Lanrovo.Mobile.Services
 				{
 					Movie = movieInfo,
 					Showtime = showtimeInfo,
-					PurchaseUrl = new BuyTicketsUrlHelper(theaterInfo, movieInfo, showtimeInfo).GetPurchaseUrl(autoClick: true)
+					PurchaseUrl = new BuyTicketsUrlHelper(theaterInfo, movieInfo, showtimeInfo, null, null).GetPurchaseUrl(true)
 				};
 
 				// The view model of whatever page is active. An open modal is dismissed first so
@@ -474,7 +474,7 @@ namespace Lanrovo.Mobile.Services
 
 				// Any exception from the lookups or navigation above is caught below and falls
 				// back to the browser.
-				await _navigationService.NavigateModal<BuyTicketsPurchaseViewModel, BuyTicketsPurchaseViewModel.Parameters>(parameters, animated: true);
+				await _navigationService.NavigateModal<BuyTicketsPurchaseViewModel, BuyTicketsPurchaseViewModel.Parameters>(parameters);
 			}
 			catch (Exception ex)
 			{
@@ -603,7 +603,7 @@ namespace Lanrovo.Mobile.Services
 			if (queryParameters?.Count <= 0)
 			{
 				var parameters = new BuyConcessionsPurchaseViewModel.Parameters();
-				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters, animated: true);
+				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters);
 				return;
 			}
 			string theaterIdString = queryParameters.Get("theaterid");
@@ -651,12 +651,12 @@ namespace Lanrovo.Mobile.Services
 					PennyTransactionId = pTranId
 				};
 
-				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters, animated: true);
+				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters);
 			}
 			else
 			{
 				var parameters = new BuyConcessionsPurchaseViewModel.Parameters();
-				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters, animated: true);
+				await _navigationService.NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(parameters);
 			}
 		}
 
@@ -744,7 +744,7 @@ namespace Lanrovo.Mobile.Services
 				SpecialEventId = Account.Instance.CustomerSpecialEventInfo?.SpecialEventId > 0 ? Account.Instance.CustomerSpecialEventInfo.SpecialEventId : MobileApp.Instance.Settings.SpecialEventId
 			};
 
-			await _navigationService.NavigateModal<DFBOscarWeekPassesWebViewModel, DFBOscarWeekPassesViewModel.Parameters>(paramaters, animated: true);
+			await _navigationService.NavigateModal<DFBOscarWeekPassesWebViewModel, DFBOscarWeekPassesViewModel.Parameters>(paramaters);
 		}
 
 		private async Task NavigateToAccountPage(Uri unifiedNavUri, string segmentName)

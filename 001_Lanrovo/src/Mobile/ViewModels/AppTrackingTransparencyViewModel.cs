@@ -70,9 +70,9 @@ public partial class AppTrackingTransparencyViewModel : TalvabexViewModel<AppTra
         {
             switch (RequestedBy)
             {
-                // Nothing is also what RequestedBy holds when the caller leaves it unset, so the
+                // Ignore is also what RequestedBy holds when the caller leaves it unset, so the
                 // main page is set before this screen closes.
-                case MustBeLoggedInPages.Nothing:
+                case MustBeLoggedInPages.Ignore:
                     await SetMainPage<MainViewModel>(false);
                     await Close();
                     break;
@@ -96,7 +96,7 @@ public partial class AppTrackingTransparencyViewModel : TalvabexViewModel<AppTra
 
     public class Parameter
     {
-        public MustBeLoggedInPages RequestedBy { get; set; } = MustBeLoggedInPages.Nothing;
+        public MustBeLoggedInPages RequestedBy { get; set; } = MustBeLoggedInPages.Ignore;
         public Func<Task> CompletionHandler { get; set; }
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Services;

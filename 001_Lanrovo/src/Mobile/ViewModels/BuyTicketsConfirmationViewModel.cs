@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Lanrovo.Mobile.Helpers;
+using Lanrovo.Mobile.Views;
 using CommunityToolkit.Maui.Core.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui;
@@ -490,7 +491,7 @@ namespace Lanrovo.Mobile.ViewModels
                     {
                         // The old bulletin is stopped before its reference is dropped.
                         TicketBulletin?.Stop();
-                        TicketBulletin = new BulletinViewModel()
+                        TicketBulletin = new BulletinViewModel(null)
                         {
                             TalvabexBulletin = confirmationFromJson.Bulletin,
                             OnlyContent = true
@@ -733,7 +734,7 @@ namespace Lanrovo.Mobile.ViewModels
                     if (response.Data.Bulletin != null)
                     {
                         TicketBulletin?.Stop();
-                        TicketBulletin = new BulletinViewModel()
+                        TicketBulletin = new BulletinViewModel(null)
                         {
                             TalvabexBulletin = response.Data.Bulletin,
                             OnlyContent = true

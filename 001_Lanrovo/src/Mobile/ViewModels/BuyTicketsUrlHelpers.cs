@@ -1,4 +1,5 @@
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;

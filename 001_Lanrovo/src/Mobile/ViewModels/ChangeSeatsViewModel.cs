@@ -1,4 +1,5 @@
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Mobile.Enums;
 using Lanrovo.Mobile.Messages;
 using Lanrovo.Mobile.Services;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
+using Lanrovo.Mobile.Utilities;
 using CommunityToolkit.Mvvm.Input;
 using Lanrovo.Mobile.Extensions;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
@@ -13,13 +14,13 @@ namespace Lanrovo.Mobile.ViewModels
     public partial class ConcessionConfirmationViewModel : PurchaseConfirmationViewModel
     {
         [ObservableProperty]
-        private ObservableCollection<ConfirmationConcessionItemViewModel> _originalConcessionItems;
+        private ObservableRangeCollection<ConfirmationConcessionItemViewModel> _originalConcessionItems;
 
         [ObservableProperty]
-        private ObservableCollection<ConfirmationConcessionItemViewModel> _adjustedConcessionItems;
+        private ObservableRangeCollection<ConfirmationConcessionItemViewModel> _adjustedConcessionItems;
 
         [ObservableProperty, NotifyPropertyChangedFor(nameof(HasPartialRefund))]
-        private ObservableCollection<RefundConfirmationViewModel> _partialRefunds;
+        private ObservableRangeCollection<RefundConfirmationViewModel> _partialRefunds;
 
         public ConcessionConfirmation Confirmation
         {
@@ -281,11 +282,11 @@ namespace Lanrovo.Mobile.ViewModels
         {
             // Each collection is created and registered before use so updates from other threads
             // can reach the bound views.
-            OriginalConcessionItems = new ObservableCollection<ConfirmationConcessionItemViewModel>();
+            OriginalConcessionItems = new ObservableRangeCollection<ConfirmationConcessionItemViewModel>();
             MakeThreadSafe(OriginalConcessionItems);
-            AdjustedConcessionItems = new ObservableCollection<ConfirmationConcessionItemViewModel>();
+            AdjustedConcessionItems = new ObservableRangeCollection<ConfirmationConcessionItemViewModel>();
             MakeThreadSafe(AdjustedConcessionItems);
-            PartialRefunds = new ObservableCollection<RefundConfirmationViewModel>();
+            PartialRefunds = new ObservableRangeCollection<RefundConfirmationViewModel>();
             MakeThreadSafe(PartialRefunds);
         }
 

@@ -51,7 +51,7 @@ public partial class ConcessionTicketViewModel : TicketViewModel, ITalvabexViewM
         {
             // Compares the raw id against the enum value, so any other id, including 0 before
             // Prepare runs, counts as not delivered to the seat.
-            if (FulFillmentTypeId == (int)IxbevikRestaurantFulfillmentType.AtYourSeat)
+            if (FulFillmentTypeId == (int)Framework.Enums.Concessions.FulFillmentType.DeliveryToSeat)
                 return true;
             return false;
         } 

@@ -214,7 +214,7 @@ namespace Lanrovo.Mobile.ViewModels
             else
             {
                 Analytics.MeasureScreen(AnalyticsScreenNames.TransactionsDetails);
-                Teal.TealiumService.TrackViewEventByPageName("transaction details");
+                Services.Teal.TealiumService.TrackViewEventByPageName("transaction details");
             }
         }
 

@@ -78,6 +78,11 @@ namespace Lanrovo.Mobile.ViewModels
         {
         }
 
+        /// <summary>
+        /// A list with no item template (the food order page) shows the line as "2 Popcorn".
+        /// </summary>
+        public override string ToString() => FormattedLineItemAlt;
+
         public ConfirmationConcessionItemViewModel(ConcessionItem item)
         {
             // Copies the fields into a new instance so later changes to the source item do not

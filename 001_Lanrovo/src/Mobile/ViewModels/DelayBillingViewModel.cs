@@ -123,6 +123,7 @@ namespace Lanrovo.Mobile.ViewModels
             await base.Initialize();
 
             Analytics.MeasureScreen(AnalyticsScreenNames.DelayBilling);
+            LoadData();
         }
 
         /// <summary>

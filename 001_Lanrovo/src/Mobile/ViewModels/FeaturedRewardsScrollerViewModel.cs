@@ -65,7 +65,7 @@ namespace Lanrovo.Mobile.ViewModels
 
                     var customerRewardMiniViewModels = customerRewards.Data.Select(x =>
                     {
-                        return new LoyaltyCustomerRewardMiniViewModel(x, showPoints: true, Lanrovo.Framework.Enums.Loyalty.Mode.AvailableRewards);
+                        return new LoyaltyCustomerRewardMiniViewModel(x, true, Lanrovo.Framework.Enums.Loyalty.Mode.AvailableRewards);
                     }).ToList();
                     // The bound collection and flags change on the main thread because the UI
                     // observes them.

@@ -79,7 +79,7 @@ namespace Lanrovo.Mobile.ViewModels
         [RelayCommand]
         private async Task ShowWatchList()
         {
-            if (MobileApp.Instance.Mode == ApplicationMode.Online)
+            if (MobileApp.Instance.Mode == MobileAppMode.Online)
             {
                 // Online but signed out, the tap does nothing and shows no alert.
                 if (Account.Instance.IsLoggedIn)

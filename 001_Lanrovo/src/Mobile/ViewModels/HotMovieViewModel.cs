@@ -98,7 +98,7 @@ namespace Lanrovo.Mobile.ViewModels
         private async Task NavigateToMovieHandler()
         {
             TrackHotMovieViewModel(MovieTitle, MovieDetailViewNavigatedTo);
-            await Navigate<MovieDetailViewModel, MovieDetailViewModel.Parameters>(ps: new MovieDetailViewModel.Parameters { LanrovoId = LanrovoId }, root: true);
+            await Navigate<MovieDetailViewModel, MovieDetailViewModel.Parameters>(ps: new MovieDetailViewModel.Parameters { LanrovoId = LanrovoId }, isRootPage: true);
         }
 
         private void DismissHandler()

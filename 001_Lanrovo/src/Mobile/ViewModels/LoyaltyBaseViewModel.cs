@@ -36,7 +36,7 @@ namespace Lanrovo.Mobile.ViewModels
             // Clearing to root first lets the rewards page open from a fresh stack whatever page
             // this was started from.
             await ClearToRoot();
-            await Navigate<LoyaltyRewardsViewModel, LoyaltyRewardsViewModel.Parameters>(ps: new LoyaltyRewardsViewModel.Parameters { Mode = Framework.Enums.Loyalty.Mode.RedeemedRewards }, root: true);
+            await Navigate<LoyaltyRewardsViewModel, LoyaltyRewardsViewModel.Parameters>(ps: new LoyaltyRewardsViewModel.Parameters { Mode = Framework.Enums.Loyalty.Mode.RedeemedRewards }, isRootPage: true);
         }
         #endregion
     }

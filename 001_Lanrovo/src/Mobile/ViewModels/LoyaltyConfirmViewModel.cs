@@ -48,7 +48,7 @@ namespace Lanrovo.Mobile.ViewModels
                 {
                     // Shown when the points lookup returned no points because the daily cap for
                     // the social media share category is reached; the caption names that category.
-                    return string.Format("You’ve already reached the daily limit for earning points by {0}", AccumulationType.SocialMediaShare.GetCategoryCaption());
+                    return string.Format("You’ve already reached the daily limit for earning points by {0}", LoyaltyAddPointsResultsMessage.GetCategoryCaption(AccumulationType.SocialMediaShare));
                 }
                 else if (PointsResult.Result == AddLoyaltyPointsResultType.NoPointsAddedMaxSharesCapReached)
                 {

@@ -379,7 +379,7 @@ public partial class LoyaltyMainMiniViewModel : TalvabexViewModel, ICloseOnSignO
 	{
 		// When offline, only users who have signed in before can reach saved rewards. Everyone
 		// else gets an alert.
-		if (MobileApp.Instance.Mode == RunningMode.Online)
+		if (MobileApp.Instance.Mode == MobileAppMode.Online)
 		{
 			await viewModel.Navigate<LoyaltyMainMiniViewModel>(true);
 		}

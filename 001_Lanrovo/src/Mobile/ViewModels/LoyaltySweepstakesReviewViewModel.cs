@@ -7,7 +7,7 @@ using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
-using static Lanrovo.Mobile.ViewModels.LoyaltySweepstakesEntryViewModel;
+using static Lanrovo.Mobile.ViewModels.LoyaltySweepstakesViewModel;
 
 namespace Lanrovo.Mobile.ViewModels;
 

@@ -7,7 +7,7 @@ using Microsoft.Maui.ApplicationModel;
 namespace Lanrovo.Mobile.ViewModels;
 
 ///<inheritdoc/>
-public class MFAEnrollmentViewModel : TalvabexViewModel<MFAEnrollmentViewModel.Parameters>
+public partial class MFAEnrollmentViewModel : TalvabexViewModel<MFAEnrollmentViewModel.Parameters>
 {
     public string TopMessage => "Enable two-factor authentication for added account security";
     public string DetailsMessage => "Lanrovo cares about the security of your account. Please consider enabling Two-Factor Authentication, or 2FA, which adds an extra layer of security, allowing you to verify new devices signing in to your account.";

@@ -272,7 +272,7 @@ namespace Lanrovo.Mobile.ViewModels
                 {
                     AboutUrl = MobileApp.Instance.Settings.PrivacyPolicyUrl,
                     AboutTitle = "Privacy Policy"
-                }, pushModal: true);
+                }, isPopup: true);
                 return;
             }
             else
@@ -323,7 +323,7 @@ namespace Lanrovo.Mobile.ViewModels
 
                                 // A pending page request takes precedence over the completion
                                 // handler, which is then never invoked.
-                                if (RequestedBy != MustBeLoggedInPages.None)
+                                if (RequestedBy != MustBeLoggedInPages.Ignore)
                                 {
                                     await RefreshSignIn();
                                     await DismissModalThenGoToRequestedBy();
@@ -385,7 +385,7 @@ namespace Lanrovo.Mobile.ViewModels
         {
             try
             {
-                var result = await _customerClient.SendCodeV2(Account.Instance.Customer.Id, MfaCodeProvider.Email);
+                var result = await _customerClient.SendCodeV2(Account.Instance.Customer.Id, (int)MfaCodeProvider.Email);
                 // The null-conditional makes a missing result, a null Data and false all count as
                 // a failed send.
                 if (result?.Data != true)
@@ -429,7 +429,7 @@ namespace Lanrovo.Mobile.ViewModels
                 }
                 else
                 {
-                    await NavigateModal<MFASMSSetupViewModel>(pushModal: true);
+                    await NavigateModal<MFASMSSetupViewModel>();
                 }
                 
             }
@@ -447,7 +447,7 @@ namespace Lanrovo.Mobile.ViewModels
           
             try
             {
-                var result = await _customerClient.SendCodeV2(Account.Instance.Customer.Id, MfaCodeProvider.Phone);
+                var result = await _customerClient.SendCodeV2(Account.Instance.Customer.Id, (int)MfaCodeProvider.Phone);
                 if (result?.Data != true)
                 {
                     ShowAlert("Send Error", "There was a problem sending you a verification code. Please try again.", false, "OK");

@@ -165,7 +165,7 @@ public partial class MovieRewardsHistoryPointsViewModel : TalvabexViewModel
         }
         catch (Exception ex)
         {
-            HandleException(ex, "Error Loading Point History", visibleToUser: false,
+            HandleException(ex, "Error Loading Point History",
                 handleExceptionType: HandleExceptionType.ShowAlert);
         }
         finally

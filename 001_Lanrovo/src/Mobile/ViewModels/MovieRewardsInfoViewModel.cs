@@ -15,6 +15,11 @@ public partial class MovieRewardsInfoViewModel : SubscriptionsBaseViewModel, ITa
     /// </summary>
     string BaseMovieRewardsInfoUrl => ServiceAddress + "/movie-rewards-info/mobile?" + GetThemeQueryParamString();
 
+    /// <summary>
+    /// The web pages take theme 1 for the light theme and 2 otherwise.
+    /// </summary>
+    static string GetThemeQueryParamString() => $"theme={(App.Current?.SelectedTheme == AppTheme.Light ? 1 : 2)}";
+
     public MovieRewardsInfoViewModel()
     {
         Title = "Movie Rewards Info";
@@ -62,7 +67,7 @@ public partial class MovieRewardsInfoViewModel : SubscriptionsBaseViewModel, ITa
     [RelayCommand]
     protected async Task ShowMovieClubSignup()
     {
-        if (MobileApp.Instance.Mode == ConnectivityMode.Online)
+        if (MobileApp.Instance.Mode == MobileAppMode.Online)
         {
             // This page is closed first so the sign-up page replaces it rather than stacking above
             // it.
@@ -78,7 +83,7 @@ public partial class MovieRewardsInfoViewModel : SubscriptionsBaseViewModel, ITa
     [RelayCommand]
     protected async Task ShowRegister()
     {
-        if (MobileApp.Instance.Mode == ConnectivityMode.Online)
+        if (MobileApp.Instance.Mode == MobileAppMode.Online)
         {
             await Close();
             // RequestedBy tells registration which page asked for login.

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.ComponentModel;
+using Lanrovo.Mobile.Utilities;
 
 namespace Lanrovo.Mobile.ViewModels;
 
@@ -20,10 +21,10 @@ public partial class RefundConfirmationViewModel : TalvabexViewModel
     #region Observable Properties
 
     [ObservableProperty]
-    ObservableCollection<ConfirmationShowtimeViewModel> _showtimes;
+    ObservableRangeCollection<ConfirmationShowtimeViewModel> _showtimes;
 
     [ObservableProperty]
-    ObservableCollection<ConfirmationConcessionItemViewModel> _concessionItems;
+    ObservableRangeCollection<ConfirmationConcessionItemViewModel> _concessionItems;
     #endregion
 
     #region Public Properties
@@ -137,10 +138,10 @@ public partial class RefundConfirmationViewModel : TalvabexViewModel
         RefundConfirmation = refund;
         _refundType = refundType;
 
-        Showtimes = new ObservableCollection<ConfirmationShowtimeViewModel>();
+        Showtimes = new ObservableRangeCollection<ConfirmationShowtimeViewModel>();
         MakeThreadSafe(Showtimes);
 
-        ConcessionItems = new ObservableCollection<ConfirmationConcessionItemViewModel>();
+        ConcessionItems = new ObservableRangeCollection<ConfirmationConcessionItemViewModel>();
         MakeThreadSafe(ConcessionItems);
     }
 

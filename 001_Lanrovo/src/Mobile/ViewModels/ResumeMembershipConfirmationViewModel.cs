@@ -2,7 +2,6 @@ using Lanrovo.Mobile.Extensions;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.Input;
 using System.Collections.ObjectModel;
-using static Lanrovo.Mobile.ViewModels.LanrovoSeparatedValuesPageViewModel;
 
 namespace Lanrovo.Mobile.ViewModels
 {

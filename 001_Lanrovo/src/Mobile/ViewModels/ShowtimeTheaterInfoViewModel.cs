@@ -48,6 +48,14 @@ namespace Lanrovo.Mobile.ViewModels
             }
         }
 
+        /// <summary>
+        /// Opens the device's maps at the theatre.
+        /// </summary>
+        public async Task OpenExternalMap(string name, float latitude, float longitude)
+        {
+            await Microsoft.Maui.ApplicationModel.Map.Default.OpenAsync(latitude, longitude, new Microsoft.Maui.ApplicationModel.MapLaunchOptions { Name = name });
+        }
+
         [RelayCommand]
         private async Task TheaterSelected()
         {

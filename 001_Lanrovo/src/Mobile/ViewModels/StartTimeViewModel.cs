@@ -113,7 +113,7 @@ namespace Lanrovo.Mobile.ViewModels
             try
             {
 
-                if (IsShowtimeSellable(Showtime, Theater))
+                if (Showtime.IsSellable(Theater))
                 {
                     ShowProgress();
                     
@@ -126,7 +126,7 @@ namespace Lanrovo.Mobile.ViewModels
                     // verification fails, the method returns before anything is recorded.
                     if (Account.Instance.IsLoggedIn)
                     {
-                        await RenewToken();
+                        await Lanrovo.Web.Umbraco.Mobile.ApiClients.AuthenticatedServiceClient.RenewToken();
                         if (!await ValidatedUser($"Verify with {Account.Instance.AuthType}", $"Verify your {Account.Instance.AuthTypeScanCaption} to continue with checkout."))
                         {
                             DismissProgress();
@@ -157,7 +157,7 @@ namespace Lanrovo.Mobile.ViewModels
                     sw.Stop();
                     var elapsed = sw.Elapsed;
                     
-                    await NavigateModal<BuyTicketsPurchaseViewModel, BuyTicketsPurchaseViewModel.Parameters>(parameters, presentationAnimated: true);
+                    await NavigateModal<BuyTicketsPurchaseViewModel, BuyTicketsPurchaseViewModel.Parameters>(parameters);
 
                     // This view closes only after the checkout modal has been awaited.
                     await Close();

@@ -16,7 +16,6 @@ using SkiaSharp.Extended.UI.Controls;
 using System.Collections.Concurrent;
 using System.ComponentModel.DataAnnotations;
 using Tealium;
-using static Lanrovo.Mobile.Messages.ActiveTabMessage;
 
 namespace Lanrovo.Mobile.ViewModels
 {

@@ -40,7 +40,7 @@ public partial class SubscriptionsSignupViewModel : SubscriptionsBaseViewModel, 
 	protected async Task ShowLogin()
     {
         // Sign-in needs the network, so offline users only get an alert and nothing closes.
-        if (MobileApp.Instance.Mode == AppMode.Online)
+        if (MobileApp.Instance.Mode == MobileAppMode.Online)
         {
             // The signup page closes before any sign-in prompt or navigation happens.
             await Close();

@@ -307,6 +307,29 @@ namespace Lanrovo.Mobile.ViewModels
                 }
             });
         }
+
+        /// <summary>
+        /// Asks with an accept and a cancel button; onAccepted runs only when accept is tapped.
+        /// The call returns at once.
+        /// </summary>
+        public void ShowConfirmationAlert(string title, string message, string acceptText, string cancelText, Action onAccepted)
+        {
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    var page = _navService?.ActivePage ?? Application.Current?.MainPage;
+                    if (page != null && await page.DisplayAlert(title, message, acceptText, cancelText))
+                    {
+                        onAccepted?.Invoke();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MobileApp.Instance.LogException(ex);
+                }
+            });
+        }
         #endregion
 
         #region errors
@@ -616,6 +639,13 @@ namespace Lanrovo.Mobile.ViewModels
                 { AnalyticsWatchListParams.AppVersion, MobileApp.Instance.AppInfo?.AppVersion ?? string.Empty }
             });
         }
+
+        /// <summary>
+        /// The recommendation type analytics report for a recommendation text: the lower-case text
+        /// before any colon, e.g. "Because you watched: Dune" gives "because you watched".
+        /// </summary>
+        protected static string GetRecType(string recommendationText) =>
+            (recommendationText ?? string.Empty).Split(':')[0].Trim().ToLowerInvariant();
 
         /// <summary>
         /// Fetches the full reward, then shows it as below.

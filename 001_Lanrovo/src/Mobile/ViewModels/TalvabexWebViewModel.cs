@@ -43,6 +43,53 @@ namespace Lanrovo.Mobile.ViewModels
         }
 
 
+        bool _isTrackingAllowed;
+
+        /// <summary>
+        /// The member's tracking consent; the web view adds the tracking query string only when
+        /// it is allowed.
+        /// </summary>
+        public bool IsTrackingAllowed
+        {
+            get => _isTrackingAllowed;
+            set
+            {
+                _isTrackingAllowed = value;
+                RaisePropertyChanged(nameof(IsTrackingAllowed));
+            }
+        }
+
+        /// <summary>
+        /// Cleared by pages that must never pass the consent on.
+        /// </summary>
+        protected bool ShouldSetTrackingPermission { get; set; } = true;
+
+        /// <summary>
+        /// Reads the consent from the privacy manager; until it answers, tracking stays off.
+        /// </summary>
+        protected async void SetTrackingPermission()
+        {
+            try
+            {
+                var dataPrivacyMgr = ServiceHelper.GetService<Services.IDataPrivacyMgr>();
+                var allowed = dataPrivacyMgr != null && await dataPrivacyMgr.IsTrackingAllowed(true);
+                IsTrackingAllowed = allowed && ShouldSetTrackingPermission;
+            }
+            catch (Exception ex)
+            {
+                MobileApp.Instance?.LogException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The signed headers of the customer client (with the member's auth token) for a request
+        /// to the url.
+        /// </summary>
+        protected IDictionary<string, string> GenerateSecurityHeaders(ServiceMethod method, string url)
+            => (ServiceHelper.GetService<ICustomerClient>() as HttpServiceClient)
+                ?.GenerateSecurityHeaders(method.ToString(), "json", url ?? string.Empty, string.Empty)
+                ?? new Dictionary<string, string>();
+
         /// <summary>
         /// Pass specific HTTP headers to be passed when opening the web pages
         /// </summary>

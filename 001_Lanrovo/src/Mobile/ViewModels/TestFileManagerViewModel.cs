@@ -261,8 +261,8 @@ public partial class TestFileManagerViewModel : TalvabexViewModel<TestFileManage
         // a blank platform.
         string platform = _appInfo?.Platform switch
         {
-            Platform.iOS => "iOS",
-            Platform.Android => "Android",
+            Framework.Enums.Mobile.Platform.iOS => "iOS",
+            Framework.Enums.Mobile.Platform.Android => "Android",
             _ => string.Empty
         };
 

@@ -221,7 +221,7 @@ namespace Lanrovo.Mobile.ViewModels
                     if (shouldLoadFeaturedMovies)
                     {
                         FeaturedMovies?.Stop();
-                        FeaturedMovies = new FeaturedMoviesViewModel(msgSelectedTheater, TryAgainCommand);
+                        FeaturedMovies = new FeaturedMoviesViewModel(msgSelectedTheater, TryAgainCommand, false);
                         // Starts the trending preload now so it runs while the awaited sections
                         // below load.
                         FeaturedMovies.PreLoadTrendingMoviesData(); // preload more reliably
@@ -290,7 +290,7 @@ namespace Lanrovo.Mobile.ViewModels
 
                         ShowDateSelector = new ShowDateSelectorViewModel(
                             ShowDateSelectorViewModel.Mode.Theater,
-                            msgSelectedTheater, null, DateTime.Today, showCollapsed: false);
+                            msgSelectedTheater, null, DateTime.Today);
                         RaisePropertyChanged("ShowDateSelectorViewModel_Loaded");
                         await ShowDateSelector.LoadData();
                         // The handler is attached only after LoadData, so loading the dates cannot

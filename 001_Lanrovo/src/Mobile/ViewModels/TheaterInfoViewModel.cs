@@ -166,7 +166,7 @@ namespace Lanrovo.Mobile.ViewModels
 			try
 			{
 				var parameters = new System.Collections.Generic.Dictionary<string, string>() { { AnalyticsActions.TheaterInfoExpanded, $"Theater {Theater.Id}" } };
-				Analytics.Analytics.MeasureEvent(AnalyticsCategory.Theater, parameters);
+				Analytics.MeasureEvent(AnalyticsCategory.Theater, parameters);
 			}
 			catch
 			{

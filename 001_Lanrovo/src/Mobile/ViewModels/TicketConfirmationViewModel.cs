@@ -1,4 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
+using Lanrovo.Mobile.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,11 +12,11 @@ namespace Lanrovo.Mobile.ViewModels
     public partial class TicketConfirmationViewModel : PurchaseConfirmationViewModel
     {
         [ObservableProperty]
-        private ObservableCollection<ConfirmationShowtimeViewModel> _showtimes;
+        private ObservableRangeCollection<ConfirmationShowtimeViewModel> _showtimes;
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(HasPartialRefund))]
-        private ObservableCollection<RefundConfirmationViewModel> _partialRefunds;
+        private ObservableRangeCollection<RefundConfirmationViewModel> _partialRefunds;
 
         public TicketConfirmation TicketConfirmation => PurchaseConfirmation as TicketConfirmation;
         public string QrCodeDirections { get; protected set; }
@@ -169,8 +170,8 @@ namespace Lanrovo.Mobile.ViewModels
         }
         public TicketConfirmationViewModel()
         {
-            Showtimes = new ObservableCollection<ConfirmationShowtimeViewModel>();
-            PartialRefunds = new ObservableCollection<RefundConfirmationViewModel>();
+            Showtimes = new ObservableRangeCollection<ConfirmationShowtimeViewModel>();
+            PartialRefunds = new ObservableRangeCollection<RefundConfirmationViewModel>();
             // Both collections exist before any binding reads them, since several getters use
             // Count without a null check.
             RaiseAllPropertiesChanged();

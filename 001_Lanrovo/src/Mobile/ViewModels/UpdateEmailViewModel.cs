@@ -13,6 +13,7 @@ using CommunityToolkit.Mvvm.Messaging;
 
 namespace Lanrovo.Mobile.ViewModels
 {
+	using Validation = Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators.Validation;
 	public partial class UpdateEmailViewModel : TalvabexViewModel, ICloseOnSignOut
 	{
 		/// <summary>

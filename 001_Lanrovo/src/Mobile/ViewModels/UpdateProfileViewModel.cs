@@ -20,6 +20,7 @@ using Microsoft.Maui.Controls;
 
 namespace Lanrovo.Mobile.ViewModels
 {
+	using Validation = Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators.Validation;
 	public partial class UpdateProfileViewModel : TalvabexViewModel, ICloseOnSignOut
 	{
 		private BaseResponse<Customer> _resp;

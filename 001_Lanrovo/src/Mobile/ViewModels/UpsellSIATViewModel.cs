@@ -90,6 +90,20 @@ public class UpsellSIATViewModel : TalvabexViewModel
         }
     }
 
+    /// <summary>
+    /// Records a tap on the offer: the movie, its genre and where the order was started.
+    /// </summary>
+    private void TrackSIATUpsell(string movieTitle, string genre, string orderType)
+    {
+        Analytics.MeasureEvent(AnalyticsEventIds.SIATUpsell, new Dictionary<string, string>
+        {
+            { AnalyticsSIATUpsellParams.MovieTitle, movieTitle ?? string.Empty },
+            { AnalyticsSIATUpsellParams.MovieGenre, genre ?? string.Empty },
+            { AnalyticsSIATUpsellParams.OrderType, orderType },
+            { AnalyticsSIATUpsellParams.PageName, GetCurrentPageName() ?? string.Empty }
+        });
+    }
+
     private async Task OrderConcessionsHandler()
     {
         TrackSIATUpsell(ShowtimeTitle, Genre, "AD");
@@ -102,6 +116,6 @@ public class UpsellSIATViewModel : TalvabexViewModel
         };
         // Opens the concession purchase modally, tied to the loaded panel's theater, showtime and
         // penny transaction.
-        await NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(navParameters, isAnimated: true);
+        await NavigateModal<BuyConcessionsPurchaseViewModel, BuyConcessionsPurchaseViewModel.Parameters>(navParameters);
     }
 }

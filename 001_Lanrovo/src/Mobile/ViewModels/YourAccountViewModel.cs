@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Maui.Dispatching;
 using Lanrovo.Framework.Enums.Loyalty;
 using Lanrovo.Mobile.Enums;
-using AuthenticationMode = Lanrovo.Mobile.Services.AuthenticationMode;
 
 namespace Lanrovo.Mobile.ViewModels;
 

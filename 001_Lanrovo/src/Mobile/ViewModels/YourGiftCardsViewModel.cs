@@ -36,7 +36,7 @@ public partial class YourGiftCardsViewModel : TalvabexViewModel<YourGiftCardsVie
     public bool ShowSigninView => !Account.Instance.IsLoggedIn;
 
     public bool ShowYourGiftCardsTitle => ShowSigninView || ShowGiftCardsList;
-    public bool ShowBuyGiftCardContent => GiftCardMode == GiftCardMode.Sending && BuyGiftCardContent != null && BuyGiftCardContent.Content != null;
+    public bool ShowBuyGiftCardContent => GiftCardMode == GiftCardMode.Gifting && BuyGiftCardContent != null && BuyGiftCardContent.Content != null;
 
     public string SignInMessage => "Sign in or register to add gift cards. Use your gift cards in online purchases, as well as at the theatre box office and concession stand.";
     public string Directions => "Add your Lanrovo Gift Card to your account, for use in online ticket purchases, as well as at the theatre box office and concession stand.";
@@ -98,7 +98,7 @@ public partial class YourGiftCardsViewModel : TalvabexViewModel<YourGiftCardsVie
     {
         // A null parameter falls back to NoGifting.
         GiftCardMode = parameter?.Mode ?? GiftCardMode.NoGifting;
-        if (GiftCardMode == GiftCardMode.Sending)
+        if (GiftCardMode == GiftCardMode.Gifting)
         {
             Title = "Gifts";
             InAppMessagePageName = "GiftCards";
@@ -121,7 +121,7 @@ public partial class YourGiftCardsViewModel : TalvabexViewModel<YourGiftCardsVie
     {
         ShowAddGiftCardPanel = false;
 
-        if (GiftCardMode == GiftCardMode.Sending)
+        if (GiftCardMode == GiftCardMode.Gifting)
         { 
             await LoadBuyGiftCardContent();
         }
@@ -263,7 +263,7 @@ public partial class YourGiftCardsViewModel : TalvabexViewModel<YourGiftCardsVie
         try
         {
             // The balance page requires online mode; otherwise the user gets an alert.
-            if (MobileApp.Instance.Mode == ConnectedMode.Online)
+            if (MobileApp.Instance.Mode == MobileAppMode.Online)
             {
                 TrackNavigationClick(AnalyticsScreenNames.More, AnalyticsScreenNames.GuestServices, AnalyticsScreenNames.GiftCardBalance);
 

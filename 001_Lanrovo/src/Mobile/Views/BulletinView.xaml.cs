@@ -60,7 +60,7 @@ public partial class BulletinView : TalvabexContentView<BulletinViewModel>
         switch (ViewModel.TalvabexBulletin.Type)
         {
             case Lanrovo.Web.Umbraco.Mobile.ApiModels.BulletinType.Alert:
-                BulletinIcon.SetAppTheme(Image.SourceProperty, App.Current.NamedResources.warningIcon_1 as FileImageSource, App.Current.NamedResources.warningIcon_2 as FileImageSource);
+                BulletinIcon.SetAppTheme(Image.SourceProperty, (FileImageSource)App.Current.NamedResources.warningIcon_1, (FileImageSource)App.Current.NamedResources.warningIcon_2);
                 break;
             case Lanrovo.Web.Umbraco.Mobile.ApiModels.BulletinType.Information:
                 // No case here makes the icon visible again, so after an Information bulletin a
@@ -68,7 +68,7 @@ public partial class BulletinView : TalvabexContentView<BulletinViewModel>
                 BulletinIcon.IsVisible = false;
                 break;
             case Lanrovo.Web.Umbraco.Mobile.ApiModels.BulletinType.Reminder:
-                BulletinIcon.SetAppTheme(Image.SourceProperty, App.Current.NamedResources.calendarIcon_1 as FileImageSource, App.Current.NamedResources.calendarIcon_2 as FileImageSource);
+                BulletinIcon.SetAppTheme(Image.SourceProperty, (FileImageSource)App.Current.NamedResources.calendarIcon_1, (FileImageSource)App.Current.NamedResources.calendarIcon_2);
                 break;
         }
 

@@ -6,7 +6,6 @@ namespace Lanrovo.Mobile.Views
     using Microsoft.Maui.Controls;
     using Microsoft.Maui.Controls.Xaml;
 
-    [XamlFilePath("Views\\Concessions\\BuyConcessionsConfirmationPage.xaml")]
     public partial class BuyConcessionsConfirmationPage : TalvabexContentPage<BuyConcessionsConfirmationViewModel>
     {
         /// <summary>

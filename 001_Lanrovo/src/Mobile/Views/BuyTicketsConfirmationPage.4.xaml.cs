@@ -3,7 +3,6 @@ using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 
 namespace Lanrovo.Mobile.Views;
 
-[XamlFilePath("Views\\BuyTickets\\BuyTicketsConfirmationPage.xaml")]
 public partial class BuyTicketsConfirmationPage : TalvabexContentPage<BuyTicketsConfirmationViewModel>
 {
 	/// <summary>

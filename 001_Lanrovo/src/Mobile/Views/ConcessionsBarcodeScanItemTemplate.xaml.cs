@@ -4,7 +4,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lanrovo.Mobile.Views
 {
-    [XamlFilePath("Views\\DataTemplates\\ConcessionsBarcodeScanItemTemplate.xaml")]
     public partial class ConcessionsBarcodeScanItemTemplate : TalvabexContentView<ConcessionTicketViewModel>
     {
         private readonly object _qrCodeImageLock = new object();

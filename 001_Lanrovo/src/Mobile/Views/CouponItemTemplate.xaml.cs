@@ -3,7 +3,7 @@ using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views;
 
-public partial class CouponItemTemplate : TalvabexContentView<LoyaltyCustomerRewardMiniViewModel>
+public partial class CouponItemTemplate : CustomElements.TalvabexContentView<LoyaltyCustomerRewardMiniViewModel>
 {
     readonly object _qrCodeImageLock = new object();
 

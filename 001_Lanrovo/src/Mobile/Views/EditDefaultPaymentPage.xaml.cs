@@ -4,7 +4,7 @@ using Lanrovo.Mobile.CustomElements;
 using Lanrovo.Mobile.ViewModels;
 using System.Text.RegularExpressions;
 
-public partial class EditDefaultPaymentPage : TalvabexContentPage<EditDefaultPaymentViewModel>
+public partial class EditDefaultPaymentPage : CustomElements.TalvabexContentPage<EditDefaultPaymentViewModel>
 {
     public EditDefaultPaymentPage(EditDefaultPaymentViewModel vm)
     {

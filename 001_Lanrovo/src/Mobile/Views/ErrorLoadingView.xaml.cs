@@ -3,7 +3,7 @@ using Microsoft.Maui.Controls.Shapes;
 
 namespace Lanrovo.Mobile.Views;
 
-public partial class ErrorLoadingView : TalvabexContentView
+public partial class ErrorLoadingView : CustomElements.TalvabexContentView
 {
 	/// <summary>
 	/// Expects a BindingContext exposing ShowTryAgain, TryAgain texts and TryAgainCommand.

@@ -8,7 +8,7 @@ namespace Lanrovo.Mobile.Views;
 
 
 
-public partial class GroupedTransactionView : TalvabexContentView<GroupedTransactionsViewModel>
+public partial class GroupedTransactionView : CustomElements.TalvabexContentView<GroupedTransactionsViewModel>
 {
 	/// <summary>
 	/// View for one order group; the XAML binds the heading date, per-order rows and separator to

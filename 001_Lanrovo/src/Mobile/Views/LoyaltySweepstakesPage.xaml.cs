@@ -44,12 +44,12 @@ public partial class LoyaltySweepstakesPage : TalvabexEntryPage<LoyaltySweepstak
         phoneEntry.Entry.Focused += Entry_Focused;
         // Resize lets the fields above the keyboard stay reachable while this page shows; the mode
         // is app-wide, so it is set back to Pan on disappearing.
-        App.Current.On<Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
+        App.Current.On<Microsoft.Maui.Controls.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
     }
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
         phoneEntry.Entry.Focused -= Entry_Focused;
-        App.Current.On<Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Pan);
+        App.Current.On<Microsoft.Maui.Controls.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Pan);
     }
 }

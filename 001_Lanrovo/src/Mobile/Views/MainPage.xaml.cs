@@ -236,13 +236,13 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
 
                 // Only an ITalvabexView child has its Appearing handler removed and its view
                 // cleaned up before it is replaced. Any other child is simply overwritten.
-                if (Children[intTab] is ITalvabexView talvabexView)
+                if (intTab < Children.Count && Children[intTab] is ITalvabexView talvabexView)
                 {
                     UnSubscribeRoot_Appearing(Children[intTab]);
                     _viewCreator.CleanupView(talvabexView);
                 }
 
-                Children[intTab] = page;
+                if (intTab < Children.Count) Children[intTab] = page; else Children.Add(page);
                 Tabs[tab] = page;
             }
             catch (Exception ex)
@@ -270,7 +270,7 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
 
     public Page CreateHomeRoot()
     {
-        var page = _viewCreator.CreatePage<HomeViewModel>(reuse: false, ignoreView: true);
+        var page = _viewCreator.CreatePage<HomeViewModel>();
         page.Title = "Home";
         page.AutomationId = page.Title;
 
@@ -319,11 +319,11 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
 
         if (MobileApp.Instance.Mode == MobileAppMode.Offline)
         {
-            page = _viewCreator.CreatePage<OfflineViewModel>(reuse: false, ignoreView: true);
+            page = _viewCreator.CreatePage<OfflineViewModel>();
         }
         else
         {
-            page = _viewCreator.CreatePage<MoviesViewModel>(reuse: false);
+            page = _viewCreator.CreatePage<MoviesViewModel>();
         }
 
         page.Title = "Movies";
@@ -344,18 +344,18 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
         {
             if (MobileApp.Instance.Mode == MobileAppMode.Offline)
             {
-                page = _viewCreator.CreatePage<OfflineViewModel>(reuse: false, ignoreView: true);
+                page = _viewCreator.CreatePage<OfflineViewModel>();
             }
             else
             {
-                page = _viewCreator.CreatePage<TheatersViewModel>(reuse: false);
+                page = _viewCreator.CreatePage<TheatersViewModel>();
             }
 
             page.Title = "Theatres";
         }
         else
         {
-            page = _viewCreator.CreatePage<TheaterHomeViewModel>(reuse: false);
+            page = _viewCreator.CreatePage<TheaterHomeViewModel>();
             page.Title = "Theatre";
         }
 
@@ -376,20 +376,20 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
         {
             if (Account.Instance.IsLoggedIn)
             {
-                page = _viewCreator.CreatePage<OfflineRewardsViewModel>(reuse: false, ignoreView: true);
+                page = _viewCreator.CreatePage<OfflineRewardsViewModel>();
             }
             else
             {
-                page = _viewCreator.CreatePage<OfflineViewModel>(reuse: false, ignoreView: true);
+                page = _viewCreator.CreatePage<OfflineViewModel>();
             }
         }
         else if (Account.Instance.IsLoggedIn)
         {
-            page = _viewCreator.CreatePage<MovieRewardsViewModel>(reuse: false);
+            page = _viewCreator.CreatePage<MovieRewardsViewModel>();
         }
         else
         {
-            page = _viewCreator.CreatePage<MovieRewardsInfoViewModel>(reuse: false);
+            page = _viewCreator.CreatePage<MovieRewardsInfoViewModel>();
         }
 
         page.Title = "Rewards";
@@ -400,7 +400,7 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
 
     public Page CreateMoreRoot()
     {
-        Page page = _viewCreator.CreatePage<MoreViewModel>(reuse: false, ignoreView: true);
+        Page page = _viewCreator.CreatePage<MoreViewModel>();
         page.Title = "More";
         page.AutomationId = page.Title;
 

@@ -1,7 +1,6 @@
 using Lanrovo.Mobile.ViewModels;
 using System;
 using CommunityToolkit.Maui.Core.Extensions;
-using static Lanrovo.Mobile.Constants.Constants;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Models;
 using Lanrovo.Mobile.Constants;

@@ -13,7 +13,7 @@ namespace Lanrovo.Mobile.Views
     /// - Cast Members
     /// - Brief description of how the VR Experience Works
     /// </summary>
-    public partial class MovieDetailInfoView : global::Lanrovo.Mobile.TalvabexContentView<global::Lanrovo.Mobile.ViewModels.MovieDetailInfoViewModel>
+    public partial class MovieDetailInfoView : global::Lanrovo.Mobile.Views.TalvabexContentView<global::Lanrovo.Mobile.ViewModels.MovieDetailInfoViewModel>
     {
         /// <summary>
         /// Builds the detail layout in code; every value comes from bindings resolved against the

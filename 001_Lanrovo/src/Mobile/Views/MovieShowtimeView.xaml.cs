@@ -25,9 +25,9 @@ public partial class MovieShowtimeView : TalvabexContentView<MovieShowtimeViewMo
     {
         if (_vm != null && _vm != null)
         {
-            // Taps on a showtime whose status is anything but Available, such as sold out, do
+            // Taps on a showtime whose status is anything but Saleable, such as sold out, do
             // nothing, so tickets can only be bought for available showtimes.
-            if (_vm.Showtime.Status != ShowtimeStatus.Available)
+            if (_vm.Showtime.Status != Lanrovo.Framework.Enums.Showtime.StatusType.Saleable)
             {
                 return;
             }

@@ -207,7 +207,7 @@ public partial class OmniSearchPage : TalvabexContentPage<OmniSearchViewModel>
 		contentPagesLayout.Children.Add(CreateDivider(new Thickness(0)));
 		contentPagesLayout.Children.Add(CreateSectionHeading("Pages"));
 		contentPagesLayout.Children.Add(CreateResultsList("SearchResultsViewModel.ContentPageSearchResultsPreview", new DataTemplate(LoadContentPageResultTemplate), false));
-		contentPagesLayout.Children.Add(CreateViewAllLabel("SearchResultsViewModel.ShowViewAllContenPages", "SearchResultsViewModel.ViewAllContentPagesCommand"));
+		contentPagesLayout.Children.Add(CreateViewAllLabel("SearchResultsViewModel.ShowViewAllContentPages", "SearchResultsViewModel.ViewAllContentPagesCommand"));
 		resultsLayout.Children.Add(contentPagesLayout);
 
 		citiesLayout = CreateSectionLayout("citiesLayout", "SearchResultsViewModel.ShowCityResults");

@@ -99,13 +99,13 @@ public partial class PlayYouTubeVideoPage : TalvabexContentPage<PlayYouTubeVideo
         ViewModel.PropertyChanged -= OnViewModelPropertyChanged;
         // Leaving the page always restores portrait, undoing the FullSensor request made in the
         // constructor, so other pages never inherit free rotation.
-        MainActivity.Instance.RequestedOrientation = ScreenOrientation.Portrait;
+        MainActivity.Instance?.RequestedOrientation = ScreenOrientation.Portrait;
 
     }
 
     private void SetScreenOrientation()
     {
-        MainActivity.Instance.RequestedOrientation = ScreenOrientation.FullSensor;
+        MainActivity.Instance?.RequestedOrientation = ScreenOrientation.FullSensor;
 
     }
 
@@ -200,8 +200,8 @@ public partial class PlayYouTubeVideoPage : TalvabexContentPage<PlayYouTubeVideo
     {
         try
         {
-            // Only the OnStop event pauses playback; all other lifecycle events are ignored.
-            if (mediaElement.IsEnabled && message.EventThatHappened == AppLifeCycleEvent.OnStop)
+            // Only the OnSleep event pauses playback; all other lifecycle events are ignored.
+            if (mediaElement.IsEnabled && message.EventThatHappened == AppLifeCycleEvent.OnSleep)
             {
                 StopMediaElement();
 

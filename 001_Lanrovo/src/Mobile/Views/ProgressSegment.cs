@@ -2,7 +2,6 @@ using Lanrovo.Mobile.Helpers;
 using Lanrovo.Mobile.Views;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Microsoft.Maui.Controls;
-using static Lanrovo.Mobile.Code.Constants.Constants;
 
 namespace Lanrovo.Mobile.Views
 {

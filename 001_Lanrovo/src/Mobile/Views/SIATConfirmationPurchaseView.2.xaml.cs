@@ -15,9 +15,6 @@ namespace Lanrovo.Mobile.Views
         public SIATConfirmationPurchaseView()
         {
             InitializeComponent();
-            // Set after InitializeComponent so this page style replaces any style assigned by the
-            // XAML.
-            this.Style = ResourceDictionaryExtensions.BackgroundColorPageStyle(this);
         }
 
         /// <summary>

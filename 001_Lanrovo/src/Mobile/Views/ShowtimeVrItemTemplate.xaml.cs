@@ -24,7 +24,7 @@ namespace Lanrovo.Mobile.Views
             {
                 // The button is input-transparent, so its IsEnabled binding blocks nothing; this
                 // check is what stops purchases for unavailable showtimes.
-                if (viewModel.Showtime.Status != ShowtimeStatus.Available)
+                if (viewModel.Showtime.Status != Lanrovo.Framework.Enums.Showtime.StatusType.Saleable)
                 {
                     return;
                 }
@@ -39,7 +39,7 @@ namespace Lanrovo.Mobile.Views
             // anything else keeps its previous colors.
             if (BindingContext is StartTimeViewModel viewModel)
             {
-                if (viewModel.Showtime.Status == ShowtimeStatus.Available)
+                if (viewModel.Showtime.Status == Lanrovo.Framework.Enums.Showtime.StatusType.Saleable)
                 {
                     ShowtimeVRButton.SetAppThemeColor(BackgroundColorProperty, App.Current.NamedResources.lanrovoWhite, App.Current.NamedResources.darkGray);
                     ShowtimeVRButton.SetAppThemeColor(Button.BorderColorProperty, App.Current.NamedResources.lightBorder, App.Current.NamedResources.darkGray);

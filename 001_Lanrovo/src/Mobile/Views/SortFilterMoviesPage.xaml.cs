@@ -5,4 +5,8 @@ namespace Lanrovo.Mobile.Views;
 
 public partial class SortFilterMoviesPage : TalvabexContentPage<SortFilterMoviesViewModel>
 {
+    public SortFilterMoviesPage()
+    {
+        InitializeComponent();
+    }
 }

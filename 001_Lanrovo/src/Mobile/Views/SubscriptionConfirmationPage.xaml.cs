@@ -27,13 +27,13 @@ namespace Lanrovo.Mobile.Views
             mainScroll.SetValue(ScrollView.OrientationProperty, ScrollOrientation.Vertical);
             mainScroll.SetAppTheme<object>(ScrollView.BackgroundColorProperty, FindStaticResource("cardBackgroundColor_1"), FindStaticResource("cardBackgroundColor_2"));
 
-            mainStack.SetValue(Layout.MarginProperty, new Thickness(20, 0, 20, 0));
-            mainStack.SetValue(Layout.HorizontalOptionsProperty, LayoutOptions.Fill);
+            mainStack.SetValue(View.MarginProperty, new Thickness(20, 0, 20, 0));
+            mainStack.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Fill);
 
             mainStack.Add(SignedOutUserTemplate);
 
             welcomeStack.SetValue(View.MarginProperty, new Thickness(0, 30, 0, 0));
-            welcomeStack.SetBinding(Layout.IsVisibleProperty, new Binding { Path = "LaunchedFromSignUp" });
+            welcomeStack.SetBinding(VisualElement.IsVisibleProperty, new Binding { Path = "LaunchedFromSignUp" });
 
             var welcomeTitleLabel = new Label
             {
@@ -311,7 +311,7 @@ namespace Lanrovo.Mobile.Views
             { Margin = new Thickness(0, 20, 0, 0) });
 
             var recurringPaymentStack = new VerticalStackLayout();
-            recurringPaymentStack.SetBinding(Layout.IsVisibleProperty, new Binding { Path = "LaunchedFromSignUp" });
+            recurringPaymentStack.SetBinding(VisualElement.IsVisibleProperty, new Binding { Path = "LaunchedFromSignUp" });
             recurringPaymentStack.SetValue(StackBase.SpacingProperty, 0d);
 
             recurringPaymentStack.Add(new Label

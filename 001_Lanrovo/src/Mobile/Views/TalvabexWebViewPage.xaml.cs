@@ -22,6 +22,16 @@ public partial class TalvabexWebViewPage : TalvabexContentPage<TalvabexWebViewMo
     public event EventHandler<TalvabexWebNavigatedEventArgs> OnTalvabexWebViewViewNavigated;
 
     /// <summary>
+    /// When true (the default) the back button walks the web history before it closes the page.
+    /// </summary>
+    public bool EnableBackButtonOverride { get; set; } = true;
+
+    /// <summary>
+    /// What a back tap in the navigation bar does instead of popping the page.
+    /// </summary>
+    public Action CustomBackButtonAction { get; set; }
+
+    /// <summary>
     /// Initializer of control
     /// </summary>
     public TalvabexWebViewPage()
@@ -36,7 +46,7 @@ public partial class TalvabexWebViewPage : TalvabexContentPage<TalvabexWebViewMo
     private void SetupWebView()
     {
         //Required always for Android
-        webViewControl.WebView.On<Android>().SetMixedContentMode(MixedContentHandling.CompatibilityMode);
+        webViewControl.WebView.On<Microsoft.Maui.Controls.PlatformConfiguration.Android>().SetMixedContentMode(MixedContentHandling.CompatibilityMode);
 
         webViewControl.OnWebViewControlNavigating += this.OnWebViewNavigating;
         webViewControl.OnWebViewControlNavigated += this.OnWebViewNavigated;

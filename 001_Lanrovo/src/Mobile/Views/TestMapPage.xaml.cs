@@ -9,7 +9,7 @@ namespace Lanrovo.Mobile.Views;
 public partial class TestMapPage : TalvabexContentPage<TestMapViewModel>
 {
     private TestMapViewModel? _testMapViewModel;
-    private Map? _map;
+    private Microsoft.Maui.Controls.Maps.Map? _map;
 
     public TestMapPage()
     {

@@ -24,11 +24,6 @@ public partial class TheaterInfoView : TalvabexContentView<TheaterInfoViewModel>
     private Label emailLabel;
     private VerticalStackLayout MapStack;
 
-    public TheaterInfoView()
-    {
-        InitializeComponent();
-    }
-
     private void InitializeComponent()
     {
         Resources = new ResourceDictionary

@@ -6,6 +6,7 @@ using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Maps;
 using System;
 using System.Linq;
+using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views
 {

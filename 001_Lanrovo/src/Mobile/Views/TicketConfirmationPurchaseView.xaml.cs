@@ -12,6 +12,9 @@ namespace Lanrovo.Mobile.Views;
 [XamlFilePath("Views\\BuyTickets\\TicketConfirmationPurchaseView.xaml")]
 public partial class TicketConfirmationPurchaseView : TalvabexContentView
 {
+    private VerticalStackLayout MovieRepeater;
+    private VerticalStackLayout SubscriptionSavingsItemsRepeater;
+
     /// <summary>
     /// Builds the view tree in code; MovieRepeater and SubscriptionSavingsItemsRepeater must be
     /// assigned here to satisfy MemberNotNull.

@@ -82,7 +82,7 @@ public partial class TicketConfirmationRefundView : global::Lanrovo.Mobile.Views
         var couponRepeater = new VerticalStackLayout();
         couponRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.TicketConfirmation.Coupons");
         couponRepeater.Spacing = 0;
-        BindableLayout.SetItemTemplate(couponRepeater, new DataTemplate(new CouponTemplate { root = this }.LoadDataTemplate));
+        BindableLayout.SetItemTemplate(couponRepeater, new DataTemplate(new CouponRowTemplate(this).LoadDataTemplate));
         mainLayout.Children.Add(couponRepeater);
 
         // Premium upcharges

@@ -9,6 +9,7 @@ public partial class TicketRefundsDetailView : TalvabexContentView
     public TicketRefundsDetailView()
     {
         InitializeComponent();
+        BindableLayout.SetItemTemplate(RefundDetailView, new DataTemplate(LoadRefundDetailTemplate));
     }
 
     /// <summary>
@@ -41,7 +42,7 @@ public partial class TicketRefundsDetailView : TalvabexContentView
             Spacing = 20
         };
         ticketsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ConfirmationShowtimeViewModel.Tickets));
-        BindableLayout.SetItemTemplate(ticketsLayout, new DataTemplate(CreateTicketItemView));
+        BindableLayout.SetItemTemplate(ticketsLayout, CreateConfirmationTicketTemplate());
         showtimeLayout.Children.Add(ticketsLayout);
 
         var concessionItemsLayout = new VerticalStackLayout
@@ -50,7 +51,7 @@ public partial class TicketRefundsDetailView : TalvabexContentView
             Spacing = 10
         };
         concessionItemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ConfirmationShowtimeViewModel.OriginalConcessionItems));
-        BindableLayout.SetItemTemplate(concessionItemsLayout, new DataTemplate(CreateConcessionItemView));
+        BindableLayout.SetItemTemplate(concessionItemsLayout, (DataTemplate)Resources["loadDataTemplate"]);
         showtimeLayout.Children.Add(concessionItemsLayout);
 
         return showtimeLayout;

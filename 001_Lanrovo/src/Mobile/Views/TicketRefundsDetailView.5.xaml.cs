@@ -16,19 +16,10 @@ using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using FFImageLoading.Maui;
 using FFImageLoading.Work;
 using Lanrovo.Mobile.ViewModels;
-using Microsoft.Maui.Semantics;
 
 namespace Lanrovo.Mobile.Views;
 public partial class TicketRefundsDetailView : TalvabexContentView
 {
-	public TicketRefundsDetailView()
-	{
-       
-        InitializeComponent();
-       
-
-    }
-
     private DataTemplate CreateCouponTemplate()
     {
         // The factory runs once per coupon, so each item gets its own grid and labels rather than

@@ -63,9 +63,9 @@ namespace Lanrovo.Mobile.Views
             // BindingContext, while the "ConfirmationViewModel." paths expect that same item to
             // expose a confirmation view model; both must live on the item type.
             movieRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "Showtimes");
-            // Passing the method group makes the DataTemplate call LoadShowtimeTemplate once per
+            // Passing the method group makes the DataTemplate call CreateShowtimeItemView once per
             // showtime, so each row gets fresh controls.
-            BindableLayout.SetItemTemplate(movieRepeater, new DataTemplate(LoadShowtimeTemplate));
+            BindableLayout.SetItemTemplate(movieRepeater, new DataTemplate(CreateShowtimeItemView));
             content.Children.Add(movieRepeater);
 
             content.Children.Add(new SeparatorLine());
@@ -122,7 +122,7 @@ namespace Lanrovo.Mobile.Views
             // An empty or null Coupons collection renders no rows and takes no height, because the
             // repeater has no spacing or margin of its own.
             couponRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.Coupons");
-            BindableLayout.SetItemTemplate(couponRepeater, new DataTemplate(LoadCouponTemplate));
+            BindableLayout.SetItemTemplate(couponRepeater, CreateCouponTemplate());
             content.Children.Add(couponRepeater);
 
             var deliveryFeeGrid = new Grid
@@ -283,7 +283,7 @@ namespace Lanrovo.Mobile.Views
             // Payments bind to RefundConfirmation, not ConfirmationViewModel, so they list the
             // refund's payments and not those of the original purchase.
             paymentRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "RefundConfirmation.Payments");
-            BindableLayout.SetItemTemplate(paymentRepeater, new DataTemplate(LoadPaymentTemplate));
+            BindableLayout.SetItemTemplate(paymentRepeater, new DataTemplate(new RefundTemplates.PaymentRowTemplate().LoadDataTemplate));
             content.Children.Add(paymentRepeater);
 
             border.Content = content;

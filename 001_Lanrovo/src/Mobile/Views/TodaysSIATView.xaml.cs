@@ -55,7 +55,7 @@ public partial class TodaysSIATView : ContentView
         {
             if (ViewModel != null)
             {
-                var AccountDashboardViewModel = ServiceHelper.GetService<AccountDashboardViewModel>();
+                var AccountDashboardViewModel = ServiceHelper.GetService<ViewModels.AccountDashboardViewModel>();
 
                 // Without the dashboard view model there is no command to show the barcode, so the
                 // tap is ignored.

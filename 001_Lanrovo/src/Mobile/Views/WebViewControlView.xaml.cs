@@ -6,12 +6,12 @@ using System.Windows.Input;
 using Microsoft.Maui.Controls;
 
 using Lanrovo.Framework.Enums.Mobile;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 
 using Lanrovo.Mobile.CustomElements;
 
 namespace Lanrovo.Mobile.Views
 {
-    [XamlFilePath("Views\\Common\\WebViewControlView.xaml")]
     public partial class WebViewControlView : TalvabexContentView
     {
         public event EventHandler<WebNavigatingEventArgs> OnWebViewControlNavigating;

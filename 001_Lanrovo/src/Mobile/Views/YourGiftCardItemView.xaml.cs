@@ -6,7 +6,7 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace Lanrovo.Mobile.Views;
 
-public partial class YourGiftCardItemView : TalvabexContentView
+public partial class YourGiftCardItemView : CustomElements.TalvabexContentView
 {
     public YourGiftCardItemView()
     {

@@ -24,7 +24,7 @@ public partial class YourGiftCardsPage : TalvabexContentPage<YourGiftCardsViewMo
         }
         if (imageRequestedWidth.HasValue)
         {
-            ResizeKeepingAspectRatio(BuyGiftCardImage, imageRequestedWidth.Value, aspectRatio);
+            BuyGiftCardImage.ResizeKeepingAspectRatio(imageRequestedWidth.Value, aspectRatio);
         }
         BindingContext = vm;
     }

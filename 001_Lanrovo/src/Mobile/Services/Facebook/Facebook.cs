@@ -8,6 +8,7 @@ using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using Microsoft;
 using Microsoft.Maui.Devices;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 
 namespace Lanrovo.Mobile.Services.Facebook
 {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Lanrovo.Mobile.Services.Iterable.Responses;
 using Lanrovo.Mobile.Utilities;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
+using Message = Lanrovo.Mobile.Services.Iterable.Responses.Message;
 
 namespace Lanrovo.Mobile.Services.Iterable
 {

@@ -12,6 +12,9 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Lanrovo.Mobile.Extensions;
+using Device = Lanrovo.Mobile.Services.Iterable.Requests.Device;
+using Message = Lanrovo.Mobile.Services.Iterable.Responses.Message;
+using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 
 namespace Lanrovo.Mobile.Services.Iterable
 {

@@ -15,7 +15,7 @@ namespace Lanrovo.Mobile.Services.Iterable
         {
             // Paths in this class are resolved against this address, so none of them carries a
             // host.
-            ServiceAddress = "https://api.iterable.com";
+            ServiceAddress = MobileApp.Instance.AppEnvironment.BaseServiceUrl;
             APIKeyName = "API_Key";
             APIKeyValue = MobileApp.Instance.AppEnvironment.IterableKey;
             // Runs after the key name and value are set so the default headers can use them.

@@ -327,8 +327,7 @@ namespace Lanrovo.Mobile.Services.Teal
             // Plan types not listed below get no product_variant key.
             switch (subscriptionConfirmation.PlanType)
             {
-                case PlanType.MovieClubMonthlyWeekly:
-                case PlanType.MovieClubMonthlyBiweekly:
+                case PlanType.MovieClub:
                     events.SafeAdd<List<string>>("product_variant", new List<string>() { "monthly" });
                     break;
                 case PlanType.MovieClubAnnual:

@@ -71,7 +71,7 @@ namespace Lanrovo.Mobile.Services.Teal
                             // The opt-out flag is the inverse of IsTrackingAllowed. It is only
                             // sent for signed-in users and only when the privacy manager service
                             // resolves.
-                            var isAppActivityOptOut = !(await dataPrivacyMgr.IsTrackingAllowed());
+                            var isAppActivityOptOut = !(await dataPrivacyMgr.IsTrackingAllowed(true));
                             dataLayer.SafeAdd("AppActivityOptOut", isAppActivityOptOut);
                         }
                     }

@@ -1,0 +1,67 @@
+namespace Lanrovo.Mobile.Views;
+
+/// <summary>
+/// The named lists and the row-template holders (jp, jq, jr, js) that the code-built layout of
+/// SIATConfirmationPurchaseView.xaml.cs uses; each row is built by the matching piece.
+/// </summary>
+public partial class SIATConfirmationPurchaseView
+{
+    private VerticalStackLayout ConcessionItemsRepeater;
+    private VerticalStackLayout SubscriptionSavingsItemsRepeater;
+
+    /// <summary>
+    /// A food or drink line (SIATConfirmationPurchaseView.xaml.g.cs).
+    /// </summary>
+    private sealed class jp
+    {
+        internal SIATConfirmationPurchaseView root;
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate() => root.LoadConcessionItemTemplate();
+    }
+
+    /// <summary>
+    /// A coupon line (SIATConfirmationPurchaseView.2.xaml.cs).
+    /// </summary>
+    private sealed class jq
+    {
+        internal SIATConfirmationPurchaseView root;
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate() => new CouponTemplate(root).LoadDataTemplate();
+    }
+
+    /// <summary>
+    /// A Movie Club savings line (SIATConfirmationPurchaseView.3.xaml.cs).
+    /// </summary>
+    private sealed class jr
+    {
+        internal SIATConfirmationPurchaseView root;
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate() => root.LoadDataTemplate();
+    }
+
+    /// <summary>
+    /// A payment of the order: its type and card, and the amount.
+    /// </summary>
+    private sealed class js
+    {
+        internal SIATConfirmationPurchaseView root;
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate()
+        {
+            var type = new Label();
+            type.SetBinding(Label.TextProperty, "PaymentType");
+            var card = new Label { Margin = new Thickness(10, 0, 0, 0) };
+            card.SetBinding(Label.TextProperty, "CardNumber");
+            var amount = new Label { HorizontalTextAlignment = TextAlignment.End };
+            amount.SetBinding(Label.TextProperty, new Binding("Amount", stringFormat: "{0:C}"));
+            var grid = new Grid { ColumnDefinitions = { new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Auto) } };
+            grid.Add(new HorizontalStackLayout { Children = { type, card } }, 0);
+            grid.Add(amount, 1);
+            return grid;
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections.Concurrent;
+using System.Reflection;
+using Microsoft.Maui.Devices.Sensors;
+
+namespace Lanrovo.Host;
+
+/// <summary>
+/// The phone's device services that MAUI's platform-neutral build leaves unimplemented: an Android
+/// phone with internet and no location fix, preferences and secure storage in memory, and app
+/// files under the folder set by LANROVO_APP_DATA (a new temporary folder by default).
+/// </summary>
+public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, IConnectivity, IDeviceDisplay, ISecureStorage, IGeolocation
+{
+    private readonly ConcurrentDictionary<string, object> _preferences = new();
+    private readonly ConcurrentDictionary<string, string> _secure = new();
+
+    public Device(string appDataDirectory)
+    {
+        AppDataDirectory = appDataDirectory;
+        CacheDirectory = Path.Combine(appDataDirectory, "cache");
+        Directory.CreateDirectory(CacheDirectory);
+    }
+
+    /// <summary>
+    /// Hands these services to MAUI's static entry points, as the platform's own build does; the
+    /// main thread is the dispatcher's.
+    /// </summary>
+    public void Install(HostDispatcher dispatcher)
+    {
+        SetCurrent(typeof(AppInfo), "SetCurrent", this);
+        SetCurrent(typeof(DeviceInfo), "SetCurrent", this);
+        SetCurrent(typeof(FileSystem), "SetCurrent", this);
+        SetCurrent(typeof(Connectivity), "SetCurrent", this);
+        SetCurrent(typeof(DeviceDisplay), "SetCurrent", this);
+        SetCurrent(typeof(Preferences), "SetDefault", this);
+        SetCurrent(typeof(SecureStorage), "SetDefault", this);
+        SetCurrent(typeof(Geolocation), "SetDefault", this);
+        typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
+            .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(action => dispatcher.Dispatch(action)) });
+    }
+
+    private static void SetCurrent(Type type, string method, object implementation) =>
+        type.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new[] { implementation });
+
+    // App
+    public string PackageName => "com.lanrovo.mobile";
+    public string Name => "Lanrovo";
+    public string VersionString => "1.0.0";
+    public Version Version => new(1, 0, 0);
+    public string BuildString => "1";
+    public void ShowSettingsUI() => Console.WriteLine("[device] app settings opened");
+    public AppTheme RequestedTheme { get; set; } = AppTheme.Light;
+    public AppPackagingModel PackagingModel => AppPackagingModel.Packaged;
+    public LayoutDirection RequestedLayoutDirection => LayoutDirection.LeftToRight;
+
+    // Device
+    public string Model => "Host";
+    public string Manufacturer => "Lanrovo";
+    string IDeviceInfo.Name => "Host phone";
+    string IDeviceInfo.VersionString => "14";
+    Version IDeviceInfo.Version => new(14, 0);
+    public DevicePlatform Platform => DevicePlatform.Android;
+    public DeviceIdiom Idiom => DeviceIdiom.Phone;
+    public DeviceType DeviceType => DeviceType.Virtual;
+
+    // Files
+    public string CacheDirectory { get; }
+    public string AppDataDirectory { get; }
+    public Task<Stream> OpenAppPackageFileAsync(string filename) => throw new FileNotFoundException(filename);
+    public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(false);
+
+    // Preferences
+    private static string Key(string key, string sharedName) => (sharedName ?? "") + "/" + key;
+    public bool ContainsKey(string key, string sharedName = null) => _preferences.ContainsKey(Key(key, sharedName));
+    public void Remove(string key, string sharedName = null) => _preferences.TryRemove(Key(key, sharedName), out _);
+    public void Clear(string sharedName = null)
+    {
+        foreach (var key in _preferences.Keys.Where(k => k.StartsWith((sharedName ?? "") + "/")))
+            _preferences.TryRemove(key, out _);
+    }
+    public void Set<T>(string key, T value, string sharedName = null) => _preferences[Key(key, sharedName)] = value;
+    public T Get<T>(string key, T defaultValue, string sharedName = null) =>
+        _preferences.TryGetValue(Key(key, sharedName), out var value) && value is T typed ? typed : defaultValue;
+
+    // Network and display
+    public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
+    public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+    public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+    public bool KeepScreenOn { get; set; }
+    public DisplayInfo MainDisplayInfo => new(1080, 2400, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
+    public event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged { add { } remove { } }
+
+    // Secure storage
+    public Task<string> GetAsync(string key) => Task.FromResult(_secure.TryGetValue(key, out var value) ? value : null);
+    public Task SetAsync(string key, string value)
+    {
+        _secure[key] = value;
+        return Task.CompletedTask;
+    }
+    bool ISecureStorage.Remove(string key) => _secure.TryRemove(key, out _);
+    public void RemoveAll() => _secure.Clear();
+
+    // Location: the host has no fix.
+    public Task<Location> GetLastKnownLocationAsync() => Task.FromResult<Location>(null);
+    public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult<Location>(null);
+    public bool IsListeningForeground => false;
+    public bool IsEnabled => false;
+    public event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged { add { } remove { } }
+    public event EventHandler<GeolocationListeningFailedEventArgs> ListeningFailed { add { } remove { } }
+    public Task<bool> StartListeningForegroundAsync(GeolocationListeningRequest request) => Task.FromResult(false);
+    public void StopListeningForeground() { }
+}

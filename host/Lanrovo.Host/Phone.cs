@@ -1,0 +1,115 @@
+using Lanrovo.Mobile;
+using Microsoft.Maui.Dispatching;
+
+namespace Lanrovo.Host;
+
+/// <summary>
+/// Does the phone's part of a launch: the UI dispatcher, the device services, the app built by
+/// MauiProgram, its window, and the lifecycle the platform raises so App.OnStart runs.
+/// </summary>
+public sealed class Phone : IPlatformApplication
+{
+    public MauiApp MauiApp { get; }
+    public Application App { get; }
+    public Window Window { get; }
+    public Alerts Alerts { get; }
+    public HostDispatcher Dispatcher { get; }
+    public IServiceProvider Services => MauiApp.Services;
+    IApplication IPlatformApplication.Application => App;
+
+    private Phone(HostDispatcher dispatcher, string appDataDirectory)
+    {
+        Dispatcher = dispatcher;
+        new Device(appDataDirectory).Install(dispatcher);
+        DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, FontSizes>();
+
+        MauiApp = MauiProgram.CreateMauiApp();
+        IPlatformApplication.Current = this;
+        App = (Application)Services.GetRequiredService<IApplication>();
+        Window = (Window)((IApplication)App).CreateWindow(new ActivationState(new MauiContext(Services)));
+        Alerts = Alerts.Attach(Window);
+        // The platform creates the activity before the app's window comes up.
+        Services.GetService<IMainActivity>();
+        ((IWindow)Window).Created();
+        ((IWindow)Window).Activated();
+    }
+
+    /// <summary>
+    /// Launches the app on its UI thread. App files go to LANROVO_APP_DATA, or to a new temporary
+    /// folder.
+    /// </summary>
+    public static Task<Phone> Start(string appDataDirectory = null)
+    {
+        appDataDirectory ??= Environment.GetEnvironmentVariable("LANROVO_APP_DATA")
+            ?? Directory.CreateTempSubdirectory("lanrovo-").FullName;
+        var dispatcher = new HostDispatcher();
+        DispatcherProvider.SetCurrent(dispatcher);
+        return dispatcher.Invoke(() => new Phone(dispatcher, appDataDirectory));
+    }
+
+    /// <summary>
+    /// Switches the main tabs to tab n, as a tap on the tab bar does.
+    /// </summary>
+    public void SelectTab(int n)
+    {
+        var tabs = Window.Page as TabbedPage ?? (Window.Page as NavigationPage)?.RootPage as TabbedPage;
+        tabs.CurrentPage = tabs.Children[n];
+    }
+
+    /// <summary>
+    /// Delivers an app link the way the phone does when a link to the app is opened.
+    /// </summary>
+    public void OpenLink(string url) => App.SendOnAppLinkRequestReceived(new Uri(url));
+
+    /// <summary>
+    /// The page the person sees: the top modal page, else the root's current page.
+    /// </summary>
+    public Page CurrentPage
+    {
+        get
+        {
+            var root = Window.Page;
+            var modal = root?.Navigation.ModalStack.LastOrDefault();
+            return Visible(modal ?? root);
+        }
+    }
+
+    private static Page Visible(Page page) => page switch
+    {
+        NavigationPage navigation => Visible(navigation.CurrentPage),
+        TabbedPage tabs => Visible(tabs.CurrentPage),
+        FlyoutPage flyout => Visible(flyout.Detail),
+        _ => page
+    };
+
+    /// <summary>
+    /// Goes back as the phone's back button does: the top page handles it (a navigation stack
+    /// pops), else a modal page closes.
+    /// </summary>
+    public async Task GoBack()
+    {
+        var root = Window.Page;
+        var modal = root.Navigation.ModalStack.LastOrDefault();
+        if ((modal ?? root).SendBackButtonPressed())
+            return;
+        if (modal != null)
+            await root.Navigation.PopModalAsync();
+    }
+}
+
+/// <summary>
+/// The phone's named font sizes, in device-independent units.
+/// </summary>
+public sealed class FontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 12,
+        NamedSize.Small or NamedSize.Caption => 14,
+        NamedSize.Medium or NamedSize.Body => 17,
+        NamedSize.Large or NamedSize.Subtitle => 22,
+        NamedSize.Title => 28,
+        NamedSize.Header => 34,
+        _ => 16
+    };
+}

@@ -1,0 +1,190 @@
+using System.Collections;
+using System.Reflection;
+using System.Text;
+
+namespace Lanrovo.Host;
+
+/// <summary>
+/// The phone's screen as text: the current page's title and its visible labels, buttons, entries,
+/// switches, tappable views and list items, the ones a person can act on numbered in order.
+/// </summary>
+public sealed class Screen
+{
+    private readonly Phone _phone;
+    private readonly List<VisualElement> _targets = new();
+
+    public Screen(Phone phone) => _phone = phone;
+
+    public IReadOnlyList<VisualElement> Targets => _targets;
+
+    public string Render()
+    {
+        _targets.Clear();
+        _swipes.Clear();
+        var text = new StringBuilder();
+        var page = _phone.CurrentPage;
+        text.AppendLine($"== {page?.Title ?? page?.GetType().Name} ({page?.GetType().Name})");
+        if (_phone.Window.Page is TabbedPage tabs || (_phone.Window.Page as NavigationPage)?.RootPage is TabbedPage)
+        {
+            tabs = _phone.Window.Page as TabbedPage ?? (TabbedPage)((NavigationPage)_phone.Window.Page).RootPage;
+            text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + $"{i} {c.Title}")));
+        }
+        if (_phone.Alerts.Describe() is string alert)
+            text.AppendLine(alert);
+        if (page != null)
+            Walk(page, text, 1);
+        return text.ToString();
+    }
+
+    private void Walk(Element element, StringBuilder text, int depth)
+    {
+        if (element is VisualElement { IsVisible: false })
+            return;
+
+        string line = Describe(element);
+        if (line != null)
+            text.Append(' ', depth).AppendLine(line);
+
+        if (element is ItemsView items)
+        {
+            foreach (var part in new[] { items is StructuredItemsView s ? s.Header : null }.OfType<Element>())
+                Walk(part, text, depth + 1);
+            foreach (var item in Items(items.ItemsSource, items.ItemTemplate, items))
+                Walk(item, text, depth + 1);
+            return;
+        }
+        if (element is ListView list)
+        {
+            foreach (var item in Items(list.ItemsSource, list.ItemTemplate, list))
+                Walk(item, text, depth + 1);
+            return;
+        }
+        if (element is SwipeView swipe)
+        {
+            foreach (var action in swipe.LeftItems.Concat(swipe.RightItems).OfType<SwipeItem>())
+                text.Append(' ', depth + 1).AppendLine($"{Number(swipe, action)} swipe: {action.Text}");
+        }
+
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            Walk(child, text, depth + 1);
+    }
+
+    private readonly Dictionary<int, SwipeItem> _swipes = new();
+
+    private string Number(SwipeView swipe, SwipeItem action)
+    {
+        _swipes[_targets.Count] = action;
+        return Number(swipe);
+    }
+
+    private string Number(VisualElement element)
+    {
+        _targets.Add(element);
+        string id = string.IsNullOrEmpty(element.AutomationId) ? "" : $" #{element.AutomationId}";
+        return $"[{_targets.Count}]{id}";
+    }
+
+    private string Describe(Element element) => element switch
+    {
+        Button button => $"{Number(button)} button: {button.Text}",
+        Entry entry => $"{Number(entry)} entry ({entry.Placeholder}): {(entry.IsPassword && !string.IsNullOrEmpty(entry.Text) ? "****" : entry.Text)}",
+        Editor editor => $"{Number(editor)} editor ({editor.Placeholder}): {editor.Text}",
+        Switch toggle => $"{Number(toggle)} switch: {(toggle.IsToggled ? "on" : "off")}",
+        CheckBox box => $"{Number(box)} check box: {(box.IsChecked ? "checked" : "unchecked")}",
+        Picker picker => $"{Number(picker)} picker: {picker.SelectedItem} of {string.Join(", ", picker.Items)}",
+        Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()) =>
+            (Tappable(label) ? Number(label) + " " : "") + (label.Text ?? string.Concat(label.FormattedText.Spans.Select(s => s.Text))),
+        View view when Tappable(view) => $"{Number(view)} tappable {view.GetType().Name}",
+        _ => null
+    };
+
+    private static bool Tappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+    /// <summary>
+    /// A list's items, each drawn from its template with the item as its binding context; picking
+    /// one selects it as a tap on the row does.
+    /// </summary>
+    private IEnumerable<Element> Items(IEnumerable source, DataTemplate itemTemplate, View items)
+    {
+        if (source == null)
+            yield break;
+
+        foreach (var item in source.Cast<object>().SelectMany(i => i is IEnumerable group and not string ? group.Cast<object>() : new[] { i }))
+        {
+            var template = itemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : itemTemplate;
+            var content = template?.CreateContent();
+            var row = content as View ?? (content as ViewCell)?.View;
+            if (row == null)
+            {
+                string text = (content as TextCell)?.Text ?? item?.ToString();
+                if (content is TextCell cell)
+                {
+                    cell.BindingContext = item;
+                    text = cell.Text;
+                }
+                row = new Label { Text = text };
+            }
+            row.BindingContext = item;
+            row.Parent = items;
+            var pick = new ContentView { Content = row, BindingContext = item, AutomationId = "item" };
+            pick.Parent = items;
+            yield return pick;
+        }
+    }
+
+    /// <summary>
+    /// Acts on numbered target n: a button is clicked, a switch or box toggled, a list row picked,
+    /// any other view tapped.
+    /// </summary>
+    public void Tap(int n)
+    {
+        var target = _targets[n - 1];
+        switch (target)
+        {
+            case Button button:
+                ((IButton)button).Clicked();
+                break;
+            case Switch toggle:
+                toggle.IsToggled = !toggle.IsToggled;
+                break;
+            case CheckBox box:
+                box.IsChecked = !box.IsChecked;
+                break;
+            case ContentView { AutomationId: "item", Parent: SelectableItemsView list } row:
+                list.SelectedItem = row.BindingContext;
+                break;
+            case ContentView { AutomationId: "item", Parent: ListView list } row:
+                list.SelectedItem = row.BindingContext;
+                list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(row.BindingContext), null);
+                break;
+            case SwipeView when _swipes.TryGetValue(n - 1, out var action):
+                ((Microsoft.Maui.Controls.ISwipeItem)action).OnInvoked();
+                break;
+            case View view:
+                foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(tap, new object[] { view, null });
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Types into numbered entry n and completes it, as the keyboard's return key does.
+    /// </summary>
+    public void Type(int n, string text)
+    {
+        switch (_targets[n - 1])
+        {
+            case Entry entry:
+                entry.Text = text;
+                ((IEntry)entry).Completed();
+                break;
+            case Editor editor:
+                editor.Text = text;
+                break;
+            case Picker picker:
+                picker.SelectedItem = picker.Items.FirstOrDefault(i => i.Equals(text, StringComparison.OrdinalIgnoreCase));
+                break;
+        }
+    }
+}
