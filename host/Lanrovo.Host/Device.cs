@@ -6,12 +6,13 @@ namespace Lanrovo.Host;
 
 /// <summary>
 /// The phone's device services that MAUI's platform-neutral build leaves unimplemented: an Android
-/// phone with internet and no location fix, preferences and secure storage in memory, and app
-/// files under the folder set by LANROVO_APP_DATA (a new temporary folder by default).
+/// phone with internet and no location fix, secure storage in memory, and app files and
+/// preferences under the app's data folder, so they outlast a restart as on a phone.
 /// </summary>
 public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, IConnectivity, IDeviceDisplay, ISecureStorage, IGeolocation
 {
-    private readonly ConcurrentDictionary<string, object> _preferences = new();
+    private readonly ConcurrentDictionary<string, string> _preferences;
+    private readonly string _preferencesFile;
     private readonly ConcurrentDictionary<string, string> _secure = new();
 
     public Device(string appDataDirectory)
@@ -19,6 +20,10 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         AppDataDirectory = appDataDirectory;
         CacheDirectory = Path.Combine(appDataDirectory, "cache");
         Directory.CreateDirectory(CacheDirectory);
+        _preferencesFile = Path.Combine(appDataDirectory, "preferences.json");
+        _preferences = new(File.Exists(_preferencesFile)
+            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_preferencesFile))
+            : new Dictionary<string, string>());
     }
 
     /// <summary>
@@ -69,18 +74,39 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
     public Task<Stream> OpenAppPackageFileAsync(string filename) => throw new FileNotFoundException(filename);
     public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(false);
 
-    // Preferences
+    // Preferences, kept as invariant text
     private static string Key(string key, string sharedName) => (sharedName ?? "") + "/" + key;
     public bool ContainsKey(string key, string sharedName = null) => _preferences.ContainsKey(Key(key, sharedName));
-    public void Remove(string key, string sharedName = null) => _preferences.TryRemove(Key(key, sharedName), out _);
+    public void Remove(string key, string sharedName = null)
+    {
+        _preferences.TryRemove(Key(key, sharedName), out _);
+        Save();
+    }
     public void Clear(string sharedName = null)
     {
         foreach (var key in _preferences.Keys.Where(k => k.StartsWith((sharedName ?? "") + "/")))
             _preferences.TryRemove(key, out _);
+        Save();
     }
-    public void Set<T>(string key, T value, string sharedName = null) => _preferences[Key(key, sharedName)] = value;
-    public T Get<T>(string key, T defaultValue, string sharedName = null) =>
-        _preferences.TryGetValue(Key(key, sharedName), out var value) && value is T typed ? typed : defaultValue;
+    public void Set<T>(string key, T value, string sharedName = null)
+    {
+        _preferences[Key(key, sharedName)] = value is DateTime date ? date.ToString("o") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        Save();
+    }
+    public T Get<T>(string key, T defaultValue, string sharedName = null)
+    {
+        if (!_preferences.TryGetValue(Key(key, sharedName), out var text) || text == null)
+            return defaultValue;
+        var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+        return (T)(type == typeof(DateTime)
+            ? DateTime.Parse(text, null, System.Globalization.DateTimeStyles.RoundtripKind)
+            : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture));
+    }
+    private void Save()
+    {
+        lock (_preferences)
+            File.WriteAllText(_preferencesFile, System.Text.Json.JsonSerializer.Serialize(_preferences));
+    }
 
     // Network and display
     public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };

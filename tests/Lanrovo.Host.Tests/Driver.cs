@@ -1,0 +1,144 @@
+using System.Text.RegularExpressions;
+using Lanrovo.Host;
+using Lanrovo.Mobile.Tests;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Lanrovo.Host.Tests;
+
+/// <summary>
+/// One launch of the app for the whole run: the API server stand-in, then the phone host pointed
+/// at it, past the first-launch cards.
+/// </summary>
+public sealed class PhoneFixture : IAsyncLifetime
+{
+    public ApiServerFixture Server { get; } = new();
+    public Phone Phone { get; private set; }
+    public Driver App { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        Environment.SetEnvironmentVariable("LANROVO_SERVICE_URL", Server.Address);
+        Phone = await Lanrovo.Host.Phone.Start(Directory.CreateTempSubdirectory("lanrovo-tests-").FullName);
+        App = new Driver(Phone);
+        if ((await App.WaitFor("FlashCardsPage", "tabs: *0 Home")).Contains("FlashCardsPage"))
+            await App.Tap("Skip");
+        await App.WaitFor("tabs: *0 Home");
+    }
+
+    public Task DisposeAsync()
+    {
+        Server.Dispose();
+        return Task.CompletedTask;
+    }
+}
+
+[CollectionDefinition("Phone")]
+public class PhoneCollection : ICollectionFixture<PhoneFixture> { }
+
+/// <summary>
+/// Drives the app through the host's screen: finds a numbered element by its AutomationId or
+/// text, acts on it, and waits until the page settles.
+/// </summary>
+public sealed class Driver
+{
+    private static readonly Regex Target = new(@"\[(\d+)\](?: #(\S+))? (.*)");
+    private readonly Phone _phone;
+    private readonly Screen _screen;
+
+    public Driver(Phone phone)
+    {
+        _phone = phone;
+        _screen = new Screen(phone);
+    }
+
+    public HostDispatcher Ui => _phone.Dispatcher;
+
+    /// <summary>
+    /// The page as text once it stops changing.
+    /// </summary>
+    public async Task<string> Show()
+    {
+        string now = await Ui.Invoke(_screen.Render), last = null;
+        for (int i = 0; i < 40 && now != last; i++)
+        {
+            last = now;
+            await Task.Delay(200);
+            now = await Ui.Invoke(_screen.Render);
+        }
+        return now;
+    }
+
+    /// <summary>
+    /// Waits (up to 15 s) until the page shows one of the texts, and returns the page.
+    /// </summary>
+    public async Task<string> WaitFor(params string[] texts)
+    {
+        string page = "";
+        for (int i = 0; i < 75 && !texts.Any(page.Contains); i++)
+        {
+            await Task.Delay(200);
+            page = await Ui.Invoke(_screen.Render);
+        }
+        Assert.True(texts.Any(page.Contains), $"none of {string.Join(", ", texts)} on the page:\n{page}");
+        return page;
+    }
+
+    private async Task<int> Find(string key)
+    {
+        var page = await Show();
+        var match = Target.Matches(page).FirstOrDefault(m => m.Groups[2].Value == key)
+            ?? Target.Matches(page).FirstOrDefault(m => m.Groups[3].Value.Contains(key));
+        Assert.True(match != null, $"no '{key}' on the page:\n{page}");
+        return int.Parse(match.Groups[1].Value);
+    }
+
+    public async Task<string> Tap(string key)
+    {
+        int n = await Find(key);
+        await Ui.Invoke(() => { _screen.Tap(n); return true; });
+        return await Show();
+    }
+
+    public async Task Type(string key, string text)
+    {
+        int n = await Find(key);
+        await Ui.Invoke(() => { _screen.Type(n, text); return true; });
+    }
+
+    public async Task<string> Tab(int n)
+    {
+        await Ui.Invoke(() => { _phone.SelectTab(n); return true; });
+        return await Show();
+    }
+
+    public async Task<string> Back()
+    {
+        await Ui.Invoke(_phone.GoBack);
+        return await Show();
+    }
+
+    public async Task<string> Answer(string answer)
+    {
+        await Ui.Invoke(() => { _phone.Alerts.Answer(answer); return true; });
+        return await Show();
+    }
+
+    public async Task<string> OpenLink(string url)
+    {
+        await Ui.Invoke(() => { _phone.OpenLink(url); return true; });
+        return await Show();
+    }
+
+    /// <summary>
+    /// Closes what is open over the main tabs and shows tab n, as a person going back would.
+    /// </summary>
+    public async Task<string> Home(int tab = 0)
+    {
+        for (int i = 0; i < 10 && await Ui.Invoke(() => _phone.Window.Page.Navigation.ModalStack.Count > 0 || _phone.CurrentPage.Navigation.NavigationStack.Count > 1); i++)
+            await Back();
+        if (_phone.Alerts.Pending != null)
+            await Answer(null);
+        return await Tab(tab);
+    }
+}
