@@ -2,7 +2,7 @@ using Lanrovo.Host;
 
 // Stands in for the phone: launches the app and shows its current page as text. A person acts on
 // the numbered elements with typed commands.
-const string Help = "commands: tap N | type N TEXT | tab N | back | link URL | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
+const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
 
 var phone = await Phone.Start();
 var screen = new Screen(phone);
@@ -33,6 +33,9 @@ while (Console.ReadLine() is string line)
                 break;
             case "type":
                 await ui.Invoke(() => { screen.Type(int.Parse(words[1]), words.Length > 2 ? words[2] : ""); return true; });
+                break;
+            case "web":
+                await ui.Invoke(() => { screen.Browse(int.Parse(words[1]), words[2]); return true; });
                 break;
             case "tab":
                 await ui.Invoke(() => { phone.SelectTab(int.Parse(words[1])); return true; });

@@ -11,11 +11,11 @@ namespace Lanrovo.Host;
 public sealed class Screen
 {
     private readonly Phone _phone;
-    private readonly List<VisualElement> _targets = new();
+    private readonly List<Element> _targets = new();
 
     public Screen(Phone phone) => _phone = phone;
 
-    public IReadOnlyList<VisualElement> Targets => _targets;
+    public IReadOnlyList<Element> Targets => _targets;
 
     public string Render()
     {
@@ -31,6 +31,8 @@ public sealed class Screen
         }
         if (_phone.Alerts.Describe() is string alert)
             text.AppendLine(alert);
+        foreach (var item in page?.ToolbarItems ?? new List<ToolbarItem>())
+            text.AppendLine($"{Number(item)} toolbar: {item.Text ?? item.AutomationId ?? (item.IconImageSource as FileImageSource)?.File}");
         if (page != null)
             Walk(page, text, 1);
         return text.ToString();
@@ -77,7 +79,7 @@ public sealed class Screen
         return Number(swipe);
     }
 
-    private string Number(VisualElement element)
+    private string Number(Element element)
     {
         _targets.Add(element);
         string id = string.IsNullOrEmpty(element.AutomationId) ? "" : $" #{element.AutomationId}";
@@ -92,6 +94,7 @@ public sealed class Screen
         Switch toggle => $"{Number(toggle)} switch: {(toggle.IsToggled ? "on" : "off")}",
         CheckBox box => $"{Number(box)} check box: {(box.IsChecked ? "checked" : "unchecked")}",
         Picker picker => $"{Number(picker)} picker: {picker.SelectedItem} of {string.Join(", ", picker.Items)}",
+        WebView web => $"{Number(web)} web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.BaseUrl}",
         Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()) =>
             (Tappable(label) ? Number(label) + " " : "") + (label.Text ?? string.Concat(label.FormattedText.Spans.Select(s => s.Text))),
         View view when Tappable(view) => $"{Number(view)} tappable {view.GetType().Name}",
@@ -141,6 +144,9 @@ public sealed class Screen
         var target = _targets[n - 1];
         switch (target)
         {
+            case ToolbarItem item:
+                ((IMenuItemController)item).Activate();
+                break;
             case Button button:
                 ((IButton)button).Clicked();
                 break;
@@ -166,6 +172,21 @@ public sealed class Screen
                         .Invoke(tap, new object[] { view, null });
                 break;
         }
+    }
+
+    /// <summary>
+    /// Takes numbered web view n to a URL, as a link or a form inside it would: the app sees the
+    /// navigation start (and may cancel it) and finish. The page itself is not drawn here.
+    /// </summary>
+    public void Browse(int n, string url)
+    {
+        var web = (WebView)_targets[n - 1];
+        var starting = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+        ((IWebViewController)web).SendNavigating(starting);
+        if (starting.Cancel)
+            return;
+        web.Source = url;
+        ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
     }
 
     /// <summary>

@@ -106,6 +106,16 @@ public sealed class Driver
         await Ui.Invoke(() => { _screen.Type(n, text); return true; });
     }
 
+    /// <summary>
+    /// Takes a web view on the page to a URL, as a link or form inside it would.
+    /// </summary>
+    public async Task<string> Browse(string key, string url)
+    {
+        int n = await Find(key);
+        await Ui.Invoke(() => { _screen.Browse(n, url); return true; });
+        return await Show();
+    }
+
     public async Task<string> Tab(int n)
     {
         await Ui.Invoke(() => { _phone.SelectTab(n); return true; });
