@@ -1,4 +1,5 @@
 using Lanrovo.Mobile;
+using Lanrovo.Mobile.Platforms;
 using Microsoft.Maui.Dispatching;
 
 namespace Lanrovo.Host;
@@ -17,7 +18,7 @@ public sealed class Phone : IPlatformApplication
     public IServiceProvider Services => MauiApp.Services;
     IApplication IPlatformApplication.Application => App;
 
-    private Phone(HostDispatcher dispatcher, string appDataDirectory)
+    private Phone(HostDispatcher dispatcher, string appDataDirectory, Android.Content.Intent launchIntent)
     {
         Dispatcher = dispatcher;
         new Device(appDataDirectory).Install(dispatcher);
@@ -28,8 +29,11 @@ public sealed class Phone : IPlatformApplication
         App = (Application)Services.GetRequiredService<IApplication>();
         Window = (Window)((IApplication)App).CreateWindow(new ActivationState(new MauiContext(Services)));
         Alerts = Alerts.Attach(Window);
-        // The platform creates the activity before the app's window comes up.
+        // The platform creates the activity before the app's window comes up, and hands it the
+        // intent it was launched with (a tapped notification's, say).
         Services.GetService<IMainActivity>();
+        if (launchIntent != null)
+            MainActivity.Instance.OnNewIntent(launchIntent);
         ((IWindow)Window).Created();
         ((IWindow)Window).Activated();
     }
@@ -38,13 +42,13 @@ public sealed class Phone : IPlatformApplication
     /// Launches the app on its UI thread. App files go to LANROVO_APP_DATA, or to a new temporary
     /// folder.
     /// </summary>
-    public static Task<Phone> Start(string appDataDirectory = null)
+    public static Task<Phone> Start(string appDataDirectory = null, Android.Content.Intent launchIntent = null)
     {
         appDataDirectory ??= Environment.GetEnvironmentVariable("LANROVO_APP_DATA")
             ?? Directory.CreateTempSubdirectory("lanrovo-").FullName;
         var dispatcher = new HostDispatcher();
         DispatcherProvider.SetCurrent(dispatcher);
-        return dispatcher.Invoke(() => new Phone(dispatcher, appDataDirectory));
+        return dispatcher.Invoke(() => new Phone(dispatcher, appDataDirectory, launchIntent));
     }
 
     /// <summary>
@@ -54,6 +58,26 @@ public sealed class Phone : IPlatformApplication
     {
         var tabs = Window.Page as TabbedPage ?? (Window.Page as NavigationPage)?.RootPage as TabbedPage;
         tabs.CurrentPage = tabs.Children[n];
+    }
+
+    /// <summary>
+    /// A tapped notification's intent, carrying the push's title and message as its extras.
+    /// </summary>
+    public static Android.Content.Intent NotificationIntent(string title, string message)
+    {
+        var intent = new Android.Content.Intent(null, typeof(MainActivity));
+        intent.PutExtra("alert_title", title);
+        intent.PutExtra("message", message);
+        return intent;
+    }
+
+    /// <summary>
+    /// Delivers a push message to the app's messaging service, as Firebase does on a phone.
+    /// </summary>
+    public void Push(string title, string message)
+    {
+        var push = new Firebase.Messaging.RemoteMessage.Builder("host").AddData("alert_title", title).AddData("message", message).Build();
+        new Lanrovo.Mobile.Platforms.TalvabexFirebaseMessagingService().OnMessageReceived(push);
     }
 
     /// <summary>

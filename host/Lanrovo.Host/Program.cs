@@ -2,9 +2,11 @@ using Lanrovo.Host;
 
 // Stands in for the phone: launches the app and shows its current page as text. A person acts on
 // the numbered elements with typed commands.
-const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
+const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | push TITLE|MESSAGE | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
 
-var phone = await Phone.Start();
+// --notification "TITLE|MESSAGE": the app is launched by tapping a notification.
+var launch = args.Length == 2 && args[0] == "--notification" ? args[1].Split('|', 2) : null;
+var phone = await Phone.Start(launchIntent: launch == null ? null : Phone.NotificationIntent(launch[0], launch.ElementAtOrDefault(1)));
 var screen = new Screen(phone);
 var ui = phone.Dispatcher;
 string shown = await Settle(ui, screen, "");
@@ -36,6 +38,10 @@ while (Console.ReadLine() is string line)
                 break;
             case "web":
                 await ui.Invoke(() => { screen.Browse(int.Parse(words[1]), words[2]); return true; });
+                break;
+            case "push":
+                var push = line.Trim().Split(' ', 2)[1].Split('|', 2);
+                await ui.Invoke(() => { phone.Push(push[0], push.ElementAtOrDefault(1)); return true; });
                 break;
             case "tab":
                 await ui.Invoke(() => { phone.SelectTab(int.Parse(words[1])); return true; });

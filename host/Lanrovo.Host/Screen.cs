@@ -29,6 +29,8 @@ public sealed class Screen
             tabs = _phone.Window.Page as TabbedPage ?? (TabbedPage)((NavigationPage)_phone.Window.Page).RootPage;
             text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + $"{i} {c.Title}")));
         }
+        if (_phone.App.UserAppTheme != AppTheme.Unspecified)
+            text.AppendLine($"theme: {_phone.App.UserAppTheme}");
         if (_phone.Alerts.Describe() is string alert)
             text.AppendLine(alert);
         foreach (var item in page?.ToolbarItems ?? new List<ToolbarItem>())

@@ -9,7 +9,13 @@ public class StartTests
 {
     private readonly Driver _app;
 
-    public StartTests(PhoneFixture phone) => _app = phone.App;
+    private readonly PhoneFixture _phone;
+
+    public StartTests(PhoneFixture phone)
+    {
+        _phone = phone;
+        _app = phone.App;
+    }
 
     [Fact]
     public async Task StartsOnTheMainTabsWithTheHomeTabsData()
@@ -19,5 +25,16 @@ public class StartTests
         Assert.Contains("tabs: *0 Home | 1 Movies | 2 Theatres | 3 Rewards | 4 More", home);
         Assert.Contains("Featured Movies", home);
         Assert.Contains("Iron Meridian", home);
+    }
+
+    [Fact]
+    public async Task AnAppLinkOpensItsPage()
+    {
+        await _app.Home();
+
+        var page = await _app.OpenLink($"{_phone.Server.Address}/movies/iron-meridian");
+
+        Assert.Contains("(MovieDetailPage)", await _app.WaitFor("(MovieDetailPage)"));
+        await _app.Home();
     }
 }

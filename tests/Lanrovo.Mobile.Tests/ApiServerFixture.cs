@@ -13,7 +13,16 @@ public sealed class ApiServerFixture : IDisposable
     private readonly Process _process;
     public string Address { get; }
 
-    public ApiServerFixture()
+    public ApiServerFixture() : this(0)
+    {
+    }
+
+    /// <summary>
+    /// Starts the server on the given port.
+    /// </summary>
+    public static ApiServerFixture StartOn(int port) => new(port);
+
+    private ApiServerFixture(int port)
     {
         // The test output sits in tests/Lanrovo.Mobile.Tests/bin/<configuration>/net10.0/.
         var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
@@ -21,7 +30,7 @@ public sealed class ApiServerFixture : IDisposable
         string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
         string server = Path.Combine(root, "stubs", "ApiServer", "bin", configuration, "net10.0", "Lanrovo.ApiServer.dll");
 
-        _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --port 0")
+        _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --port {port}")
         {
             RedirectStandardOutput = true,
             UseShellExecute = false

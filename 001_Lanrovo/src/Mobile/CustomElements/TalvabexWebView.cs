@@ -65,6 +65,10 @@ public class TalvabexWebView : WebView
 
   public TalvabexWebView() : base()
   {
+    // Where MAUI's own web view handler runs (not Android's TalvabexAndroidWebViewClient), its
+    // navigation events are relayed the same way.
+    Navigating += InvokeOnNavigating;
+    Navigated += InvokeOnNavigated;
   }
 
   /// <summary>

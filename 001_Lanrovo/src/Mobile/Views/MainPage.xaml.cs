@@ -119,6 +119,7 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
         Children.Add(new LoadingPage());
 
         Account.Instance.LoginStateChanged += LoginStateChanged;
+        MobileApp.Instance.SelectedTheaterChanged += SelectedTheaterChanged;
 
         WeakReferenceMessenger.Default.Register<MainPageGoToTabMessage>(this, GoToTab);
         WeakReferenceMessenger.Default.Register<AppLifeCycleEventMessage>(this, OnAppLifeCycleEvent);
