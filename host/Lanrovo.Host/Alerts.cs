@@ -5,8 +5,8 @@ namespace Lanrovo.Host;
 
 /// <summary>
 /// The phone's alert dialogs: an alert, action sheet or prompt the app raises waits here until the
-/// person answers it. MAUI's platform-neutral build has no dialogs of its own, so the host hands
-/// the window's alert manager this subscription.
+/// person answers it. MAUI's platform-neutral build has no dialogs of its own, so the host is the
+/// window's alert manager.
 /// </summary>
 public class Alerts : DispatchProxy
 {
@@ -14,17 +14,16 @@ public class Alerts : DispatchProxy
 
     public static Alerts Attach(Window window)
     {
-        var manager = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
-        var subscriptionType = manager.GetType().Assembly.GetType("Microsoft.Maui.Controls.Platform.IAlertManagerSubscription");
+        var property = typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic);
         var proxy = (Alerts)typeof(DispatchProxy).GetMethod(nameof(Create), 2, Type.EmptyTypes)
-            .MakeGenericMethod(subscriptionType, typeof(Alerts)).Invoke(null, null);
-        manager.GetType().GetField("_subscription", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, proxy);
+            .MakeGenericMethod(property.PropertyType, typeof(Alerts)).Invoke(null, null);
+        property.SetValue(window, proxy);
         return proxy;
     }
 
     protected override object Invoke(MethodInfo method, object[] args)
     {
-        if (method.Name != "OnPageBusy")
+        if (method.Name is "RequestAlert" or "RequestActionSheet" or "RequestPrompt")
             Pending = args[1];
         return null;
     }

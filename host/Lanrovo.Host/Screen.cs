@@ -17,8 +17,26 @@ public sealed class Screen
 
     public IReadOnlyList<Element> Targets => _targets;
 
+    private static readonly PropertyInfo PlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+    /// <summary>
+    /// Marks the window's pages as shown on the phone, as their platform handlers would; a page
+    /// keeps its alerts waiting until then.
+    /// </summary>
+    private static void Enable(Page page)
+    {
+        if (page == null)
+            return;
+        if (!page.IsPlatformEnabled())
+            PlatformEnabled.SetValue(page, true);
+        foreach (var child in page.Navigation.ModalStack.Concat(page.Navigation.NavigationStack).Concat((page as IPageContainer<Page>) is { } c ? new[] { c.CurrentPage } : Array.Empty<Page>()).Concat((page as TabbedPage)?.Children ?? Enumerable.Empty<Page>()).Where(p => p != page).Distinct().ToList())
+            if (!child.IsPlatformEnabled())
+                Enable(child);
+    }
+
     public string Render()
     {
+        Enable(_phone.Window.Page);
         _targets.Clear();
         _swipes.Clear();
         var text = new StringBuilder();
@@ -210,4 +228,11 @@ public sealed class Screen
                 break;
         }
     }
+}
+
+internal static class PageState
+{
+    private static readonly PropertyInfo PlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+    public static bool IsPlatformEnabled(this Page page) => (bool)PlatformEnabled.GetValue(page);
 }
