@@ -46,6 +46,8 @@ public sealed class Phone : IPlatformApplication
     {
         appDataDirectory ??= Environment.GetEnvironmentVariable("LANROVO_APP_DATA")
             ?? Directory.CreateTempSubdirectory("lanrovo-").FullName;
+        // The app's isolated storage lives in its own data folder too, as on a phone.
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", appDataDirectory);
         var dispatcher = new HostDispatcher();
         DispatcherProvider.SetCurrent(dispatcher);
         return dispatcher.Invoke(() => new Phone(dispatcher, appDataDirectory, launchIntent));

@@ -30,11 +30,19 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
         free.Stop();
         using var host = new HostProcess($"http://127.0.0.1:{port}", NewAppData());
 
+        if (!(await host.WaitFor("] Skip")).Contains("Unable to Connect"))
+            host.Tap("Skip");
         await host.WaitFor("Unable to Connect");
         using var server = ApiServerFixture.StartOn(port);
+        int from = host.Output.Length;
         host.Tap("button: Try Again");
+        if (!(await host.WaitFor("== ", from) is var restarted && restarted.IndexOf("Featured Movies", from) >= 0))
+        {
+            await host.WaitFor("] Skip", from);
+            host.Tap("Skip");
+        }
 
-        await host.WaitFor("Featured Movies");
+        await host.WaitFor("Featured Movies", from);
     }
 
     [Fact]

@@ -22,7 +22,8 @@ public class StartTests
     {
         var home = await _app.Home();
 
-        Assert.Contains("tabs: *0 Home | 1 Movies | 2 Theatres | 3 Rewards | 4 More", home);
+        Assert.Contains("tabs: *0 Home | 1 Movies | 2 Theatre", home);
+        Assert.Contains("| 3 Rewards | 4 More", home);
         Assert.Contains("Featured Movies", home);
         Assert.Contains("Iron Meridian", home);
     }

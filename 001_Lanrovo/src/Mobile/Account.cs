@@ -253,6 +253,18 @@ namespace Lanrovo.Mobile
 
         public Task<Credentials> LoadCredentials() => ReadSecureAsync<Credentials>(CredentialsKey);
 
+        /// <summary>
+        /// Keeps saved credentials in step with a changed email or password, so renewing the
+        /// session does not sign in with the old ones; nothing is saved when none were.
+        /// </summary>
+        public async Task UpdateSavedCredentialsAsync(string email, string password)
+        {
+            if (await LoadCredentials() != null)
+            {
+                await WriteSecureAsync(CredentialsKey, new Credentials { UserName = email, Password = password });
+            }
+        }
+
         public async Task<bool> GetHasSavedCredentials() => await LoadCredentials() != null;
 
         public async Task ResetPasswordAsync(string email)
@@ -379,7 +391,7 @@ namespace Lanrovo.Mobile
             => await GetConfirmationMinisAsync(includeOnline, () => CustomerClient.UpcomingTicketsAsync(Customer.Id));
 
         public async Task<MyConfirmatonMinisResponse> GetConfirmationMinis(DateTime startTime, DateTime endTime, bool includeOnline)
-            => await GetConfirmationMinisAsync(includeOnline, () => CustomerClient.TodayConfirmationsV2Async(Customer.Id, startTime, endTime));
+            => await GetConfirmationMinisAsync(includeOnline, () => CustomerClient.TodayConfirmationsV2Async(Customer.Id, startTime, endTime, false));
 
         private async Task<MyConfirmatonMinisResponse> GetConfirmationMinisAsync(bool includeOnline, Func<Task<BaseResponse<ConfirmationMinis>>> load)
         {

@@ -226,6 +226,11 @@ namespace Lanrovo.Mobile
         public string OverrideServiceAddress => GetSettingValue<string>("OverrideServiceAddress");
         public string AboutUsUrl => GetSettingValue<string>("AboutUsUrl");
         public string FaqUrl => GetSettingValue<string>("FaqUrl");
+        /// <summary>
+        /// The address that answers with the caller's public IP address (About App); none set
+        /// means no lookup.
+        /// </summary>
+        public string PublicIPAddressUrl => GetSettingValue<string>("PublicIPAddressUrl");
         public string FaqSmsUrl => GetSettingValue<string>("FaqSmsUrl", DEFAULT_FAQ_SMS_URL);
         public string MppaUrl => GetSettingValue<string>("MpaaUrl");
         public string TermsUrl => GetSettingValue<string>("TermsUrl");

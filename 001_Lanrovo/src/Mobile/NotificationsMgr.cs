@@ -21,7 +21,21 @@ namespace Lanrovo.Mobile
 
         public static NotificationsMgr Instance { get; } = new NotificationsMgr();
 
-        public event EventHandler<NotificationCounts> NotificationCountsChanged;
+        private EventHandler<NotificationCounts> _notificationCountsChanged;
+
+        /// <summary>
+        /// Raised whenever the saved notifications change. A new subscriber is told the current
+        /// counts at once, so a page made after Init (the Home page's bell) starts right.
+        /// </summary>
+        public event EventHandler<NotificationCounts> NotificationCountsChanged
+        {
+            add
+            {
+                _notificationCountsChanged += value;
+                value?.Invoke(this, GetCounts());
+            }
+            remove => _notificationCountsChanged -= value;
+        }
 
         private NotificationsMgr()
         {
@@ -135,15 +149,14 @@ namespace Lanrovo.Mobile
             }
         }
 
-        private void RaiseCountsChanged()
+        private NotificationCounts GetCounts()
         {
-            NotificationCounts counts;
             lock (_sync)
             {
-                counts = new NotificationCounts { UnviewedNotifications = _notifications.Count(n => n.Viewed == null) };
+                return new NotificationCounts { UnviewedNotifications = _notifications.Count(n => n.Viewed == null) };
             }
-
-            NotificationCountsChanged?.Invoke(this, counts);
         }
+
+        private void RaiseCountsChanged() => _notificationCountsChanged?.Invoke(this, GetCounts());
     }
 }

@@ -70,7 +70,7 @@ public abstract class RatingMgr : IRatingMgr
     /// Returns null when no prompt has been recorded. Otherwise it is 90 days after the last
     /// prompt.
     /// </summary>
-    public DateTime? NextPossbileRatingPrompt => LastRatingPrompt != null ? LastRatingPrompt.Value.AddDays(DaysToWaitBetweenRatings) : default;
+    public DateTime? NextPossbileRatingPrompt => LastRatingPrompt?.AddDays(DaysToWaitBetweenRatings);
 
     public bool MinPurchasesReached => (_data != null && _data.Purchases >= MinPurchases);
 

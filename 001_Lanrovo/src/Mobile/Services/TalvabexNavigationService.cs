@@ -34,7 +34,7 @@ namespace Lanrovo.Mobile.Services
         {
             get
             {
-                if (_modalNavigation != null)
+                if (ModalNavigationExists)
                 {
                     return _modalNavigation;
                 }
@@ -166,8 +166,7 @@ namespace Lanrovo.Mobile.Services
         }
 
         /// <summary>
-        /// For a NavigationPage this walks Navigation.NavigationStack, which now resolves to the
-        /// new main page rather than the old one passed in.
+        /// For a NavigationPage this walks the old page's own navigation stack.
         /// </summary>
         private void CleanupPreviousPage(Page page)
         {
@@ -177,7 +176,7 @@ namespace Lanrovo.Mobile.Services
             }
             else if (page is NavigationPage navPage)
             {
-                foreach (var p in Navigation.NavigationStack)
+                foreach (var p in navPage.Navigation.NavigationStack)
                 {
                     if (p is ITalvabexView talvabexView)
                     {

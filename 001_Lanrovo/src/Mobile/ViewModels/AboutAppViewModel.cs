@@ -11,8 +11,6 @@ namespace Lanrovo.Mobile.ViewModels;
 /// </summary>
 public partial class AboutAppViewModel : TalvabexViewModel
 {
-    const string PublicIPAddressUrl = "https://api.ipify.org";
-
     [ObservableProperty]
     string publicIPAddress = "Loading...";
 
@@ -78,12 +76,21 @@ public partial class AboutAppViewModel : TalvabexViewModel
         await LoadPublicIPAddress();
     }
 
+    /// <summary>
+    /// Asks the address the PublicIPAddressUrl setting names; without one it stays unavailable.
+    /// </summary>
     async Task LoadPublicIPAddress()
     {
+        var url = MobileApp.Instance.Settings.PublicIPAddressUrl;
+        if (string.IsNullOrWhiteSpace(url))
+        {
+            PublicIPAddress = "Unavailable";
+            return;
+        }
         try
         {
             using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
-            PublicIPAddress = (await client.GetStringAsync(PublicIPAddressUrl)).Trim();
+            PublicIPAddress = (await client.GetStringAsync(url)).Trim();
         }
         catch (Exception ex)
         {

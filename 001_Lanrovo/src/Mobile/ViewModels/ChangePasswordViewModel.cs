@@ -67,6 +67,7 @@ public partial class ChangePasswordViewModel : TalvabexViewModel, ICloseOnSignOu
                 Phone = customer.Phone,
                 PostalCode = customer.PostalCode
             });
+            await Account.Instance.UpdateSavedCredentialsAsync(customer.Email, NewPassword.Value);
             ShowToast("Your password has been changed.");
             await Close();
         }

@@ -128,7 +128,7 @@ namespace Lanrovo.Mobile.ViewModels
                 _startTime.ToString("s"),
                 _confirmationNumber,
                 (int)platform,
-                App.Current?.SelectedTheme == AppTheme.Dark ? 1 : 2);
+                App.Current?.SelectedTheme == AppTheme.Light ? 1 : 2);
         }
 
         [RelayCommand]

@@ -207,7 +207,7 @@ namespace Lanrovo.Mobile.ViewModels
                 {
                     // This is awaited before the message is sent, so receivers reading
                     // Account.Instance see the state after this refresh.
-                    await Account.Instance.RefreshAccountSummary(force: false);
+                    await Account.Instance.RefreshAccountSummary();
                     WeakReferenceMessenger.Default.Send(new SubscriptionMembershipChangedMessage(true));
                     SetActiveTab(Enums.MainPageTab.Rewards);
                     await Close();

@@ -6,7 +6,7 @@ namespace Lanrovo.Mobile.ViewModels;
 
 /// <summary>
 /// Favorites tab of the theatres screen: every favorite theatre of the account, kept in step with
-/// favorite toggles and sign-in changes until Stop.
+/// favorite toggles and sign-in changes from Initialize until Stop.
 /// </summary>
 public partial class FavoriteTheatersViewModel : TalvabexViewModel
 {
@@ -33,13 +33,19 @@ public partial class FavoriteTheatersViewModel : TalvabexViewModel
     {
         Title = "Favorites";
         FindTheatersCommand = findTheatersCommand;
-        Account.Instance.FavoriteTheaterToggled += OnFavoriteTheaterToggled;
-        Account.Instance.LoginStateChanged += OnLoginStateChanged;
     }
 
+    /// <summary>
+    /// Subscribes here rather than once in the constructor: the theatres screen is a singleton
+    /// that is stopped when its page is cleaned up and initialized again when it is shown anew.
+    /// </summary>
     public override async Task Initialize()
     {
         await base.Initialize();
+        Account.Instance.FavoriteTheaterToggled -= OnFavoriteTheaterToggled;
+        Account.Instance.FavoriteTheaterToggled += OnFavoriteTheaterToggled;
+        Account.Instance.LoginStateChanged -= OnLoginStateChanged;
+        Account.Instance.LoginStateChanged += OnLoginStateChanged;
         LoadData();
         IsInitialized = true;
     }

@@ -146,18 +146,18 @@ namespace Lanrovo.Mobile.ViewModels
 			try
 			{
                 IsBusy = true;
-				// Cleared first so the flag is true only when the toggle or the sign-in navigation
-				// finished without an exception.
+				// Cleared first so the flag is true only when the sign-in navigation finished
+				// without an exception.
 				ToggleThisMovieInWatchList = false;
 				if (Account.Instance.IsLoggedIn)
 				{
 					// A logged-in user toggles the movie directly; anyone else is sent to sign in
-					// and nothing is toggled.
+					// and the movie is toggled once signed in.
 					await ToggleFavoriteMovieStatus(_featuredMovie!.Title, _featuredMovie!.LanrovoId); 
 				} else { 
 					await Navigate<SignInViewModel>(true);
+					ToggleThisMovieInWatchList = true;
 				}
-				ToggleThisMovieInWatchList = true;
 
 			}
 			catch (Exception ex)

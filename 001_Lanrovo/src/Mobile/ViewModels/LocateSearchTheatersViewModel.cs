@@ -39,6 +39,7 @@ namespace Lanrovo.Mobile.ViewModels
         private string _sectionTitleText;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(ShowMessage))]
         private string _messageText;
 
         [ObservableProperty]

@@ -1,10 +1,12 @@
 using Lanrovo.Framework.Enums.Loyalty;
 using Lanrovo.Mobile;
+using Lanrovo.Mobile.Messages;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
 
 namespace Lanrovo.Mobile.ViewModels;
@@ -70,6 +72,8 @@ public partial class LoyaltyShippingReviewViewModel : LoyaltyCustomerRewardBaseV
             if (redemption.Data.Result == LoyaltyRedemptionResultType.RedemptionSuccess)
             {
                 RewardRedeemed?.Invoke(this, new LoyaltyRedemptionResult { Redemption = redemption.Data.Redemption, Result = redemption.Data.Result, ResultDetail = redemption.Data.ResultDetail });
+                // The rewards tab and the dashboard reload the point balance on this message.
+                WeakReferenceMessenger.Default.Send(new RewardRedeemedMessage());
                 // The confirmation becomes the root page before this screen closes.
                 await Navigate<LoyaltyShippableConfirmationViewModel, LoyaltyShippableConfirmationViewModel.Parameters>(new() { Redemption = JsonConvert.SerializeObject(redemption.Data.Redemption) }, isRootPage: true);
                 await Close();

@@ -1,11 +1,13 @@
 using Lanrovo.Framework.Enums.Loyalty;
 using Lanrovo.Mobile;
+using Lanrovo.Mobile.Messages;
 using Lanrovo.Mobile.Converters;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
 using static Lanrovo.Mobile.ViewModels.LoyaltySweepstakesViewModel;
 
@@ -76,6 +78,8 @@ public partial class LoyaltySweepstakesReviewViewModel : LoyaltyCustomerRewardBa
             if (redemption.Data.Result == LoyaltyRedemptionResultType.RedemptionSuccess)
             {
                 RewardRedeemed?.Invoke(this, new LoyaltyRedemptionResult { Redemption = redemption.Data.Redemption, Result = redemption.Data.Result, ResultDetail = redemption.Data.ResultDetail });
+                // The rewards tab and the dashboard reload the point balance on this message.
+                WeakReferenceMessenger.Default.Send(new RewardRedeemedMessage());
                 // The redemption is serialized because screen parameters travel as strings. The
                 // confirmation becomes root before this screen closes.
                 await Navigate<LoyaltySweepstakesConfirmViewModel, LoyaltySweepstakesConfirmViewModel.Parameters>(new() { RedeemCompletion = true, Redemption = JsonConvert.SerializeObject(redemption.Data.Redemption) }, isRootPage: true);

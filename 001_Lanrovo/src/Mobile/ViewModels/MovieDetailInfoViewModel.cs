@@ -58,13 +58,18 @@ public partial class MovieDetailInfoViewModel : TalvabexViewModel
 
     /// <summary>
     /// Stills and trailers pair by index (https trailer URLs); extra trailers get a placeholder
-    /// still, and a movie with neither shows one placeholder.
+    /// still, and a movie with neither shows one placeholder. A movie without lists of stills or
+    /// trailers shows its primary still and trailer.
     /// </summary>
     private void BuildGallery()
     {
         var metaData = Movie.ToMovieMetaData();
         var stills = Movie.MovieStills?.Take(MaxGalleryItems).ToList() ?? new();
         var trailers = Movie.Trailers?.Where(t => !string.IsNullOrWhiteSpace(t?.Url)).Take(MaxGalleryItems).ToList() ?? new();
+        if (stills.Count == 0 && !string.IsNullOrWhiteSpace(Movie.PrimaryMovieStill))
+            stills.Add(Movie.PrimaryMovieStill);
+        if (trailers.Count == 0 && !string.IsNullOrWhiteSpace(Movie.PrimaryTrailer?.Url))
+            trailers.Add(Movie.PrimaryTrailer);
         var placeholder = App.Current?.NamedResources?.movieStillPlaceholder_1;
 
         for (int i = 0; i < Math.Max(stills.Count, trailers.Count); i++)

@@ -37,8 +37,8 @@ public partial class MovieItemViewModel : TalvabexViewModel
     private string _zipCode;
 
     /// <summary>
-    /// False while a toggle is running or after it failed; set true only once the add/remove or the
-    /// sign-in navigation completed without throwing.
+    /// Set once the sign-in navigation of a signed-out tap completed, so the toggle runs after
+    /// sign-in; false otherwise.
     /// </summary>
     public bool ToggleThisMovieInWatchList;
     public bool IsWatchListEnabled => MobileApp.Instance.Settings.WatchListActive;
@@ -69,7 +69,7 @@ public partial class MovieItemViewModel : TalvabexViewModel
 
     /// <summary>
     /// Does nothing when the watch list is disabled. Signed-out users are sent to sign-in instead,
-    /// and the film is not added after they return.
+    /// and the film is toggled once they have signed in.
     /// </summary>
     [RelayCommand]
     private async Task ToggleFavMovieStatus()
@@ -85,9 +85,10 @@ public partial class MovieItemViewModel : TalvabexViewModel
                 if (Account.Instance.IsLoggedIn)
                     await ToggleFavoriteMovieStatus(MovieMetaData.Title, MovieMetaData.LanrovoId);
                 else
+                {
                     await Navigate<SignInViewModel>(true);
-
-                ToggleThisMovieInWatchList = true;
+                    ToggleThisMovieInWatchList = true;
+                }
             }
         }
         catch (Exception ex)

@@ -55,6 +55,7 @@ namespace Lanrovo.Mobile.ViewModels
                 items.Add(item);
             }
             ProgramBenefits = items;
+            RaisePropertyChanged(nameof(ProgramBenefits));
         }
 
         public string HeaderText => "Resume Membership";

@@ -31,6 +31,7 @@ namespace Lanrovo.Mobile.ViewModels
             // ArgumentNullException.
             BenefitsItems = new(_benefits.CurrentSubscriptionBenefits);
             MakeThreadSafe(BenefitsItems);
+            RaisePropertyChanged(nameof(BenefitsItems));
         }
 
         public string WelcomeTitle => $"Welcome back to {this.CustomerProgramDisplayName}!";

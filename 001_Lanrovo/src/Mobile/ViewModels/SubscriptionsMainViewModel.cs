@@ -20,6 +20,7 @@ namespace Lanrovo.Mobile.ViewModels
         private readonly ISubscriptionsClient _subscriptionsClient;
         private SubscriptionsMainV3 _data;
         private bool _listening;
+        private bool _statusStale;
 
         public SubscriptionsMainViewModel(ISubscriptionsClient subscriptionsClient)
         {
@@ -108,6 +109,9 @@ namespace Lanrovo.Mobile.ViewModels
                 // status is fetched here and announced to the rest of the app.
                 WeakReferenceMessenger.Default.Register<SubscriptionCanceledMessage>(this, async (r, m) => await RefreshAfterWebChange());
                 WeakReferenceMessenger.Default.Register<SubscriptionPaymentUpdatedMessage>(this, async (r, m) => await RefreshAfterWebChange());
+                // A change announced without the status refreshed (sign-up, pause) has the status
+                // fetched with the next GetData, which the listeners' reloads call.
+                WeakReferenceMessenger.Default.Register<SubscriptionMembershipChangedMessage>(this, (r, m) => _statusStale |= !m.IsStatusRefreshHandled);
                 _listening = true;
             }
 
@@ -125,6 +129,11 @@ namespace Lanrovo.Mobile.ViewModels
                 IsBusy = true;
                 if (Account.Instance.IsLoggedIn)
                 {
+                    if (_statusStale)
+                    {
+                        await Account.Instance.RefreshSubscriptionStatus();
+                        _statusStale = false;
+                    }
                     var response = await _subscriptionsClient.SubscriptionsMainV3(Account.Instance.Customer.Id);
                     _data = response?.Data ?? throw new InvalidOperationException("No membership data was returned.");
                 }

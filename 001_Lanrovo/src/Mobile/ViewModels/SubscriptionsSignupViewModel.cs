@@ -83,7 +83,7 @@ public partial class SubscriptionsSignupViewModel : SubscriptionsBaseViewModel, 
     {
         // The account summary is refreshed before anyone is told, so listeners of the message and
         // event read current membership.
-        await Account.Instance.RefreshAccountSummary(false);
+        await Account.Instance.RefreshAccountSummary();
 
         WeakReferenceMessenger.Default.Send(new SubscriptionMembershipChangedMessage(false));
 

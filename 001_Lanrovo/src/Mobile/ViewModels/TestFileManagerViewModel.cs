@@ -105,9 +105,8 @@ public partial class TestFileManagerViewModel : TalvabexViewModel<TestFileManage
     {
         if (selectedEntry.Type == FileEntryType.Directory)
         {
-            // Only the entry name is passed, so the child page lists that name relative to the
-            // handler root rather than nested under CurrentDir.
-            var param = new Parameters {CurrDir = selectedEntry.Name, FileType = FileHandlerType};
+            // The child page lists the entry under CurrentDir.
+            var param = new Parameters {CurrDir = Path.Combine(CurrentDir, selectedEntry.Name), FileType = FileHandlerType};
             Navigate<TestFileManagerViewModel, Parameters>(param);
         }
         else if (selectedEntry.Type == FileEntryType.File)

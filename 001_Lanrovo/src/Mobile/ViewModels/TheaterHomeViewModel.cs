@@ -207,7 +207,7 @@ namespace Lanrovo.Mobile.ViewModels
                     MobileApp.Instance.SelectedDate = DateTime.Today;
 
                     var theaterResult = await _theaterClient.GetAsync(MobileApp.Instance.SelectedTheater.Id);
-                    MobileApp.Instance.SetSelectedTheater(theaterResult.Data);
+                    MobileApp.Instance.SetSelectedTheater(theaterResult.Data, true);
 
                     TealiumService.SetTheater(true);
 

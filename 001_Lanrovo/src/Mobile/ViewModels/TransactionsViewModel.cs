@@ -621,10 +621,9 @@ namespace Lanrovo.Mobile.ViewModels
             if (!_unmergedDeviceTransactions.Any())
                 return;
 
-            // Only reached when there are unmerged device transactions; mergedViewModels must be
-            // non-empty here, since Last() throws on an empty list. A first page from the server
-            // with no items would raise, and the catch block would then report a load failure.
-            TransactionViewModel lastTransaction = mergedViewModels.Last();
+            // Once the server has no more pages (an empty page included), every device
+            // transaction left belongs on this one.
+            TransactionViewModel lastTransaction = mergedViewModels.LastOrDefault();
             while (_unmergedDeviceTransactions.Any())
             {
                 TransactionViewModel deviceTransaction = _unmergedDeviceTransactions[0];
@@ -633,7 +632,7 @@ namespace Lanrovo.Mobile.ViewModels
                 // on a later page, so it stays in _unmergedDeviceTransactions until more server
                 // data arrives. Because the device list is sorted the same way, the first such
                 // item ends the loop.
-                if (TransactionViewModel.CompareItemDate(deviceTransaction, lastTransaction) > 0)
+                if (!_hasLoadedAllData && TransactionViewModel.CompareItemDate(deviceTransaction, lastTransaction) > 0)
                     break; // device transaction is older than our last server transaction, stop merging
 
                 mergedViewModels.Add(deviceTransaction);

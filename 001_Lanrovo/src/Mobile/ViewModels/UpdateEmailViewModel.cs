@@ -88,6 +88,7 @@ namespace Lanrovo.Mobile.ViewModels
 				};
 
 				await Account.Instance.UpdateProfileAsync(request);
+				await Account.Instance.UpdateSavedCredentialsAsync(EmailAddress.Value.Trim(), Password.Value);
 
 				// Tells other screens the profile changed before this page closes, so they can
 				// reload customer data.
@@ -98,6 +99,12 @@ namespace Lanrovo.Mobile.ViewModels
 			catch (RestAuthException)
 			{
 				ShowAlert("Error Updating Email", "Invalid password provided.", "OK");
+			}
+			catch (RestResourceConflict ex)
+			{
+				// The address belongs to another account; the server says so.
+				EmailAddress.AddError(ex.FriendlyMessage);
+				ShowAlert("Error Updating Email", ex.FriendlyMessage, "OK");
 			}
 			catch (Exception e)
 			{

@@ -528,11 +528,11 @@ public partial class TicketConfirmationPurchaseView : TalvabexContentView
             var paymentLayout = new VerticalStackLayout();
 
             var _paymentTypeLabel = new Label();
-            _paymentTypeLabel.SetBinding(Label.TextProperty, new Binding("Type"));
+            _paymentTypeLabel.SetBinding(Label.TextProperty, new Binding("PaymentType"));
             paymentLayout.Children.Add(_paymentTypeLabel);
 
             var _paymentAmountLabel = new Label();
-            _paymentAmountLabel.SetBinding(Label.TextProperty, new Binding("FormattedAmount", stringFormat: "Amount: {0}"));
+            _paymentAmountLabel.SetBinding(Label.TextProperty, new Binding("Amount", stringFormat: "Amount: {0:C}"));
             paymentLayout.Children.Add(_paymentAmountLabel);
 
             return paymentLayout;

@@ -27,7 +27,8 @@ public partial class UpdateProfilePage : TalvabexContentPage<UpdateProfileViewMo
     /// </summary>
     void OnViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(UpdateProfileViewModel.Gender))
+        // The load leaves Gender unchanged (and raises nothing) when none is on file.
+        if (e.PropertyName is nameof(UpdateProfileViewModel.Gender) or nameof(UpdateProfileViewModel.IsInitialized))
         {
             GenderPicker.SelectedIndex = (int)(ViewModel.Gender ?? GenderType.NotProvided);
         }
