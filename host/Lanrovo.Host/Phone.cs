@@ -88,6 +88,12 @@ public sealed class Phone : IPlatformApplication
     public void OpenLink(string url) => App.SendOnAppLinkRequestReceived(new Uri(url));
 
     /// <summary>
+    /// Opens the app's test environment page, which its makers' own builds show before start-up
+    /// and nothing in this build opens; from it come the other test screens.
+    /// </summary>
+    public Task OpenTestEnvironment() => ((Lanrovo.Mobile.App)App).NavigationService.Navigate<Lanrovo.Mobile.ViewModels.TestEnvironmentViewModel>();
+
+    /// <summary>
     /// The page the person sees: the top modal page, else the root's current page.
     /// </summary>
     public Page CurrentPage

@@ -2,7 +2,7 @@ using Lanrovo.Host;
 
 // Stands in for the phone: launches the app and shows its current page as text. A person acts on
 // the numbered elements with typed commands.
-const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | push TITLE|MESSAGE | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
+const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | testenv | push TITLE|MESSAGE | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
 
 // --notification "TITLE|MESSAGE": the app is launched by tapping a notification.
 var launch = args.Length == 2 && args[0] == "--notification" ? args[1].Split('|', 2) : null;
@@ -51,6 +51,9 @@ while (Console.ReadLine() is string line)
                 break;
             case "link":
                 await ui.Invoke(() => { phone.OpenLink(words[1]); return true; });
+                break;
+            case "testenv":
+                await ui.Invoke(phone.OpenTestEnvironment);
                 break;
             case "ok":
             case "cancel":
