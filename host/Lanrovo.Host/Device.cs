@@ -7,10 +7,14 @@ namespace Lanrovo.Host;
 /// <summary>
 /// The phone's device services that MAUI's platform-neutral build leaves unimplemented: an Android
 /// phone with internet and no location fix, secure storage in memory, and app files and
-/// preferences under the app's data folder, so they outlast a restart as on a phone.
+/// preferences under the app's data folder, so they outlast a restart as on a phone. What the app
+/// hands to other apps (browser, maps, dialer, mail, share sheet) is written out and kept in Opened.
 /// </summary>
-public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, IConnectivity, IDeviceDisplay, ISecureStorage, IGeolocation
+public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, IConnectivity, IDeviceDisplay, ISecureStorage, IGeolocation,
+    IBrowser, IMap, IPhoneDialer, IEmail, IShare
 {
+    public ConcurrentQueue<string> Opened { get; } = new();
+
     private readonly ConcurrentDictionary<string, string> _preferences;
     private readonly string _preferencesFile;
     private readonly ConcurrentDictionary<string, string> _secure = new();
@@ -40,6 +44,8 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         SetCurrent(typeof(Preferences), "SetDefault", this);
         SetCurrent(typeof(SecureStorage), "SetDefault", this);
         SetCurrent(typeof(Geolocation), "SetDefault", this);
+        foreach (var type in new[] { typeof(Browser), typeof(Map), typeof(PhoneDialer), typeof(Email), typeof(Share) })
+            SetCurrent(type, "SetDefault", this);
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
             .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(action => dispatcher.Dispatch(action)) });
     }
@@ -135,4 +141,24 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
     public event EventHandler<GeolocationListeningFailedEventArgs> ListeningFailed { add { } remove { } }
     public Task<bool> StartListeningForegroundAsync(GeolocationListeningRequest request) => Task.FromResult(false);
     public void StopListeningForeground() { }
+
+    // Other apps: the phone opens them; the host writes out what it would open.
+    private Task<bool> Report(string what)
+    {
+        Opened.Enqueue(what);
+        Console.WriteLine($"[device] {what}");
+        return Task.FromResult(true);
+    }
+    public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options) => Report($"browser: {uri}");
+    public Task OpenAsync(double latitude, double longitude, MapLaunchOptions options) => Report($"map: {latitude},{longitude} {options?.Name}");
+    public Task OpenAsync(Placemark placemark, MapLaunchOptions options) => Report($"map: {placemark?.Thoroughfare}, {placemark?.Locality} {placemark?.PostalCode}");
+    public Task<bool> TryOpenAsync(double latitude, double longitude, MapLaunchOptions options) => Report($"map: {latitude},{longitude} {options?.Name}");
+    public Task<bool> TryOpenAsync(Placemark placemark, MapLaunchOptions options) => Report($"map: {placemark?.Thoroughfare}, {placemark?.Locality} {placemark?.PostalCode}");
+    public bool IsSupported => true;
+    public void Open(string number) => Report($"dialer: {number}");
+    public bool IsComposeSupported => true;
+    public Task ComposeAsync(EmailMessage message) => Report($"email: to {string.Join(",", message?.To ?? new())} subject {message?.Subject}");
+    public Task RequestAsync(ShareTextRequest request) => Report($"share: {request.Title} {request.Text} {request.Uri}".TrimEnd());
+    public Task RequestAsync(ShareFileRequest request) => Report($"share: {request.Title} {request.File?.FileName}");
+    public Task RequestAsync(ShareMultipleFilesRequest request) => Report($"share: {request.Title} {request.Files?.Count} files");
 }

@@ -15,13 +15,15 @@ public sealed class Phone : IPlatformApplication
     public Window Window { get; }
     public Alerts Alerts { get; }
     public HostDispatcher Dispatcher { get; }
+    public Device Device { get; }
     public IServiceProvider Services => MauiApp.Services;
     IApplication IPlatformApplication.Application => App;
 
     private Phone(HostDispatcher dispatcher, string appDataDirectory, Android.Content.Intent launchIntent)
     {
         Dispatcher = dispatcher;
-        new Device(appDataDirectory).Install(dispatcher);
+        Device = new Device(appDataDirectory);
+        Device.Install(dispatcher);
         DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, FontSizes>();
 
         MauiApp = MauiProgram.CreateMauiApp();

@@ -77,8 +77,13 @@ public sealed class Screen
         }
         if (element is ListView list)
         {
+            // A list view's rows are tapped as a whole.
             foreach (var item in Items(list.ItemsSource, list.ItemTemplate, list))
+            {
+                _targets.Add(item);
+                text.Append(' ', depth + 1).AppendLine($"[{_targets.Count}] row");
                 Walk(item, text, depth + 1);
+            }
             return;
         }
         if (element is SwipeView swipe)
@@ -106,6 +111,11 @@ public sealed class Screen
         return $"[{_targets.Count}]{id}";
     }
 
+    // A web view given HTML rather than an address shows that page's text.
+    private static string PageText(HtmlWebViewSource source) => source?.Html == null ? "" :
+        " | " + System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(
+            System.Text.RegularExpressions.Regex.Replace(source.Html, "<(script|style)[^>]*>.*?</\\1>|<[^>]+>", " ", System.Text.RegularExpressions.RegexOptions.Singleline)), "\\s+", " ").Trim();
+
     private string Describe(Element element) => element switch
     {
         Button button => $"{Number(button)} button: {button.Text}",
@@ -114,7 +124,7 @@ public sealed class Screen
         Switch toggle => $"{Number(toggle)} switch: {(toggle.IsToggled ? "on" : "off")}",
         CheckBox box => $"{Number(box)} check box: {(box.IsChecked ? "checked" : "unchecked")}",
         Picker picker => $"{Number(picker)} picker: {picker.SelectedItem} of {string.Join(", ", picker.Items)}",
-        WebView web => $"{Number(web)} web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.BaseUrl}",
+        WebView web => $"{Number(web)} web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.BaseUrl}{PageText(web.Source as HtmlWebViewSource)}",
         Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()) =>
             (Tappable(label) ? Number(label) + " " : "") + (label.Text ?? string.Concat(label.FormattedText.Spans.Select(s => s.Text))),
         View view when Tappable(view) => $"{Number(view)} tappable {view.GetType().Name}",

@@ -1,6 +1,6 @@
-// Stand-in for the app's mobile API server: the routes of LoyaltyClient (Base/Loyalty/). The loyalty
-// id the app sends is the customer id. Rewards come from the data file; points, redemptions and
-// shares are kept per customer.
+// Stand-in for the app's mobile API server: the routes of LoyaltyClient (Base/Loyalty/) and the
+// member's badges and tier progress web pages. The loyalty id the app sends is the customer id.
+// Rewards come from the data file; points, redemptions and shares are kept per customer.
 namespace Lanrovo.ApiServer;
 
 public static class LoyaltyRoutes
@@ -113,8 +113,59 @@ public static class LoyaltyRoutes
         m.Accumulations.Select(a => (A: a, R: (LoyaltyRedemption)null, Date: a.Date, Delta: a.Points))
             .Concat(m.Redemptions.Select(r => (A: (LoyaltyAccumulation)null, R: r, Date: r.Date, Delta: -r.Points))).OrderBy(x => x.Date).ToList();
 
+    // The member's web pages (badges, tier progress) that the app's web view opens with the signed-in
+    // member's headers: CMSTAG names the session. Without a live session the page asks to sign in.
+    const int PlatinumTickets = 30, PlatinumVisits = 20;
+
+    static string E(object s) => System.Net.WebUtility.HtmlEncode(s?.ToString() ?? "");
+
+    static IResult Page(HttpContext c, string title, Func<Member, string> body)
+    {
+        var m = Api.SessionOf(c) is Session s ? Store.Members.GetValueOrDefault(s.CustomerId) : null;
+        return Results.Content($"<!DOCTYPE html><html><head><meta name=\"viewport\" content=\"width=device-width\"><title>{E(title)}</title></head><body><h1>{E(title)}</h1>"
+            + (m == null ? $"<p>Sign in to the app to see your {E(title.ToLowerInvariant())}.</p>" : body(m)) + "</body></html>", "text/html", System.Text.Encoding.UTF8);
+    }
+
+    /// <summary>The member's ticket orders this year that were not refunded, oldest first.</summary>
+    static List<Order> TicketOrders(Member m) => Store.Orders.Values
+        .Where(o => o.CustomerId == m.Profile.Id && o.Ticket != null && !o.Ticket.IsRefund && o.Ticket.TransactionDate.Year == DateTime.Today.Year)
+        .OrderBy(o => o.Ticket.TransactionDate).ToList();
+
+    static string Tier(Member m) => m.Club.HasSubscriptionMembership ? Store.PlanOf(m)?.PlanName : "Movie Rewards Member";
+
+    static string Badges(Member m)
+    {
+        var tickets = TicketOrders(m);
+        var visits = tickets.GroupBy(o => o.ShowId).Select(g => g.First().Ticket.TransactionDate).ToList();
+        var food = Store.Orders.Values.Where(o => o.CustomerId == m.Profile.Id && o.Concession != null && !o.Concession.IsRefund).Select(o => o.Concession.TransactionDate).DefaultIfEmpty().Min();
+        var badges = new (string Name, string Rule, DateTime? Earned)[]
+        {
+            ("First Show", "Buy tickets in the app.", tickets.FirstOrDefault()?.Ticket.TransactionDate),
+            ("Regular", "Go to the movies 5 times this year.", visits.Count >= 5 ? visits[4] : null),
+            ("Snack Run", "Order food and drinks in the app.", food == default ? null : (DateTime?)food),
+            ("First Reward", "Redeem a reward.", m.Redemptions.Count > 0 ? m.Redemptions.Min(r => r.Date) : null),
+            ("Movie Club", "Join Movie Club.", m.Club.HasSubscriptionMembership ? m.ActivatedAt : null)
+        };
+        return $"<p>{E(Tier(m))}: {badges.Count(b => b.Earned != null)} of {badges.Length} badges earned</p><ul>"
+            + string.Concat(badges.Select(b => $"<li><b>{b.Name}</b>: " + (b.Earned is DateTime d ? $"earned {d:MMM d, yyyy}" : "not earned yet. " + b.Rule) + "</li>")) + "</ul>";
+    }
+
+    static string TierProgress(Member m, bool visits, string theme)
+    {
+        var tickets = TicketOrders(m);
+        int done = visits ? tickets.Select(o => o.ShowId).Distinct().Count() : tickets.Sum(o => o.Ticket.Showtimes.Sum(s => s.Tickets.Sum(t => t.Quantity)));
+        int need = visits ? PlatinumVisits : PlatinumTickets;
+        string unit = visits ? "visits" : "tickets";
+        string head = $"<p>Your tier: {E(Tier(m))}</p><p>Points: {m.Points}</p><p><a href=\"?tab=1&amp;theme={E(theme)}\">Tickets</a> | <a href=\"?tab=2&amp;theme={E(theme)}\">Visits</a></p>";
+        if (!m.Club.HasSubscriptionMembership) return head + "<p>Join Movie Club to start earning toward Movie Club Platinum.</p>";
+        return head + $"<p>{Math.Min(done, need)} of {need} {unit} this year</p>"
+            + (done >= need ? "<p>You reached Movie Club Platinum.</p>" : $"<p>{need - done} more {unit} to reach Movie Club Platinum.</p>");
+    }
+
     public static void Map(WebApplication app)
     {
+        app.MapGet("/loyalty-badges/mobile", (HttpContext c) => Page(c, "Badges", Badges));
+        app.MapGet("/movie-rewards/tier-progress/mobile", (HttpContext c) => Page(c, "Tier Progress", m => TierProgress(m, c.Request.Query["tab"] == "2", c.Request.Query["theme"])));
         app.MapGet(L + "Summaryv4/{id}/{platform}/{availCount}/{redeemCount}", (HttpContext c, int id, int platform, int availCount, int redeemCount) => Api.Signed(c, id, m => Api.Ok(new LoyaltySummaryMini
         {
             PointsAvailable = m.Points, TotalRedeemedRewardsCount = m.Redemptions.Count,

@@ -35,6 +35,7 @@ public class SampleData
     public List<string> MovieCategories { get; set; } = new();
     public List<int> FeaturedMovieIds { get; set; } = new();
     public List<string> PointRules { get; set; } = new();
+    public List<SubscriptionRoutes.SampleMember> Members { get; set; } = new();
     public List<Lanrovo.Mobile.Services.Iterable.Responses.Message> InAppMessages { get; set; } = new();
     public int SignUpBonusPoints { get; set; }
     public int PointsPerDollar { get; set; }

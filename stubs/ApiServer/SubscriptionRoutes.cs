@@ -1,6 +1,8 @@
 // Stand-in for the app's mobile API server: the routes of SubscriptionsClient (Base/Subscriptions/).
 // The membership (status, plan, pause, credits) lives on the customer; sign-up and cancel happen on
-// the web pages of WebRoutes, change, pause and resume here. No money is taken.
+// the web pages of WebRoutes, change, pause and resume here. No money is taken: a renewal that comes
+// due is answered unpaid, which starts the courtesy period (forced pause) with a failed payment.
+// The data file's "Members" are sample customers who joined earlier, dated from today.
 using Lanrovo.Framework.Enums.Subscriptions;
 using MembershipAction = Lanrovo.Framework.Enums.Subscriptions.Action;
 
@@ -9,6 +11,78 @@ namespace Lanrovo.ApiServer;
 public static class SubscriptionRoutes
 {
     const string S = "Base/Subscriptions/";
+    /// <summary>Days after a failed renewal in which billing may still be delayed.</summary>
+    const int CourtesyDays = 14;
+
+    public class SampleMember
+    {
+        public string Email { get; set; }
+        public string Password { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string PostalCode { get; set; }
+        public string Card { get; set; }
+        public PlanType Plan { get; set; }
+        /// <summary>The next billing date in days from today; 0 or less: the renewal has come due.</summary>
+        public int NextBillingInDays { get; set; }
+    }
+
+    static void AddSampleMembers()
+    {
+        foreach (var s in Store.Data.Members)
+        {
+            var plan = Store.Data.Plans.FirstOrDefault(p => p.PlanType == s.Plan);
+            if (plan == null || Store.ByEmail(s.Email) != null) continue;
+            var billing = DateTime.Today.AddDays(s.NextBillingInDays);
+            var joined = billing.AddMonths(-plan.Months);
+            var m = new Member
+            {
+                Password = s.Password, Plan = plan.PlanType, ActivatedAt = joined,
+                Profile = new Customer
+                {
+                    Id = Store.NewId(), FirstName = s.FirstName, LastName = s.LastName, Email = s.Email, PostalCode = s.PostalCode, ProfileUpdateDate = joined,
+                    EnableLoyaltyProgram = true, OptedIntoLoyaltyProgram = true, HasAcceptedTerms = true, HasAcceptedPolicy = true, TermsDateUpdated = joined, PolicyDateUpdated = joined
+                }
+            };
+            m.Card = new PaymentMethod { CustomerId = m.Profile.Id, CardType = "Visa", CardNumberMasked = "************" + s.Card[^4..] };
+            m.Club.AccountStatus = AccountStatus.Active;
+            m.Club.NextBillingDate = billing;
+            for (int i = 0; i < plan.Credits; i++)
+                m.Credits.Add(new SubscriptionCreditHistoryItem { CreditDescription = plan.PlanName + " credit", DateAvailable = joined, DateExpire = billing.AddMonths(2), AvailableUseCount = 1 });
+            Store.Members[m.Profile.Id] = m;
+            Store.SyncClub(m);
+            Renew(m);
+        }
+    }
+
+    /// <summary>
+    /// Charges an active membership's renewal once its billing date has come. The stand-in's billing
+    /// answers unpaid, so the payment fails and the membership enters the courtesy period: benefits
+    /// stay, no credits arrive, and billing may be delayed once while the failure is recent.
+    /// </summary>
+    static void Renew(Member m)
+    {
+        var club = m.Club;
+        var plan = Store.PlanOf(m);
+        if (club.AccountStatus != AccountStatus.Active || club.HasPendingPause || club.NextBillingDate > DateTime.Today || plan == null) return;
+        club.AccountStatus = AccountStatus.CourtesyActive;
+        club.PaymentStatus = PaymentStatus.InvalidCard;
+        club.PaymentErrorDesc = $"Your {plan.PlanName} renewal of {plan.Price:$0.00} on {club.NextBillingDate:MMMM d, yyyy} could not be charged to {m.Card?.CardNumberMasked ?? "your card"}. Update your payment.";
+        Store.SyncClub(m);
+    }
+
+    static bool InDelay(CustomerAccountStatus club) => club.AccountStatus == AccountStatus.CourtesyActive && club.PauseEndDate > DateTime.Today;
+
+    /// <summary>Billing is delayed once, in the courtesy period, within CourtesyDays of the failed renewal.</summary>
+    static bool DelayEligible(CustomerAccountStatus club) =>
+        club.AccountStatus == AccountStatus.CourtesyActive && club.PauseStartDate == null && DateTime.Today <= club.NextBillingDate.AddDays(CourtesyDays);
+
+    static string CourtesyMessage(Member m) => m.Club.AccountStatus != AccountStatus.CourtesyActive ? null : InDelay(m.Club)
+        ? $"<p>Billing for your {Store.PlanOf(m)?.PlanName} membership is delayed until {m.Club.NextBillingDate:MMMM d, yyyy}. Your benefits continue; no new credits arrive until then.</p>"
+        : $"<p>Your {Store.PlanOf(m)?.PlanName} membership is on hold: its renewal on {m.Club.NextBillingDate:MMMM d, yyyy} was not paid. Your benefits continue; no new credits arrive until it is.</p>";
+
+    /// <summary>A signed call on a membership brought up to date first.</summary>
+    static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); return f(m); });
 
     static ChangeMembershipConfirmation PauseInfo(Member m, bool success) => new()
     {
@@ -26,6 +100,18 @@ public static class SubscriptionRoutes
         bool ok = false;
         switch (action)
         {
+            // In the courtesy period a pause is the delay of billing: the billing date moves on by the pause.
+            case MembershipAction.PauseMembership when club.AccountStatus == AccountStatus.CourtesyActive:
+                if (ok = DelayEligible(club))
+                {
+                    club.PauseStartDate = DateTime.Today;
+                    club.PauseEndDate = club.NextBillingDate = club.NextBillingDate.AddMonths(Store.Data.PauseMonths);
+                }
+                break;
+            // Resuming charges the unpaid renewal now, which the stand-in's billing answers unpaid.
+            case MembershipAction.UnpauseMembership when club.AccountStatus == AccountStatus.CourtesyActive:
+                club.PaymentStatus = PaymentStatus.InvalidCard;
+                break;
             case MembershipAction.Reactivate when club.AccountStatus == AccountStatus.Cancelled && plan != null:
                 club.AccountStatus = AccountStatus.Active;
                 if (club.NextBillingDate < DateTime.Today) club.NextBillingDate = DateTime.Today.AddMonths(plan.Months);
@@ -66,7 +152,8 @@ public static class SubscriptionRoutes
 
     public static void Map(WebApplication app)
     {
-        app.MapGet(S + "SubscriptionsMainV3/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        AddSampleMembers();
+        app.MapGet(S + "SubscriptionsMainV3/{id}", (HttpContext c, int id) => Signed(c, id, m =>
         {
             var club = m.Club;
             var plan = Store.PlanOf(m);
@@ -82,20 +169,21 @@ public static class SubscriptionRoutes
                 SubscriptionUpgradeBenefits = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClub)?.Benefits ?? new(),
                 CancelBenefitsText = club.HasSubscriptionMembership ? $"Your benefits stay until {club.NextBillingDate:MMM d, yyyy}." : null,
                 CancelCreditsText = $"You have {m.Credits.Count(x => !x.IsUsed)} unused credit(s).",
-                PendingPlanChangeToolTipMessage = m.LastPlanChange?.ChangePlanConfirmationText
+                PendingPlanChangeToolTipMessage = m.LastPlanChange?.ChangePlanConfirmationText, CourtesyActiveMessage = CourtesyMessage(m),
+                IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club)
             });
         }));
-        app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(new ManageMembershipInfo
+        app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(new ManageMembershipInfo
         {
             BillingPaymentType = m.Card?.CardType ?? "Card", BillingPaymentNumber = m.Card?.CardNumberMasked, BillingPaymentName = $"{m.Profile.FirstName} {m.Profile.LastName}",
             NextBillingAmount = m.Club.IsActive ? Store.PlanOf(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
         })));
-        app.MapGet(S + "SubscriptionsConfirmation/{cnum}", (HttpContext c, long cnum) => Api.Signed(c, 0, m =>
+        app.MapGet(S + "SubscriptionsConfirmation/{cnum}", (HttpContext c, long cnum) => Signed(c, 0, m =>
             Store.Orders.TryGetValue(cnum, out var o) && o.Plan != null && o.CustomerId == m.Profile.Id ? Api.Ok(o.Plan) : Api.NotFound("The membership order")));
-        app.MapGet(S + "SubscriptionsCustomerStatusV2/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(m.Club)));
-        app.MapPost(S + "ChangeMembership/{id}/{action}", (HttpContext c, int id, MembershipAction action) => Api.Signed(c, id, m => Api.Ok(Change(m, action))));
-        app.MapGet(S + "GetMcPauseConfirmation/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(PauseInfo(m, m.Club.HasPendingPause || m.Club.IsPaused))));
-        app.MapGet(S + "GetSubscriptionPlans/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        app.MapGet(S + "SubscriptionsCustomerStatusV2/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(m.Club)));
+        app.MapPost(S + "ChangeMembership/{id}/{action}", (HttpContext c, int id, MembershipAction action) => Signed(c, id, m => Api.Ok(Change(m, action))));
+        app.MapGet(S + "GetMcPauseConfirmation/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(PauseInfo(m, m.Club.HasPendingPause || m.Club.IsPaused))));
+        app.MapGet(S + "GetSubscriptionPlans/{id}", (HttpContext c, int id) => Signed(c, id, m =>
         {
             var monthly = Store.Data.Plans.FirstOrDefault(p => p.Months == 1 && p.PlanType == PlanType.MovieClub)?.Price ?? 0;
             return Api.Ok(new CustomerSubscriptionPlans
@@ -109,7 +197,7 @@ public static class SubscriptionRoutes
                 AnnualPlanRenewalRateMessage = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClubAnnual) is PlanData a ? $"Renews at {a.Price:$0.00} a year." : null
             });
         }));
-        app.MapGet(S + "ChangePlan/{id}/{planType}", (HttpContext c, int id, int planType) => Api.Signed(c, id, m =>
+        app.MapGet(S + "ChangePlan/{id}/{planType}", (HttpContext c, int id, int planType) => Signed(c, id, m =>
         {
             var plan = Store.Data.Plans.FirstOrDefault(p => (int)p.PlanType == planType);
             if (plan == null) return Api.NotFound("The plan");
@@ -124,8 +212,8 @@ public static class SubscriptionRoutes
             });
         }));
         app.MapGet(S + "ChangePlanConfirmation/{id}", (HttpContext c, int id) =>
-            Api.Signed(c, id, m => Api.Ok(m.LastPlanChange ?? new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No plan change" })));
-        app.MapGet(S + "GetCreditsHistory/{id}/{skip}/{take}/{desc}", (HttpContext c, int id, int skip, int take, bool desc) => Api.Signed(c, id, m =>
+            Signed(c, id, m => Api.Ok(m.LastPlanChange ?? new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No plan change" })));
+        app.MapGet(S + "GetCreditsHistory/{id}/{skip}/{take}/{desc}", (HttpContext c, int id, int skip, int take, bool desc) => Signed(c, id, m =>
         {
             var items = m.Credits.Select(x => new CreditHistoryItem
             {
@@ -135,7 +223,7 @@ public static class SubscriptionRoutes
             items = desc ? items.OrderByDescending(x => x.TransactionDate) : items.OrderBy(x => x.TransactionDate);
             return Api.Ok(new CreditsHistory { CreditHistoryItems = items.Skip(skip).Take(take).ToList() });
         }));
-        app.MapGet(S + "GetCreditsHistoryv2/{id}", (HttpContext c, int id) => Api.Signed(c, id, m =>
+        app.MapGet(S + "GetCreditsHistoryv2/{id}", (HttpContext c, int id) => Signed(c, id, m =>
         {
             bool expired(SubscriptionCreditHistoryItem x) => !x.IsUsed && x.DateExpire < DateTime.Now;
             var plan = Store.PlanOf(m);

@@ -1,8 +1,8 @@
 // Stand-in for the app's web checkout (the pages its web views open on the service address: the
-// ticket seat map, food order, Movie Club sign-up/cancel/payment, refund) and for the marketing
-// service Iterable (api/...). Pages are plain HTML forms; finishing one lands on the URL the app's
-// web-view pages watch for (mobileappconfirmation.aspx?email=..&cnum=.., .../actioncomplete,
-// Refund/Confirmation/..). No money is taken.
+// ticket seat map and seat change, food order, Movie Club sign-up/cancel/payment, refund, the gift
+// card shop) and for the marketing service Iterable (api/...). Pages are plain HTML forms; finishing
+// one lands on the URL the app's web-view pages watch for (mobileappconfirmation.aspx?email=..&cnum=..,
+// .../actioncomplete, Refund/Confirmation/.., TicketSeatMap/Mobile/seatSwap...). No money is taken.
 using System.Text;
 using Lanrovo.Framework.Enums.Subscriptions;
 using Microsoft.AspNetCore.WebUtilities;
@@ -68,10 +68,49 @@ public static class WebRoutes
 
     static Payment Card(decimal amount, string card) => new() { PaymentType = "Credit Card", CardNumber = Masked(card), Amount = amount };
 
+    static IEnumerable<string> AllSeats(Show show) => Enumerable.Range(0, show.TotalSeats).Select(i => $"{(char)('A' + i / 12)}{i % 12 + 1}");
+
+    static List<ConfirmationTicket> SeatedLines(Order o) => o.Ticket.Showtimes.SelectMany(s => s.Tickets).Where(t => t.Seat != null).ToList();
+
+    /// <summary>Seats held by the show's ticket orders that are not refunded, but the one left out.</summary>
+    static HashSet<string> Taken(Show show, Order except = null) => Store.Orders.Values
+        .Where(o => o != except && o.ShowId == show.Id && o.Ticket is { IsRefund: false })
+        .SelectMany(o => SeatedLines(o).SelectMany(t => t.Seat.Split(", "))).ToHashSet();
+
+    /// <summary>The seat map opened for an existing order (ConfirmationNumber in the query): other seats for its tickets.</summary>
+    static IResult ChangeSeats(HttpContext c, Member m)
+    {
+        if (!long.TryParse(Q(c, "ConfirmationNumber"), out var cnum) || !Store.Orders.TryGetValue(cnum, out var o) || o.Ticket == null
+            || (m != null && o.CustomerId != m.Profile.Id)) return Html("Change Seats", "<p>That order was not found.</p>", 404);
+        var show = Store.Show(o.ShowId);
+        var lines = SeatedLines(o);
+        if (o.Ticket.IsRefund || lines.Count == 0 || show.Start <= DateTime.Now) return Html("Change Seats", "<p>The seats of this order cannot be changed.</p>", 409);
+        var mine = lines.SelectMany(t => t.Seat.Split(", ")).ToList();
+        var taken = Taken(show, o);
+        if (!HttpMethods.IsPost(c.Request.Method))
+            return Html("Change Seats", $"<p>Order {o.Cnum}: your seats {E(string.Join(", ", mine))}</p><p>Taken: {E(string.Join(", ", taken.Order()))}</p>"
+                + Form(Input($"New seats ({mine.Count}, as A1, A2)", "seats", string.Join(", ", mine)))
+                + "<p><a href=\"/TicketSeatMap/Mobile/seatSwapCancel\">Keep my seats</a></p>");
+        var wanted = (FormOf(c).GetValueOrDefault("seats") ?? "").ToUpperInvariant()
+            .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Distinct().ToList();
+        if (wanted.Count != mine.Count || wanted.Except(AllSeats(show)).Any())
+            return Html("Change Seats", $"<p>Choose {mine.Count} different seats of this auditorium.</p>", 400);
+        if (wanted.Where(taken.Contains).ToList() is { Count: > 0 } busy)
+            return Html("Change Seats", $"<p>Already taken: {E(string.Join(", ", busy))}. Choose other seats.</p>", 409);
+        int at = 0;
+        foreach (var t in lines)
+        {
+            t.Seat = string.Join(", ", wanted.Skip(at).Take(t.Quantity));
+            at += t.Quantity;
+        }
+        return Results.Redirect($"/TicketSeatMap/Mobile/SeatsChanged?ConfirmationNumber={o.Cnum}", false, false);
+    }
+
     static IResult Tickets(HttpContext c)
     {
         var (m, error) = Who(c);
         if (error != null) return error;
+        if (Q(c, "ConfirmationNumber") != null) return ChangeSeats(c, m);
         if (Store.Show(Api.Int(Q(c, "ShowtimeId", "showtime_id")) ?? 0) is not Show show) return Html("Showtime not found", "", 404);
         var movie = Store.Movie(show.MovieId);
         var theater = Store.Theater(show.TheaterId);
@@ -92,12 +131,13 @@ public static class WebRoutes
         if (count == 0 || string.IsNullOrEmpty(email)) return Html("Tickets", "<p>Choose at least one ticket and enter an email address.</p>", 400);
         if (show.Start <= DateTime.Now || count > show.TotalSeats - show.Sold) return Html("Tickets", "<p>Not enough seats are left for this show.</p>", 409);
 
+        var free = new Queue<string>(AllSeats(show).Except(Taken(show)));
         bool useCredit = credit != null && f.ContainsKey("credit");
         decimal savings = 0;
         var tickets = new List<ConfirmationTicket>();
         foreach (var (p, n) in lines)
         {
-            var seats = Enumerable.Range(show.Sold, n).Select(i => $"{(char)('A' + i / 12)}{i % 12 + 1}");
+            var seats = Enumerable.Range(0, n).Select(_ => free.Dequeue()).ToList();
             show.Sold += n;
             decimal unit = p.DiscountPrice ?? p.OriginalPrice;
             tickets.Add(new ConfirmationTicket
@@ -335,6 +375,17 @@ public static class WebRoutes
         app.MapMethods("/concessions/onlineconcessions/mobile", new[] { "GET", "POST" }, Food);
         app.MapMethods("/subscriptions/mobile", new[] { "GET", "POST" }, Membership);
         app.MapMethods("/Refund", new[] { "GET", "POST" }, Refund);
+        // Seat change done: the links the app's change-seats page watches for (seatSwapComplete..., seatSwapCancel).
+        app.MapGet("/TicketSeatMap/Mobile/{done}", (HttpContext c, string done) =>
+        {
+            var msg = Store.Data.GenericMessages.GetValueOrDefault(MobileGenericMessageKey.SeatSwapConfirmation);
+            if (done != "SeatsChanged" || !long.TryParse(Q(c, "ConfirmationNumber"), out var cnum) || Store.Orders.GetValueOrDefault(cnum)?.Ticket is not TicketConfirmation t)
+                return Html("Change Seats", $"<p>{E(done)}</p>");
+            return Html(msg?.Title ?? "Seats changed", $"<p>{E(msg?.Description)}</p><p>Order {cnum}: seats {E(string.Join(", ", t.Showtimes.SelectMany(s => s.Tickets).Select(x => x.Seat).Where(x => x != null)))}</p>"
+                + "<p><a href=\"/TicketSeatMap/Mobile/seatSwapCompletePurchaseHistory\">Back to Ticket History</a> <a href=\"/TicketSeatMap/Mobile/seatSwapCompleteMovies\">Browse Movies</a></p>");
+        });
+        app.MapGet("/gift-cards", () => Html(Store.Data.GiftCardContent?.Title ?? "Gift Cards",
+            $"<p>{E(Store.Data.GiftCardContent?.Content)}</p><p><img src=\"{E(Store.Data.GiftCardContent?.ImageUrl)}\" alt=\"Gift card designs\"></p>"));
         app.MapGet("/mobileappconfirmation.aspx", (HttpContext c) => Html("Thank you", $"<p>Confirmation {E(Q(c, "cnum"))}</p>"));
         app.MapGet("/Refund/Confirmation/{cnum}", (long cnum) => Html("Refund complete", $"<p>Order {cnum} was refunded.</p>"));
         app.MapGet("/account/purchase", () => Html("Your purchases", "<p>Nothing was changed.</p>"));

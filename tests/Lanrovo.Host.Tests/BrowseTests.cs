@@ -193,8 +193,12 @@ public class BrowseTests
         Assert.Contains("No theatres found near 99999", await _app.Tap("LocateSearchByZipCode"));
         await _app.Type("LocateSearchZipCode", "60601");
         await _app.Tap("LocateSearchByZipCode");
-        page = await _app.WaitFor("Showtimes Near 60601");
-        Assert.Contains("Lanrovo Lakeshore 14", page);
+        page = await WaitAll("Showtimes Near 60601", "Lanrovo Lakeshore 14");
+
+        // The theatre's "map" hands its place to the phone's maps.
+        _phone.Phone.Device.Opened.Clear();
+        await TapNear("map", after: false, from: "Lanrovo Lakeshore 14");
+        await Until(() => _phone.Phone.Device.Opened.Any(o => Regex.IsMatch(o, @"^map: 41\.884\d*,-87\.624\d* Lanrovo Lakeshore 14$")));
     }
 
     [Fact]
@@ -368,7 +372,67 @@ public class BrowseTests
         Assert.Contains("Share Showtimes", await _app.Tap("button: Share"));
         page = await TapNear("All Showtimes", after: false);
         Assert.Equal(4, Regex.Matches(page, "☑").Count);
+        await TapNear("9:30", after: false, from: "All Showtimes");
+        _phone.Phone.Device.Opened.Clear();
+        await _app.Tap("button: Share");
+        await Until(() => _phone.Phone.Device.Opened.Any(o => o.StartsWith("share: The Long Harbor Let's go see The Long Harbor!")));
+        string shared = _phone.Phone.Device.Opened.Last();
+        Assert.Contains("Lanrovo Evanston 12", shared);
+        Assert.Contains("1:00 PM", shared);
+        Assert.DoesNotContain("9:30 PM", shared);
+        Assert.Matches($@"TheaterId=2&ShowtimeId=\d+&LanrovoMovieId=101&Showtime={DateTime.Today.AddDays(1):yyyy-MM-dd}T13:00:00", shared);
         await _app.Home(2);
+    }
+
+    [Fact]
+    public async Task AfterAnOfflineStartAndTryAgainTheTabsStillFollowThePickedTheatre()
+    {
+        // The test environment page starts the app again over the same (singleton) tab view
+        // models, here with the server out of reach and a theatre picked.
+        await PickTheatre("60302", "Lanrovo Oak Park 8");
+        await _app.Ui.Invoke(_phone.Phone.OpenTestEnvironment);
+        await _app.WaitFor("(TestEnvironmentPage)");
+        try
+        {
+            UseServer("http://127.0.0.1:9");
+            await _app.Ui.Invoke(() =>
+            {
+                var list = _phone.Phone.CurrentPage.FindByName<ListView>("EnvironmentsListView");
+                list.NotifyRowTapped(list.ItemsSource.Cast<AppEnvironment>().ToList().FindIndex(e => e.Name == "QA 1"), null);
+                return true;
+            });
+            await SkipCardsUntil("Unable to Connect");
+            await _app.Tap("RegisterLink");
+            await _app.WaitFor("You must be online to register.");
+            await _app.Answer("ok");
+            await _app.Tab(2);
+            UseServer(_phone.Server.Address);
+            await _app.Tap("button: Try Again");
+            await SkipCardsUntil("Featured Movies");
+            await _app.Tap("RegisterLink");
+            await _app.WaitFor("(RegisterPage)");
+            await _app.Home(2);
+            await WaitAll("(TheaterHomePage)", "Lanrovo Oak Park 8", "#SortByTime");
+            await Task.Delay(3000);
+            Assert.Contains("#SortByTime", await _app.Show());
+
+            var (zip, name) = OtherTheatre();
+            await PickTheatre(zip, name);
+            Assert.Contains("Sorted by time", await _app.Tap("SortByTime"));
+            await _app.Tap("SortByMovie");
+            await _app.Home();
+            await WaitAll("#HomeLocationTitle button: " + name);
+            await _app.Home(1);
+            await _app.Type("LocateSearchZipCode", "60302");
+            await _app.Tap("LocateSearchByZipCode");
+            await WaitAll("Movies near 60302");
+        }
+        finally
+        {
+            UseServer(_phone.Server.Address);
+            await _app.Ui.Invoke(() => MobileApp.Instance.AppEnvironment = AppEnvironments.ProductionRelease);
+            await _app.Home();
+        }
     }
 
     // Theatres near a ZIP code, from the Theatres tab (or its Change Theatre list).
@@ -383,6 +447,20 @@ public class BrowseTests
         await _app.Type("NearbyZipCode", zip);
         await _app.Tap("NearbySearchByZipCode");
         return await _app.WaitFor($"Theatres Near {zip}\n");
+    }
+
+    private void UseServer(string address) => _app.Ui.Invoke(() =>
+    {
+        Lanrovo.Web.Umbraco.Mobile.ApiClients.HttpServiceClient.GlobalServiceAddress = address;
+        Environment.SetEnvironmentVariable("LANROVO_SERVICE_URL", address);
+        return true;
+    }).Wait();
+
+    private async Task SkipCardsUntil(string text)
+    {
+        if ((await _app.WaitFor(text, "(FlashCardsPage)")).Contains("(FlashCardsPage)"))
+            await _app.Tap("Skip");
+        await _app.WaitFor(text);
     }
 
     private async Task<string> PickTheatre(string zip, string name)

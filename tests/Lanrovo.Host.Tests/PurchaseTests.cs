@@ -10,8 +10,8 @@ namespace Lanrovo.Host.Tests;
 
 /// <summary>
 /// Buying (issue 13): tickets for a showtime on the checkout web page and their confirmation with
-/// its QR code, calendar entry, texted tickets and barcode page; food for the show; past orders
-/// and a refund; gift cards. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at
+/// its QR code, calendar entry, texted tickets and barcode page; food for the show; past orders,
+/// a refund and a change of seats; gift cards and the gift card shop. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at
 /// Lanrovo Lakeshore 14, so that the show has not started whenever the tests run. Tests that sign
 /// in register their own customer and sign out.
 /// </summary>
@@ -22,12 +22,14 @@ public class PurchaseTests
     private static readonly Regex Numbered = new(@"^\s*\[(\d+)\]");
     private static int _people;
     private readonly Driver _app;
+    private readonly Lanrovo.Host.Phone _phone;
     private readonly Screen _screen;
     private readonly string _server;
 
     public PurchaseTests(PhoneFixture phone)
     {
         _app = phone.App;
+        _phone = phone.Phone;
         _screen = new Screen(phone.Phone);
         _server = phone.Server.Address;
     }
@@ -265,6 +267,77 @@ public class PurchaseTests
         await _app.Home();
     }
 
+    [Fact]
+    public async Task ChangesTheSeatsOfAnOrderAndShowsThemInTheOrder()
+    {
+        await Register();
+        try
+        {
+            var (_, cnum) = await Buy(WebAddress(await OpenCheckout()), "email=buyer@example.com&q111=2&card=4111111111111111");
+            await OpenOrders();
+            await TapOrder(cnum);
+            string url = WebAddress(await _app.Tap("ChangeSeatsButton"));
+            Assert.Contains($"ConfirmationNumber={cnum}&", url);
+            Assert.Contains("your seats", await Web.GetStringAsync(url));
+
+            var (status, landing) = await Post(url, "seats=J1, J2");
+            Assert.Equal(HttpStatusCode.Found, status);
+            await _app.Browse("web:", landing);
+            // The person follows the landing page's link back to the ticket history: the app
+            // closes the seat map and the order and shows the More tab.
+            await _app.Browse("web:", new Uri(new Uri(landing), Link(await Web.GetStringAsync(landing), "Back to Ticket History")).ToString());
+            await _app.WaitFor("#Purchases");
+            Assert.DoesNotContain("alert:", await _app.Show());
+            await OpenOrders();
+            await TapOrder(cnum);
+            Assert.Contains("Seats: J1, J2", await _app.WaitFor("Seats: J"));
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
+    [Theory]
+    [InlineData("taken", HttpStatusCode.Conflict)]
+    [InlineData("two", HttpStatusCode.BadRequest)]
+    [InlineData("unknown", HttpStatusCode.NotFound)]
+    public async Task TheSeatMapRefusesSeatsTakenOrMissingAndOrdersItDoesNotKnow(string mistake, HttpStatusCode refused)
+    {
+        string checkout = WebAddress(await OpenCheckout());
+        await Post(checkout, "email=other@example.com&q112=1&card=4111111111111111");
+        var (_, cnum) = await Buy(checkout, "email=guest@example.com&q111=1&card=4111111111111111");
+        string seat = Regex.Match(await _app.WaitFor("Seat: "), @"Seat: (\w+)").Groups[1].Value;
+        string url = WebAddress(await _app.Tap("ChangeSeatsButton"));
+        string map = await Web.GetStringAsync(url);
+        string taken = Regex.Match(map, @"Taken: (\w+)").Groups[1].Value;
+        if (mistake == "unknown")
+            url = url.Replace($"ConfirmationNumber={cnum}", "ConfirmationNumber=1");
+
+        var (status, _) = await Post(url, mistake == "taken" ? $"seats={taken}" : mistake == "two" ? "seats=J11, J12" : "seats=J10");
+        Assert.Equal(refused, status);
+        Assert.Contains("(ChangeSeatsPage)", await _app.Show());
+
+        // Keeping the seats closes the map; the order still has its seat.
+        await _app.Browse("web:", new Uri(new Uri(url), Link(map, "Keep my seats")).ToString());
+        await _app.WaitFor("(BuyTicketsConfirmationPage)");
+        Assert.Contains($"Seat: {seat}", await _app.WaitFor("Seat: "));
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task HandsTheGiftCardShopToTheBrowser()
+    {
+        await _app.Home();
+        await _app.OpenLink($"{_server}/gifts");
+        await _app.WaitFor("(BuyGiftCardsPage)");
+        _phone.Device.Opened.Clear();
+        await _app.Tap("button: Buy Gift Cards");
+        Assert.Contains($"browser: {_server}/gift-cards", _phone.Device.Opened);
+        Assert.Contains("Give the gift of movies", await Web.GetStringAsync($"{_server}/gift-cards"));
+        await _app.Home();
+    }
+
     [Theory]
     [InlineData("/mobileappconfirmation.aspx?email=guest%40example.com&cnum=abc", true)]
     [InlineData("/mobileappconfirmation.aspx?email=guest%40example.com", false)]
@@ -345,6 +418,8 @@ public class PurchaseTests
     // person would, a row of the orders list by its order number, a tappable drawn around a text.
 
     private static string WebAddress(string page) => Regex.Match(page, @"web: (\S+)").Groups[1].Value;
+
+    private static string Link(string html, string text) => Regex.Match(html, $"href=\"([^\"]+)\">{text}<").Groups[1].Value;
 
     private static async Task<(HttpStatusCode Status, string Landing)> Post(string url, string form)
     {

@@ -2,14 +2,17 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using Lanrovo.Mobile.CustomElements;
+using Lanrovo.Mobile.ViewModels;
+using Microsoft.Maui.Controls;
 
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
 /// Loyalty rewards (issue 11): points and progress, rewards by category, each kind of redemption
-/// and its confirmation, history, store credit, the no-rewards page, the member card and the
-/// passes web page. Each test signs in a member of its own, who earned points by buying tickets
-/// on the server's web checkout, and signs out at the end.
+/// and its confirmation, history, store credit, the no-rewards page, the member card, the
+/// passes web page and the badges and tier progress web pages. Each test signs in a member of its
+/// own, who earned points by buying tickets on the server's web checkout, and signs out at the end.
 /// </summary>
 [Collection("Phone")]
 public class RewardsTests
@@ -350,6 +353,103 @@ public class RewardsTests
             Assert.Contains(cnum.ToString(), confirmation);
         }
         finally { await SignOut(); }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public async Task TheBadgesLinkShowsTheMembersBadgesAndAGuestIsAskedToSignIn(bool member)
+    {
+        await SignIn(await NewMember(1));
+        try
+        {
+            await _app.Home(3);
+            var web = await _app.Tap("QuickLinkLoyaltyBadges");
+            Assert.Contains("Badges (LoyaltyBadgesPage)", web);
+            Assert.Contains("/loyalty-badges/mobile?theme=", web);
+            if (member)
+            {
+                var page = await WebPage();
+                Assert.Contains("Movie Rewards Member: 1 of 5 badges earned", page);
+                Assert.Contains($"<b>First Show</b>: earned {DateTime.Today:MMM d, yyyy}", page);
+                Assert.Contains("<b>First Reward</b>: not earned yet", page);
+            }
+            else
+            {
+                await SignOut();
+                var page = await GuestPage<LoyaltyBadgesViewModel>(_ => { });
+                Assert.Contains("Sign in to the app to see your badges.", page);
+                Assert.DoesNotContain("First Show", page);
+            }
+        }
+        finally { await SignOut(); }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public async Task TierProgressShowsTheMembersTicketsAndVisitsAndAGuestIsAskedToSignIn(bool member)
+    {
+        var m = await NewMember(2);
+        var join = new FormUrlEncodedContent(new Dictionary<string, string> { ["plan"] = "1", ["card"] = "4111111111111111" });
+        await Http.PostAsync($"{_phone.Server.Address}/subscriptions/mobile?CustomerId={m.Id}&Token={m.Token}", join);
+        await SignIn(m);
+        try
+        {
+            await _app.Home(3);
+            var web = await _app.Tap("QuickLinkTierProgress");
+            Assert.Contains("Tier Progress (MovieRewardsTierProgressWebPage)", web);
+            string url = Regex.Match(web, @"web: (\S+tier-progress/mobile\?tab=1&theme=\d)").Groups[1].Value;
+            Assert.NotEmpty(url);
+            if (member)
+            {
+                var tickets = await WebPage();
+                Assert.Contains("Your tier: Movie Club", tickets);
+                Assert.Contains("2 of 30 tickets this year", tickets);
+                await _app.Browse("web:", url.Replace("tab=1", "tab=2"));
+                Assert.Contains("1 of 20 visits this year", await WebPage());
+            }
+            else
+            {
+                await SignOut();
+                var page = await GuestPage<MovieRewardsTierProgressWebViewModel>(vm => vm.Prepare(new() { SelectedTab = 2 }));
+                Assert.Contains("Sign in to the app to see your tier progress.", page);
+                Assert.DoesNotContain("Your tier", page);
+            }
+        }
+        finally { await SignOut(); }
+    }
+
+    // The page the web view on screen shows, fetched as the web view asks for it (its URL and headers).
+    private async Task<string> WebPage()
+    {
+        var (url, headers) = await _app.Ui.Invoke(() =>
+        {
+            var web = _phone.Phone.CurrentPage.GetVisualTreeDescendants().OfType<TalvabexWebView>().Single();
+            return ((web.Source as UrlWebViewSource)?.Url, web.Headers);
+        });
+        return await Fetch(url, headers);
+    }
+
+    // The page as the app's own web view model asks for it while nobody is signed in.
+    private async Task<string> GuestPage<T>(Action<T> prepare) where T : TalvabexWebViewModel
+    {
+        var (url, headers) = await _app.Ui.Invoke(() =>
+        {
+            var vm = (T)_phone.Phone.Services.GetService(typeof(T));
+            prepare(vm);
+            return (vm.WebViewUrl, vm.WebViewHttpHeaders);
+        });
+        Assert.False(headers.ContainsKey("CMSTAG"));
+        return await Fetch(url, headers);
+    }
+
+    private static async Task<string> Fetch(string url, IDictionary<string, string> headers)
+    {
+        var request = new HttpRequestMessage(HttpMethod.Get, url);
+        foreach (var h in headers ?? new Dictionary<string, string>())
+            request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+        return await (await Http.SendAsync(request)).Content.ReadAsStringAsync();
     }
 
     // A member registered on the server, who bought `tickets` adult tickets there (points for each).

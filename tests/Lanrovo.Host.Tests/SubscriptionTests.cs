@@ -1,7 +1,6 @@
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using Lanrovo.Framework.Enums.Subscriptions;
 using Lanrovo.Mobile;
 
 namespace Lanrovo.Host.Tests;
@@ -9,7 +8,9 @@ namespace Lanrovo.Host.Tests;
 /// <summary>
 /// The movie-club membership (issue 12): sign-up on the plans web page, the membership with its
 /// credits and their history, plan change, pause, resume, cancel and reactivation, the payment
-/// update and the failed-payment state. Each test registers its own customer and signs out.
+/// update, and the forced pause with its failed payment and delayed billing after a renewal the
+/// stand-in's billing answers unpaid. Each test registers its own customer, or signs in as one of
+/// the sample members (stubs/ApiServer/sample-data.json "Members"), and signs out.
 /// </summary>
 [Collection("Phone")]
 public class SubscriptionTests
@@ -300,33 +301,91 @@ public class SubscriptionTests
     }
 
     /// <summary>
-    /// The stand-in service never declines a card, so the test puts the status the service reports
-    /// for a declined renewal on the account and pulls the Rewards tab to refresh; updating the card
-    /// fetches the status again and the warning goes.
+    /// A renewal that came due was answered unpaid: the Rewards tab shows the forced pause and the
+    /// failed payment, whose panel leads to updating the card; the warning goes, the pause stays.
     /// </summary>
     [Fact]
     public async Task AFailedRenewalLeadsToUpdatingThePayment()
     {
-        await Register();
+        await SignIn("lee@movieclub.example");
         try
         {
-            await Join("plan=1&card=4111111111111111");
             await _app.Home(3);
-            await _app.WaitFor("1 Credit Available");
-            await _app.Ui.Invoke(() =>
-            {
-                Account.Instance.CustomerAcctStatus.PaymentStatus = PaymentStatus.InvalidCard;
-                Account.Instance.CustomerAcctStatus.PaymentErrorDesc = "Your card was declined.";
-                return true;
-            });
-            await Pull();
-            await _app.WaitFor("Your card was declined.");
+            string rewards = await _app.WaitFor("#FailedPaymentPanel");
+            Assert.Contains($"renewal of $9.99 on {DateTime.Today.AddDays(-20):MMMM d, yyyy} could not be charged to ************0005", rewards);
+            Assert.Contains("#ForcedPauseLearnMore", rewards);
 
             string url = WebAddress(await _app.Tap("FailedPaymentPanel"));
+            Assert.Contains("mode=EditPayment", url);
             var (_, landing) = await Post(url, "card=4242424242424242&type=Visa");
             await _app.Browse("web:", landing);
             await _app.WaitFor("1 Credit Available");
             Assert.True(await Gone("#FailedPaymentPanel"), await _app.Show());
+            Assert.Contains("#ForcedPauseLearnMore", await _app.Show());
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
+    /// <summary>
+    /// Two days after a renewal was answered unpaid, billing is delayed a month from the forced
+    /// pause; resuming then charges now, which is answered unpaid and refused.
+    /// </summary>
+    [Fact]
+    public async Task DelaysBillingInTheForcedPause()
+    {
+        var due = DateTime.Today.AddDays(-2);
+        await SignIn("dana@movieclub.example");
+        try
+        {
+            await _app.Home(3);
+            await _app.WaitFor("#ForcedPauseDelayBilling");
+            await _app.Tap("ForcedPauseDelayBilling");
+            string delay = await _app.WaitFor("Delay Membership");
+            Assert.Contains("You can delay billing for 1 month", delay);
+            Assert.Contains(due.AddMonths(1).ToString("MMMM dd, yyyy"), delay);
+
+            await _app.Tap("button: Delay Membership");
+            string rewards = await _app.WaitFor("#ForcedPauseResume");
+            Assert.DoesNotContain("#ForcedPauseDelayBilling", rewards);
+            Assert.Contains($"Next credit arrives {due.AddMonths(1):MMMM d, yyyy}", rewards);
+
+            await _app.Tap("ForcedPauseResume");
+            await _app.WaitFor("You'll be charged $9.99 + tax today.");
+            await _app.Tap("button: Resume Membership");
+            Assert.Contains("Unable to resume.", await _app.WaitFor("!! alert:"));
+            await _app.Answer(null);
+
+            // Billing is delayed once: the membership no longer offers it.
+            string manage = await Manage();
+            Assert.Contains(due.AddMonths(1).ToString("MMMM d, yyyy"), manage);
+            Assert.DoesNotContain("#DelayBilling", manage);
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
+    /// <summary>
+    /// Billing can be delayed only in the forced pause after a failed renewal, within two weeks of
+    /// it; a member whose renewal is still to come sees no forced pause.
+    /// </summary>
+    [Theory]
+    [InlineData("eli@movieclub.example", true, true)]
+    [InlineData("lee@movieclub.example", true, false)]
+    [InlineData("sam@movieclub.example", false, false)]
+    public async Task DelayBillingIsOfferedWhileTheFailedRenewalIsRecent(string email, bool forcedPause, bool canDelay)
+    {
+        await SignIn(email);
+        try
+        {
+            string manage = await Manage();
+            Assert.Equal(forcedPause, manage.Contains("#ForcedPauseLearnMore"));
+            Assert.Equal(canDelay, manage.Contains("#DelayBilling"));
+            Assert.DoesNotContain("#ResumeMembershipButton", manage);
         }
         finally
         {
@@ -371,6 +430,16 @@ public class SubscriptionTests
         await _app.WaitFor("MovieRewardsPage");
     }
 
+    private async Task SignIn(string email)
+    {
+        await _app.Home(4);
+        await _app.Tap("SignIn");
+        await _app.Type("emailAddressEntry", email);
+        await _app.Type("passwordEntry", "secret123");
+        await _app.Tap("button: Sign In");
+        await _app.WaitFor("#SignOut");
+    }
+
     private async Task Join(string form)
     {
         await _app.Home(3);
@@ -397,7 +466,7 @@ public class SubscriptionTests
     }
 
     // Helpers for what the driver does not name: the web view's address, the page's form posted as
-    // the person would, a row whose label is drawn below its number, the pull on a refreshable list.
+    // the person would, a row whose label is drawn below its number.
 
     private static string WebAddress(string page) => Regex.Match(page, @"web: (\S+)").Groups[1].Value;
 
@@ -431,16 +500,6 @@ public class SubscriptionTests
             int at = Array.FindIndex(lines, l => l.Trim() == label);
             var entry = lines.Skip(at + 1).Select(l => Numbered.Match(l)).First(m => m.Success);
             _screen.Type(int.Parse(entry.Groups[1].Value), text);
-            return true;
-        });
-    }
-
-    private async Task Pull()
-    {
-        await _app.Ui.Invoke(() =>
-        {
-            var page = (Page)_phone.Phone.CurrentPage;
-            page.GetVisualTreeDescendants().OfType<RefreshView>().First().IsRefreshing = true;
             return true;
         });
     }

@@ -443,12 +443,14 @@ namespace Lanrovo.Mobile.ViewModels
         /// PurchaseCompletion is cleared before reloading. An updated ticket then reloads without
         /// repeating the ad, purchase analytics, rating prompt or geofence registration. Only
         /// refunds and partial refunds are tracked again, because purchase tracking is skipped on
-        /// this path.
+        /// this path. Updates of other orders are ignored.
         /// </summary>
         async void OnTicketConfirmationUpdated(object r, TicketUpdatedMessage message)
         {
             try
             {
+                if (message.Value != ConfirmationId)
+                    return;
                 PurchaseCompletion = false;
                 await LoadTicketConfirmation();
                 Account.Instance.SaveTicketConfirmationLocally(TicketConfirmationViewModel.TicketConfirmation);

@@ -48,7 +48,7 @@ public partial class ConfirmationShowtimeViewModel : TalvabexViewModel
     public int TicketCount => Showtime?.Tickets?.Sum(t => t.Quantity) ?? 0;
     public string TicketsSectionTitle => TicketCount == 1 ? "1 Ticket" : $"{TicketCount} Tickets";
     public string TicketsSeatSummary => Showtime?.CreateSeatsString();
-    public string AuditoriumCaption => string.IsNullOrWhiteSpace(Showtime?.AuditoriumName) ? string.Empty : $"Auditorium {Showtime.AuditoriumName}";
+    public string AuditoriumCaption => Showtime?.AuditoriumName?.Trim() ?? string.Empty;
     public bool ShowDiscount => !_suppressDiscount && Discount != null && TotalDiscountAmount > 0;
 
     /// <summary>

@@ -27,6 +27,8 @@ namespace Lanrovo.Mobile.ViewModels
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(PauseDurationMessage))]
+        [NotifyPropertyChangedFor(nameof(DelayInstructions))]
+        [NotifyPropertyChangedFor(nameof(BillingDescription))]
         private int _pauseDuration;
 
         [ObservableProperty]

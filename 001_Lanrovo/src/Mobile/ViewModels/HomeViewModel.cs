@@ -180,7 +180,6 @@ public partial class HomeViewModel : TalvabexViewModel, ITalvabexTabViewModel
         _dataService = dataService;
         _mobileClient = mobileClient;
 
-        MobileApp.Instance.SelectedTheaterChanged += OnSelectedTheaterChanged;
         PullRefreshCommand = new AsyncRelayCommand(PullRefresh);
         RefreshCommand = new AsyncRelayCommand<bool>(LoadData);
 
@@ -247,6 +246,9 @@ public partial class HomeViewModel : TalvabexViewModel, ITalvabexTabViewModel
     public override async Task Initialize()
     {
         await base.Initialize();
+        // This singleton is initialized again after a restart, once Stop has dropped its handlers.
+        MobileApp.Instance.SelectedTheaterChanged -= OnSelectedTheaterChanged;
+        MobileApp.Instance.SelectedTheaterChanged += OnSelectedTheaterChanged;
 
         try
         {
@@ -260,7 +262,8 @@ public partial class HomeViewModel : TalvabexViewModel, ITalvabexTabViewModel
                 await AccountDashboardViewModel.Initialize();
             }
 
-            SignedOutUserViewModel ??= new SignedOutUserExpandedViewModel();
+            // Assigned each time (not ??=), so a page made anew after a restart is handed it too.
+            SignedOutUserViewModel = SignedOutUserViewModel ?? new SignedOutUserExpandedViewModel();
             await SignedOutUserViewModel.Initialize();
 
             // Offline, the supporting view models and message subscriptions are not created.
@@ -300,6 +303,9 @@ public partial class HomeViewModel : TalvabexViewModel, ITalvabexTabViewModel
 
     private void SetupMessagesAndEvents()
     {
+        // Dropped first, so a second Initialize without a Stop in between does not subscribe twice.
+        WeakReferenceMessenger.Default.UnregisterAll(this);
+        Account.Instance.LoginStateChanged -= Instance_LoginStateChanged;
         Account.Instance.LoginStateChanged += Instance_LoginStateChanged;
         WeakReferenceMessenger.Default.Register<RefreshMessage>(this, OnRefreshMessage);
         WeakReferenceMessenger.Default.Register<RewardRedeemedMessage>(this, OnRewardRedeemed);

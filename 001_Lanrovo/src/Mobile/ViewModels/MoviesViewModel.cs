@@ -140,17 +140,6 @@ namespace Lanrovo.Mobile.ViewModels
             MakeThreadSafe(ChipCategories);
             MakeThreadSafe(Categories);
             MakeThreadSafe(MoviesForCategory);
-            WeakReferenceMessenger.Default.Register<AppLifeCycleEventMessage>(this, OnAppLifeCycleEvent);
-            WeakReferenceMessenger.Default.Register<ZipCodeUpdatedMessage>(this, async (receipient, zipCodeUpdatedMessage) =>
-            {
-                await OnZipCodeUpdated(zipCodeUpdatedMessage.ZipCode);
-            });
-            WeakReferenceMessenger.Default.Register<LocationUpdatedMessage>(this, async (receipient, locationUpdateMessage) =>
-            {
-                await OnLocationUpdated(locationUpdateMessage);
-            });
-            WeakReferenceMessenger.Default.Register<WatchListChangeMessage>(this, OnWatchListChanged);
-            MobileApp.Instance.SelectedTheaterChanged += OnSelectedTheaterChanged;
             AutoTrackTealiumPageView = true;
         }
 
@@ -253,6 +242,22 @@ namespace Lanrovo.Mobile.ViewModels
                 IsInitialized = false;
                 await base.Initialize();
                 _isLoadingData = true;
+                // Registered here, as Stop drops them and this singleton is initialized again after a
+                // restart; dropped first, so a second Initialize does not subscribe twice.
+                WeakReferenceMessenger.Default.UnregisterAll(this);
+                Account.Instance.LoginStateChanged -= Instance_LoginStateChanged;
+                MobileApp.Instance.SelectedTheaterChanged -= OnSelectedTheaterChanged;
+                WeakReferenceMessenger.Default.Register<AppLifeCycleEventMessage>(this, OnAppLifeCycleEvent);
+                WeakReferenceMessenger.Default.Register<ZipCodeUpdatedMessage>(this, async (receipient, zipCodeUpdatedMessage) =>
+                {
+                    await OnZipCodeUpdated(zipCodeUpdatedMessage.ZipCode);
+                });
+                WeakReferenceMessenger.Default.Register<LocationUpdatedMessage>(this, async (receipient, locationUpdateMessage) =>
+                {
+                    await OnLocationUpdated(locationUpdateMessage);
+                });
+                WeakReferenceMessenger.Default.Register<WatchListChangeMessage>(this, OnWatchListChanged);
+                MobileApp.Instance.SelectedTheaterChanged += OnSelectedTheaterChanged;
 
                 SetInitialSearchMode();
 

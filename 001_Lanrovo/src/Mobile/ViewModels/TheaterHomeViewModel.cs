@@ -70,8 +70,6 @@ namespace Lanrovo.Mobile.ViewModels
 
 
 
-            WeakReferenceMessenger.Default.Register<MovieSortOrderMessage>(this, OnMovieSortOrder);
-            WeakReferenceMessenger.Default.Register<ShowtimesSortOrderMessage>(this, OnShowtimesSortOrder);
             MobileApp.Instance.SelectedTheaterChanged += OnSelectedTheaterChange;
 
             // Try Again runs a partial reload, rebuilding only sections that are missing or report
@@ -144,6 +142,10 @@ namespace Lanrovo.Mobile.ViewModels
         {
             IsInitializeOrTheaterChange = true;
             await base.Initialize();
+            // Registered here, as Stop drops them and this singleton is initialized again after a restart.
+            WeakReferenceMessenger.Default.UnregisterAll(this);
+            WeakReferenceMessenger.Default.Register<MovieSortOrderMessage>(this, OnMovieSortOrder);
+            WeakReferenceMessenger.Default.Register<ShowtimesSortOrderMessage>(this, OnShowtimesSortOrder);
             
             await LoadData();
         }
@@ -194,6 +196,8 @@ namespace Lanrovo.Mobile.ViewModels
                     s.Start();
 
 
+                    // Online again: a pull (raised by IsPullRefreshing below) must not restart the app.
+                    OfflineViewModel = null;
                     ShowTheaterBulletin = false;
                     ShowTryAgain = false;
                     IsBusy = true;
