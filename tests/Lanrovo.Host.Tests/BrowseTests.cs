@@ -237,7 +237,10 @@ public class BrowseTests
             await _app.Tap("swipe: Remove");
             await _app.WaitFor("0 movie(s) you want to see");
             Assert.False(Lanrovo.Mobile.Account.Instance.IsMovieInWatchList(101));
-            Assert.DoesNotContain("Remove The Long Harbor", await _app.Home());
+            await _app.Home();
+            for (int i = 0; i < 25 && (await _app.Show()).Contains("Remove The Long Harbor"); i++)
+                await Task.Delay(200);
+            Assert.DoesNotContain("Remove The Long Harbor", await _app.Show());
 
             // Signing in again does not repeat that tap.
             await SignOut();

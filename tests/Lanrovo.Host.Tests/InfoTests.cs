@@ -135,13 +135,11 @@ public class InfoTests
         Assert.Contains("Lanrovo Guest Services", contact);
         Assert.Contains("button: Visit Our Website", contact);
         Assert.Contains("button: " + MobileApp.Instance.Settings.CSPhoneNumberVanity, contact);
-        // The host phone has no browser and no dialer, so the app says where to go instead.
+        // The website and the number are handed to the phone's browser and dialer.
         await _app.Tap("button: Visit Our Website");
-        await _app.WaitFor($"Please visit {_phone.Server.Address}.");
-        await _app.Answer("ok");
         await _app.Tap("button: " + MobileApp.Instance.Settings.CSPhoneNumberVanity);
-        await _app.WaitFor($"({MobileApp.Instance.Settings.CSPhoneNumber}).");
-        await _app.Answer("ok");
+        var opened = _phone.Phone.Device.Opened.TakeLast(2).ToList();
+        Assert.Equal(new[] { $"browser: {_phone.Server.Address}/", $"dialer: {MobileApp.Instance.Settings.CSPhoneNumber}" }, opened);
         await _app.Home();
     }
 

@@ -36,6 +36,9 @@ namespace Lanrovo.Mobile.ViewModels
 
         public async Task LoadWatchList()
         {
+            // Home keeps this view model across a restart, after Stop has dropped its registration.
+            if (!WeakReferenceMessenger.Default.IsRegistered<WatchListChangeMessage>(this))
+                WeakReferenceMessenger.Default.Register<WatchListChangeMessage>(this, async (r, obj) => await OnWatchListChanged(r, obj));
             try
             {
                 // A reload requested while one is running is dropped, not queued, so a change
