@@ -33,7 +33,9 @@ public class BrowseTests
         home = await _app.Show();
         Assert.Contains("#HomeLocationEnterZipCode", home);
         Assert.Contains("Featured Rewards", home);
-        Assert.Contains("Iron Meridian", home);
+        // Which movies are featured follows the picked theatre.
+        var featured = home[home.IndexOf("Featured Movies")..];
+        Assert.Contains(new[] { "Iron Meridian", "The Long Harbor", "Starfall Academy", "Rocket Raccoons", "Quiet Fields" }, featured.Contains);
     }
 
     [Theory]

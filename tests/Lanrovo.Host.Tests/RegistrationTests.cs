@@ -26,7 +26,9 @@ public class RegistrationTests
         {
             try
             {
-                _phone.Phone.Services.GetService(type);
+                // A main page resolved here is never shown: it is stopped, as the app stops a main
+                // page it replaces, so it does not go on handling the app's theatre changes.
+                (_phone.Phone.Services.GetService(type) as Lanrovo.Mobile.Views.TalvabexTabbedNavPage)?.Stop();
                 return null;
             }
             catch (Exception e)
