@@ -40,7 +40,7 @@ public sealed class HostProcess : IDisposable
         {
             await Task.Delay(200);
             if (i % 5 == 4)
-                _process.StandardInput.WriteLine("show");
+                Send("show");
         }
         Assert.True(Output.IndexOf(text, from, StringComparison.Ordinal) >= 0, $"'{text}' not shown:\n{Output}");
         return Output;
@@ -49,11 +49,19 @@ public sealed class HostProcess : IDisposable
     /// <summary>
     /// Taps the last shown element whose text holds the key.
     /// </summary>
-    public void Tap(string key)
-    {
-        var target = Regex.Matches(Output, @"\[(\d+)\][^\n]*" + Regex.Escape(key)).Last();
-        _process.StandardInput.WriteLine($"tap {target.Groups[1].Value}");
-    }
+    public void Tap(string key) => Send($"tap {Find(key)}");
+
+    /// <summary>
+    /// Types the text into the last shown element whose text holds the key.
+    /// </summary>
+    public void Type(string key, string text) => Send($"type {Find(key)} {text}");
+
+    /// <summary>
+    /// Types a command at the host's prompt.
+    /// </summary>
+    public void Send(string command) => _process.StandardInput.WriteLine(command);
+
+    private string Find(string key) => Regex.Matches(Output, @"\[(\d+)\][^\n]*" + Regex.Escape(key)).Last().Groups[1].Value;
 
     public void Dispose()
     {

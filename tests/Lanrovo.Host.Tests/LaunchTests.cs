@@ -1,12 +1,14 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Lanrovo.Mobile.Tests;
 
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Launches of the app (issue 7) that need a fresh start: with the server down and then back, with
-/// a theme already chosen, and from a tapped notification.
+/// Launches of the app (issues 7 and 18) that need a fresh start: with the server down and then
+/// back, with a theme already chosen, from a tapped notification, and with terms changed since a
+/// member agreed.
 /// </summary>
 public class LaunchTests : IClassFixture<ApiServerFixture>
 {
@@ -54,12 +56,55 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
     }
 
     [Fact]
-    public async Task ALaunchFromANotificationOpensTheNotifications()
+    public async Task ALaunchFromANotificationOpensTheNotificationsAndOneOfThem()
     {
-        using var host = new HostProcess(_server.Address, NewAppData(), "--notification", "Now showing|Iron Meridian opens Friday");
+        string data = NewAppData();
+        using (var running = new HostProcess(_server.Address, data))
+        {
+            await running.WaitFor("== ");
+            running.Send("push Snack Deal|Free refill");
+            running.Send("show");
+            await running.WaitFor("== ", running.Output.Length);
+        }
+        using var host = new HostProcess(_server.Address, data, "--notification", "Snack Deal|Free refill");
 
-        var shown = await host.WaitFor("== Notifications (NotificationsPage)");
-
+        var shown = await host.WaitFor("Free refill");
+        Assert.Contains("== Notifications (NotificationsPage)", shown);
         Assert.DoesNotContain("StartupPage", shown);
+        host.Tap("tappable VerticalStackLayout");
+        await host.WaitFor("(NotificationDetailPage)");
+    }
+
+    [Fact]
+    public async Task TermsChangedSinceAMembersAgreementAreAskedForAtStartWithoutAClose()
+    {
+        string data = Path.Combine(NewAppData(), "data.json");
+        File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/ApiServer/sample-data.json"))
+            .Replace("\"AppTermsConditionsLastModified\", \"Value\": \"2025-01-01\"", $"\"AppTermsConditionsLastModified\", \"Value\": \"{DateTime.Today:yyyy-MM-dd}\""));
+        using var server = ApiServerFixture.StartOn(0, data);
+        using var host = new HostProcess(server.Address, NewAppData());
+        await host.WaitFor("] Skip");
+        host.Tap("Skip");
+        await host.WaitFor("Featured Movies");
+
+        // A member who agreed a month ago signs in, then the app starts over (a new environment).
+        host.Send("tab 4");
+        await host.WaitFor("#SignIn");
+        host.Tap("#SignIn");
+        await host.WaitFor("#passwordEntry");
+        host.Type("#emailAddressEntry", "sam@movieclub.example");
+        host.Type("#passwordEntry", "secret123");
+        host.Tap("button: Sign In");
+        await host.WaitFor("#SignOut");
+        host.Send("testenv");
+        int from = host.Output.Length;
+        var environments = await host.WaitFor("QA 1", from);
+        host.Send("tap " + Regex.Match(environments[from..], @"\[(\d+)\] row\s+QA 1").Groups[1].Value);
+
+        var agreement = await host.WaitFor("button: I Agree", from);
+        Assert.Contains("== AgreementPage", agreement[from..]);
+        Assert.DoesNotContain("Close", agreement[from..]);
+        host.Tap("button: I Agree");
+        await host.WaitFor("Featured Movies", host.Output.Length);
     }
 }

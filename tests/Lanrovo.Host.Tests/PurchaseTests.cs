@@ -64,6 +64,23 @@ public class PurchaseTests
     }
 
     [Fact]
+    public async Task AGuestsOrderOpensItsBarcodePageAndIsListedWithTheUpcomingTickets()
+    {
+        var (_, cnum) = await Buy(WebAddress(await OpenCheckout()), "email=guest@example.com&q111=1&card=4111111111111111");
+
+        string scan = await _app.Tap("QrCode");
+        Assert.Contains("(TicketBarcodeScanPage)", scan);
+        Assert.Contains(cnum, scan);
+
+        await _app.Home();
+        await _app.Ui.Invoke(() => App.Current.NavigationService.Navigate<TransactionsViewModel, TransactionsViewModel.Parameters>(
+            new() { DisplayFilter = TransactionsViewModel.DisplayFilter.UpcomingTickets }));
+        await TapOrder(cnum);
+        await _app.WaitFor(cnum);
+        await _app.Home();
+    }
+
+    [Fact]
     public async Task AddsTheShowToACalendar()
     {
         var (_, cnum) = await Buy(WebAddress(await OpenCheckout()), "email=guest@example.com&q111=1&card=4111111111111111");

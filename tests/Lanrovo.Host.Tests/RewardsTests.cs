@@ -112,7 +112,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public async Task RedeemingAHostedRewardTakesItsPoints()
+    public async Task RedeemsAHostedRewardOpensItsPageAndReopensItsConfirmation()
     {
         var member = await NewMember(0);
         await SignIn(member);
@@ -121,9 +121,14 @@ public class RewardsTests
             await _app.Home(3);
             await _app.Tap("View All");
             await TapAt("Movie Bingo");
-            await _app.Tap("button: REDEEM");
-            await WaitUntil(async () => await Points(member) == 75);
+            await Redeem("LoyaltyHostedRewardConfirmationPage");
+            Assert.Equal(75, await Points(member));
             Assert.Single(await History(member), x => x.Contains("Movie Bingo"));
+            Assert.Contains("web: https://play.lanrovo.example/bingo", await _app.Tap("button: OPEN"));
+
+            await _app.Home(3);
+            await _app.Tap("QuickLinkYourRewards");
+            Assert.Contains("(LoyaltyHostedRewardConfirmationPage)", await TapAt("Movie Bingo"));
         }
         finally { await SignOut(); }
     }
@@ -522,13 +527,6 @@ public class RewardsTests
     {
         await _app.Tap("button: REDEEM");
         return await _app.WaitFor($"({next})");
-    }
-
-    private static async Task WaitUntil(Func<Task<bool>> done)
-    {
-        for (int i = 0; i < 50 && !await done(); i++)
-            await Task.Delay(200);
-        Assert.True(await done());
     }
 
     // Taps the numbered element on the line holding the text, or the nearest one above it (list

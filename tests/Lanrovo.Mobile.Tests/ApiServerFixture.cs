@@ -18,11 +18,11 @@ public sealed class ApiServerFixture : IDisposable
     }
 
     /// <summary>
-    /// Starts the server on the given port.
+    /// Starts the server on the given port, with the sample data or the given data file.
     /// </summary>
-    public static ApiServerFixture StartOn(int port) => new(port);
+    public static ApiServerFixture StartOn(int port, string data = null) => new(port, data);
 
-    private ApiServerFixture(int port)
+    private ApiServerFixture(int port, string data = null)
     {
         // The test output sits in tests/Lanrovo.Mobile.Tests/bin/<configuration>/net10.0/.
         var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
@@ -30,7 +30,7 @@ public sealed class ApiServerFixture : IDisposable
         string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
         string server = Path.Combine(root, "stubs", "ApiServer", "bin", configuration, "net10.0", "Lanrovo.ApiServer.dll");
 
-        _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --port {port}")
+        _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --port {port}" + (data == null ? "" : $" --data \"{data}\""))
         {
             RedirectStandardOutput = true,
             UseShellExecute = false

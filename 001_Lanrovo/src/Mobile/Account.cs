@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Lanrovo.Mobile.Common.Interfaces;
+using Lanrovo.Mobile.Extensions;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Services.Iterable;
 using Lanrovo.Mobile.Utilities;
@@ -388,12 +389,16 @@ namespace Lanrovo.Mobile
         }
 
         public async Task<MyConfirmatonMinisResponse> GetUpcomingTickets(bool includeOnline)
-            => await GetConfirmationMinisAsync(includeOnline, () => CustomerClient.UpcomingTicketsAsync(Customer.Id));
+            => await GetConfirmationMinisAsync(includeOnline, DateTime.Today, DateTime.MaxValue, () => CustomerClient.UpcomingTicketsAsync(Customer.Id));
 
         public async Task<MyConfirmatonMinisResponse> GetConfirmationMinis(DateTime startTime, DateTime endTime, bool includeOnline)
-            => await GetConfirmationMinisAsync(includeOnline, () => CustomerClient.TodayConfirmationsV2Async(Customer.Id, startTime, endTime, false));
+            => await GetConfirmationMinisAsync(includeOnline, startTime, endTime, () => CustomerClient.TodayConfirmationsV2Async(Customer.Id, startTime, endTime, false));
 
-        private async Task<MyConfirmatonMinisResponse> GetConfirmationMinisAsync(bool includeOnline, Func<Task<BaseResponse<ConfirmationMinis>>> load)
+        /// <summary>
+        /// The orders kept on this device with a showtime in the window, and with includeOnline,
+        /// when signed in, the member's orders on the service; an order on both is listed once.
+        /// </summary>
+        private async Task<MyConfirmatonMinisResponse> GetConfirmationMinisAsync(bool includeOnline, DateTime startTime, DateTime endTime, Func<Task<BaseResponse<ConfirmationMinis>>> load)
         {
             var result = new MyConfirmatonMinisResponse();
             if (includeOnline && IsLoggedIn)
@@ -403,6 +408,12 @@ namespace Lanrovo.Mobile
                 result.ConcessionConfirmationMinis = minis?.ConcessionConfirmationMinis ?? new List<ConcessionConfirmationMini>();
                 result.IncludesOnlineConfirmations = true;
             }
+            result.TicketConfirmationMinis.AddRange(GetLocalTicketConfirmations(true)
+                .Where(x => x.Showtimes.Any(s => s.StartTime >= startTime && s.StartTime <= endTime) && !result.TicketConfirmationMinis.Any(m => m.Confirmation == x.Confirmation))
+                .Select(x => x.ToTicketConfirmationMini()));
+            result.ConcessionConfirmationMinis.AddRange(GetLocalConcessionsConfirmations(true)
+                .Where(x => x.StartTime >= startTime && x.StartTime <= endTime && !result.ConcessionConfirmationMinis.Any(m => m.Confirmation == x.Confirmation))
+                .Select(x => x.ToMiniConcessionConfirmation()));
             return result;
         }
         #endregion

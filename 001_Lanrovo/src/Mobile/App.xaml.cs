@@ -142,7 +142,7 @@ namespace Lanrovo.Mobile
 			// start-up flow, including the environment setting below.
 			if (LaunchedFromNotificationReceived)
 			{
-				_navService.SetMainPage<NotificationsViewModel>(false);
+				_navService.SetMainPage<NotificationsViewModel>(true);
 				return;
 			}
 

@@ -134,7 +134,7 @@ namespace Lanrovo.Mobile
       builder.Services.AddTransient<SubscriptionChangeConfirmationPage, SubscriptionChangeConfirmationViewModel>();      
       builder.Services.AddTransient<LoyaltyAgeVerificationPage, LoyaltyAgeVerificationViewModel>();      
       builder.Services.AddTransient<LoyaltyTicketConfirmPage, LoyaltyTicketConfirmViewModel>();      
-      builder.Services.AddTransient<LoyaltyHostedRewardConfirmationPage, LoyaltyHostedRewardConfimViewModel>();      
+      builder.Services.AddTransient<LoyaltyHostedRewardConfirmationPage, LoyaltyHostedRewardConfirmationViewModel>();      
       builder.Services.AddTransient<LoyaltyHostedRewardWebviewViewModel>();      
       builder.Services.AddTransient<LoyaltyLinkPage, LoyaltyLinkViewModel>();      
       builder.Services.AddTransient<LoyaltyOnlineCodePage, LoyaltyOnlineCodeViewModel>();      

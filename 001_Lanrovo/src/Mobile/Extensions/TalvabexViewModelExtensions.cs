@@ -38,7 +38,7 @@ namespace Lanrovo.Mobile.Extensions
                     {
                         RequestedBy = viewModel.RequestedBy,
                         CompletionHandler = completionHandler
-                    });
+                    }, false);
                 }
                 return shouldPrompt;
             }

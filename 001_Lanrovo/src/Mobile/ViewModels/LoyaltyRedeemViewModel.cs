@@ -217,6 +217,11 @@ public partial class LoyaltyRedeemViewModel : LoyaltyCustomerRewardBaseViewModel
                 ShowTicketRewardCommand.Execute(null);
                 return;
             }
+            if (this.CustomerReward.Type == RewardType.HostedReward)
+            {
+                ShowHostedRewardCommand.Execute(null);
+                return;
+            }
         }
         catch (Exception ex)
         {
@@ -272,6 +277,14 @@ public partial class LoyaltyRedeemViewModel : LoyaltyCustomerRewardBaseViewModel
     {
         var args = new LoyaltyLinkViewModel.Parameters() { Reward = JsonConvert.SerializeObject(Redemption.Reward) };
         await LoyaltyLinkViewModel.Show(this, args);
+        await this.Close();
+    }
+
+    [RelayCommand]
+    async Task ShowHostedReward()
+    {
+        var args = new LoyaltyHostedRewardConfirmationViewModel.Parameters { CustomerReward = JsonConvert.SerializeObject(Redemption.Reward), InvokedFrom = InvokedFrom };
+        await Navigate<LoyaltyHostedRewardConfirmationViewModel, LoyaltyHostedRewardConfirmationViewModel.Parameters>(args);
         await this.Close();
     }
 

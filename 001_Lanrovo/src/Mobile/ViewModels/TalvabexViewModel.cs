@@ -663,8 +663,8 @@ namespace Lanrovo.Mobile.ViewModels
             => ShowCustomerReward(redemption.Reward, invokedFrom, true);
 
         /// <summary>
-        /// A redeemed online-code or link reward opens its code or link screen; every other reward
-        /// opens the redeem screen, which also shows a reward's redeemed state.
+        /// A redeemed online-code, link or hosted reward opens its code, link or confirmation screen;
+        /// every other reward opens the redeem screen, which also shows a reward's redeemed state.
         /// </summary>
         public async Task ShowCustomerReward(LoyaltyCustomerReward reward, string invokedFrom = null, bool redeemed = false)
         {
@@ -678,6 +678,9 @@ namespace Lanrovo.Mobile.ViewModels
                         return;
                     case Framework.Enums.Loyalty.RewardType.Link:
                         await LoyaltyLinkViewModel.Show(this, new LoyaltyLinkViewModel.Parameters { Reward = json, InvokedFrom = invokedFrom });
+                        return;
+                    case Framework.Enums.Loyalty.RewardType.HostedReward:
+                        await Navigate<LoyaltyHostedRewardConfirmationViewModel, LoyaltyHostedRewardConfirmationViewModel.Parameters>(new LoyaltyHostedRewardConfirmationViewModel.Parameters { CustomerReward = json, InvokedFrom = invokedFrom });
                         return;
                 }
             }

@@ -4,7 +4,7 @@ using Lanrovo.Mobile.ViewModels;
 
 namespace Lanrovo.Mobile.Views
 {
-    public partial class LoyaltyHostedRewardConfirmationPage : TalvabexContentPage<LoyaltyHostedRewardConfimViewModel>
+    public partial class LoyaltyHostedRewardConfirmationPage : TalvabexContentPage<LoyaltyHostedRewardConfirmationViewModel>
     {
         /// <summary>
         /// All content and bindings come from the XAML; the header view inherits this page's

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace Lanrovo.Mobile.ViewModels
 {
-    public partial class LoyaltyHostedRewardConfimViewModel : LoyaltyConfirmViewModel, ITalvabexViewModel<LoyaltyHostedRewardConfimViewModel.Parameters>
+    public partial class LoyaltyHostedRewardConfirmationViewModel : LoyaltyConfirmViewModel, ITalvabexViewModel<LoyaltyHostedRewardConfirmationViewModel.Parameters>
     {
         /// <summary>
         /// This hides the base member. It is false when there is no reward or when the instructions
@@ -27,7 +27,7 @@ namespace Lanrovo.Mobile.ViewModels
         /// </summary>
         public new string ExpiresCaption => base.ExpiresCaption;
 
-        public LoyaltyHostedRewardConfimViewModel() : base()
+        public LoyaltyHostedRewardConfirmationViewModel() : base()
         {
             this.AutoTrackTealiumPageView = true;
         }
@@ -62,6 +62,7 @@ namespace Lanrovo.Mobile.ViewModels
         [RelayCommand]
         private async Task PlayBingo()
         {
+            await Navigate<LoyaltyHostedRewardWebviewViewModel, LoyaltyHostedRewardWebviewViewModel.Parameters>(new LoyaltyHostedRewardWebviewViewModel.Parameters { CustomerReward = JsonConvert.SerializeObject(CustomerReward), InvokedFrom = InvokedFrom });
         }
     }
 }
