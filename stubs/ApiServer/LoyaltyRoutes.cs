@@ -176,9 +176,12 @@ public static class LoyaltyRoutes
             Api.Signed(c, id, m => Api.Ok(MiniList(m, Available(m, platform).Take(count).ToList()))));
         app.MapGet(L + "RedeemedRewardsMinified/{id}/{platform}/{count}", (HttpContext c, int id, int platform, int count) =>
             Api.Signed(c, id, m => Api.Ok(MiniList(m, Redeemed(m, platform).Take(count).ToList()))));
-        app.MapGet(L + "FeaturedRewardsMini/{id}/{platform}/{count}", (HttpContext c, int id, int platform, int count) => Api.Signed(c, id, m =>
+        // A guest (id -1, signed out) sees the featured rewards as a customer with no points or redemptions.
+        IResult Featured(Member m, int platform, int count) =>
             Api.Ok(Available(m, platform).Where(r => Store.Data.FeaturedRewardIds.Contains(r.Id)).OrderBy(r => Store.Data.FeaturedRewardIds.IndexOf(r.Id))
-                .Take(count).Select(r => Mini(m, r)).ToList())));
+                .Take(count).Select(r => Mini(m, r)).ToList());
+        app.MapGet(L + "FeaturedRewardsMini/{id}/{platform}/{count}", (HttpContext c, int id, int platform, int count) =>
+            id > 0 ? Api.Signed(c, id, m => Featured(m, platform, count)) : Featured(new Member { Profile = new Customer() }, platform, count));
         app.MapPost(L + "RedeemRewardv2/{id}/{rewardId}/{theaterId}", (HttpContext c, int id, int rewardId, int theaterId) =>
             Api.Signed(c, id, m => Api.Ok(Redeem(m, rewardId, theaterId, 1, null, null))));
         app.MapPost(L + "RedeemShippableReward", (HttpContext c) =>

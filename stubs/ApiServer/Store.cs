@@ -105,6 +105,8 @@ public class Member
     public Dictionary<int, int> Shares = new();
     public CustomerAccountStatus Club = CustomerAccountStatus.CreateDefault();
     public PlanType Plan;
+    /// <summary>A plan change waiting for the next billing date.</summary>
+    public PlanType? NextPlan;
     public DateTime? ActivatedAt;
     public List<SubscriptionCreditHistoryItem> Credits = new();
     public ChangePlanConfirmation LastPlanChange;

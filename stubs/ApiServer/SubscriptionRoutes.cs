@@ -25,6 +25,8 @@ public static class SubscriptionRoutes
         public PlanType Plan { get; set; }
         /// <summary>The next billing date in days from today; 0 or less: the renewal has come due.</summary>
         public int NextBillingInDays { get; set; }
+        /// <summary>A plan change asked for earlier, waiting for the next billing date.</summary>
+        public PlanType? NextPlan { get; set; }
     }
 
     static void AddSampleMembers()
@@ -37,7 +39,7 @@ public static class SubscriptionRoutes
             var joined = billing.AddMonths(-plan.Months);
             var m = new Member
             {
-                Password = s.Password, Plan = plan.PlanType, ActivatedAt = joined,
+                Password = s.Password, Plan = plan.PlanType, NextPlan = s.NextPlan, ActivatedAt = joined,
                 Profile = new Customer
                 {
                     Id = Store.NewId(), FirstName = s.FirstName, LastName = s.LastName, Email = s.Email, PostalCode = s.PostalCode, ProfileUpdateDate = joined,
@@ -56,15 +58,23 @@ public static class SubscriptionRoutes
     }
 
     /// <summary>
-    /// Charges an active membership's renewal once its billing date has come. The stand-in's billing
-    /// answers unpaid, so the payment fails and the membership enters the courtesy period: benefits
-    /// stay, no credits arrive, and billing may be delayed once while the failure is recent.
+    /// Charges an active membership's renewal once its billing date has come, on the plan a pending
+    /// change moves it to. The stand-in's billing answers unpaid, so the payment fails and the
+    /// membership enters the courtesy period: benefits stay, no credits arrive, and billing may be
+    /// delayed once while the failure is recent.
     /// </summary>
     static void Renew(Member m)
     {
         var club = m.Club;
+        if (club.AccountStatus != AccountStatus.Active || club.NextBillingDate > DateTime.Today) return;
+        if (m.NextPlan is PlanType next)
+        {
+            m.Plan = next;
+            m.NextPlan = null;
+            Store.SyncClub(m);
+        }
         var plan = Store.PlanOf(m);
-        if (club.AccountStatus != AccountStatus.Active || club.HasPendingPause || club.NextBillingDate > DateTime.Today || plan == null) return;
+        if (club.HasPendingPause || plan == null) return;
         club.AccountStatus = AccountStatus.CourtesyActive;
         club.PaymentStatus = PaymentStatus.InvalidCard;
         club.PaymentErrorDesc = $"Your {plan.PlanName} renewal of {plan.Price:$0.00} on {club.NextBillingDate:MMMM d, yyyy} could not be charged to {m.Card?.CardNumberMasked ?? "your card"}. Update your payment.";
@@ -80,6 +90,37 @@ public static class SubscriptionRoutes
     static string CourtesyMessage(Member m) => m.Club.AccountStatus != AccountStatus.CourtesyActive ? null : InDelay(m.Club)
         ? $"<p>Billing for your {Store.PlanOf(m)?.PlanName} membership is delayed until {m.Club.NextBillingDate:MMMM d, yyyy}. Your benefits continue; no new credits arrive until then.</p>"
         : $"<p>Your {Store.PlanOf(m)?.PlanName} membership is on hold: its renewal on {m.Club.NextBillingDate:MMMM d, yyyy} was not paid. Your benefits continue; no new credits arrive until it is.</p>";
+
+    /// <summary>The plan the next billing charges: a pending change's, else the current one.</summary>
+    static PlanData Billed(Member m) => Store.Data.Plans.FirstOrDefault(p => p.PlanType == m.NextPlan) ?? Store.PlanOf(m);
+
+    static string PendingChange(Member m) => Store.Data.Plans.FirstOrDefault(p => p.PlanType == m.NextPlan) is PlanData next
+        ? $"Your plan changes to {next.PlanName} ({next.Price:$0.00}{next.PriceLabel}) on {m.Club.NextBillingDate:MMM d, yyyy}, your next billing date." : null;
+
+    /// <summary>
+    /// Asks for another plan from the next billing date (the change waits until then), or for the
+    /// current plan, which drops a pending change.
+    /// </summary>
+    static ChangePlanConfirmation ChangePlan(Member m, PlanData plan)
+    {
+        var current = Store.PlanOf(m);
+        static ChangePlanConfirmation No(string text) => new() { Success = false, ChangePlanConfirmationHeader = "No change", ChangePlanConfirmationText = text };
+        // A membership in the courtesy period has no billing date to wait for until it is paid.
+        if (m.Club.AccountStatus != AccountStatus.Active || current == null) return No("Only an active membership can change its plan.");
+        if (plan.PlanType == m.Plan && m.NextPlan == null) return No($"You are already on {plan.PlanName}, with no change pending.");
+        m.NextPlan = plan.PlanType == m.Plan ? null : plan.PlanType;
+        return m.LastPlanChange = m.NextPlan == null
+            ? new ChangePlanConfirmation
+            {
+                Success = true, ChangePlanConfirmationHeader = "Plan change cancelled",
+                ChangePlanConfirmationText = $"You stay on {current.PlanName}; {current.Price:$0.00}{current.PriceLabel} from {m.Club.NextBillingDate:MMM d, yyyy}."
+            }
+            : new ChangePlanConfirmation
+            {
+                Success = true, ChangePlanConfirmationHeader = "Plan changed",
+                ChangePlanConfirmationText = $"You are now on {plan.PlanName} from your next billing date, {m.Club.NextBillingDate:MMM d, yyyy}: {plan.Price:$0.00}{plan.PriceLabel}. {current.PlanName} stays until then."
+            };
+    }
 
     /// <summary>A signed call on a membership brought up to date first.</summary>
     static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); return f(m); });
@@ -163,20 +204,20 @@ public static class SubscriptionRoutes
             {
                 AccountStatus = club.AccountStatus, NextBillingDate = club.NextBillingDate, NextCreditArrivalDate = club.NextBillingDate,
                 PauseStartDate = club.PauseStartDate, PauseEndDate = club.PauseEndDate, PaymentStatus = club.PaymentStatus,
-                ProgramBenefits = plan?.Benefits ?? new(), PlanName = plan?.PlanName, PriceLabel = plan?.PriceLabel, MovieClubPrice = plan?.Price ?? 0,
+                ProgramBenefits = plan?.Benefits ?? new(), PlanName = plan?.PlanName, PriceLabel = Billed(m)?.PriceLabel, MovieClubPrice = plan?.Price ?? 0,
                 ActivatedAtDate = m.ActivatedAt, CumulativeMovieClubSavings = saved, AddOnTicketAmount = Store.Data.AddOnTicketAmount,
                 PauseDuration = Store.Data.PauseMonths, BenefitsList = benefits, CurrentCustomerBenefits = benefits.Where(b => b.Program == club.Program).ToList(),
                 SubscriptionUpgradeBenefits = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClub)?.Benefits ?? new(),
                 CancelBenefitsText = club.HasSubscriptionMembership ? $"Your benefits stay until {club.NextBillingDate:MMM d, yyyy}." : null,
                 CancelCreditsText = $"You have {m.Credits.Count(x => !x.IsUsed)} unused credit(s).",
-                PendingPlanChangeToolTipMessage = m.LastPlanChange?.ChangePlanConfirmationText, CourtesyActiveMessage = CourtesyMessage(m),
+                PendingPlanChangeToolTipMessage = PendingChange(m), CourtesyActiveMessage = CourtesyMessage(m),
                 IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club)
             });
         }));
         app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(new ManageMembershipInfo
         {
             BillingPaymentType = m.Card?.CardType ?? "Card", BillingPaymentNumber = m.Card?.CardNumberMasked, BillingPaymentName = $"{m.Profile.FirstName} {m.Profile.LastName}",
-            NextBillingAmount = m.Club.IsActive ? Store.PlanOf(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
+            NextBillingAmount = m.Club.IsActive ? Billed(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
         })));
         app.MapGet(S + "SubscriptionsConfirmation/{cnum}", (HttpContext c, long cnum) => Signed(c, 0, m =>
             Store.Orders.TryGetValue(cnum, out var o) && o.Plan != null && o.CustomerId == m.Profile.Id ? Api.Ok(o.Plan) : Api.NotFound("The membership order")));
@@ -193,24 +234,12 @@ public static class SubscriptionRoutes
                     PlanType = p.PlanType, PlanName = p.PlanName, PriceLabel = p.PriceLabel, PlanPrice = p.Price.ToString("$0.00"), BasePlanPrice = p.Price,
                     IsCurrentPlan = m.Club.HasSubscriptionMembership && p.PlanType == m.Plan, SavingsAmount = Math.Max(0, monthly * p.Months - p.Price)
                 }).ToList(),
-                PendingPlanChangeToolTip = m.LastPlanChange?.ChangePlanConfirmationText,
+                PendingPlanChangeToolTip = PendingChange(m),
                 AnnualPlanRenewalRateMessage = Store.Data.Plans.FirstOrDefault(p => p.PlanType == PlanType.MovieClubAnnual) is PlanData a ? $"Renews at {a.Price:$0.00} a year." : null
             });
         }));
         app.MapGet(S + "ChangePlan/{id}/{planType}", (HttpContext c, int id, int planType) => Signed(c, id, m =>
-        {
-            var plan = Store.Data.Plans.FirstOrDefault(p => (int)p.PlanType == planType);
-            if (plan == null) return Api.NotFound("The plan");
-            if (!m.Club.IsActive || m.Plan == plan.PlanType)
-                return Api.Ok(new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No change", ChangePlanConfirmationText = "Only an active membership on another plan can change to this plan." });
-            m.Plan = plan.PlanType;
-            Store.SyncClub(m);
-            return Api.Ok(m.LastPlanChange = new ChangePlanConfirmation
-            {
-                Success = true, ChangePlanConfirmationHeader = "Plan changed",
-                ChangePlanConfirmationText = $"You are now on {plan.PlanName}; {plan.Price:$0.00}{plan.PriceLabel} from {m.Club.NextBillingDate:MMM d, yyyy}."
-            });
-        }));
+            Store.Data.Plans.FirstOrDefault(p => (int)p.PlanType == planType) is PlanData plan ? Api.Ok(ChangePlan(m, plan)) : Api.NotFound("The plan")));
         app.MapGet(S + "ChangePlanConfirmation/{id}", (HttpContext c, int id) =>
             Signed(c, id, m => Api.Ok(m.LastPlanChange ?? new ChangePlanConfirmation { Success = false, ChangePlanConfirmationHeader = "No plan change" })));
         app.MapGet(S + "GetCreditsHistory/{id}/{skip}/{take}/{desc}", (HttpContext c, int id, int skip, int take, bool desc) => Signed(c, id, m =>
@@ -226,7 +255,7 @@ public static class SubscriptionRoutes
         app.MapGet(S + "GetCreditsHistoryv2/{id}", (HttpContext c, int id) => Signed(c, id, m =>
         {
             bool expired(SubscriptionCreditHistoryItem x) => !x.IsUsed && x.DateExpire < DateTime.Now;
-            var plan = Store.PlanOf(m);
+            var plan = Billed(m);
             return Api.Ok(new CreditsHistoryv2
             {
                 CreditHistoryMessage = new Message { Title = "Your credits", Description = "Each credit is good for one ticket." },

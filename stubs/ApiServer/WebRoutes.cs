@@ -1,8 +1,9 @@
 // Stand-in for the app's web checkout (the pages its web views open on the service address: the
 // ticket seat map and seat change, food order, Movie Club sign-up/cancel/payment, refund, the gift
-// card shop) and for the marketing service Iterable (api/...). Pages are plain HTML forms; finishing
-// one lands on the URL the app's web-view pages watch for (mobileappconfirmation.aspx?email=..&cnum=..,
-// .../actioncomplete, Refund/Confirmation/.., TicketSeatMap/Mobile/seatSwap...). No money is taken.
+// card shop, the signed-out Movie Rewards page) and for the marketing service Iterable (api/...).
+// Pages are plain HTML forms; finishing one lands on the URL the app's web-view pages watch for
+// (mobileappconfirmation.aspx?email=..&cnum=.., .../actioncomplete, Refund/Confirmation/..,
+// TicketSeatMap/Mobile/seatSwap...). No money is taken.
 using System.Text;
 using Lanrovo.Framework.Enums.Subscriptions;
 using Microsoft.AspNetCore.WebUtilities;
@@ -281,6 +282,25 @@ public static class WebRoutes
         }
     }
 
+    /// <summary>
+    /// The Movie Rewards page of the signed-out Rewards tab (theme=2 is the dark theme): how points
+    /// are earned, the featured rewards and the Movie Club plans, with the two links the app's page
+    /// turns into its own screens: the sign-in link opens registration, the sign-up link the Movie
+    /// Club sign-up. A signed-in customer (customer_id and token) sees their points instead.
+    /// </summary>
+    static IResult RewardsInfo(HttpContext c)
+    {
+        var (m, error) = Who(c);
+        if (error != null) return error;
+        var featured = Store.Data.FeaturedRewardIds.Select(id => Store.Data.Rewards.FirstOrDefault(r => r.Id == id)).Where(r => r != null);
+        return Html("Movie Rewards", (Q(c, "theme") == "2" ? "<style>body{background:#000;color:#fff}a{color:#8cf}</style>" : "")
+            + $"<p>Earn {Store.Data.PointsPerDollar} points for every dollar you spend on tickets and food, and {Store.Data.SignUpBonusPoints} points when you join.</p><ul>"
+            + string.Concat(featured.Select(r => $"<li>{E(r.Name)}: {r.RequiredPoints} points</li>")) + "</ul>"
+            + (m == null ? "<p><a href=\"/membership/signin?returnurl=/subscriptions/mobile\">Join Movie Rewards, free</a></p>" : $"<p>You have {m.Points} points.</p>")
+            + "<h2>Movie Club</h2><ul>" + string.Concat(Store.Data.Plans.Select(p => $"<li>{E(p.PlanName)} {p.Price:$0.00}{E(p.PriceLabel)}: {E(string.Join(", ", p.Benefits))}</li>")) + "</ul>"
+            + (m?.Club.HasSubscriptionMembership == true ? "" : "<p><a href=\"/subscriptions/mobile?mode=SignUp&amp;scancc=1\">Join Movie Club</a></p>"));
+    }
+
     static IResult Refund(HttpContext c)
     {
         var (m, error) = Who(c);
@@ -384,6 +404,7 @@ public static class WebRoutes
             return Html(msg?.Title ?? "Seats changed", $"<p>{E(msg?.Description)}</p><p>Order {cnum}: seats {E(string.Join(", ", t.Showtimes.SelectMany(s => s.Tickets).Select(x => x.Seat).Where(x => x != null)))}</p>"
                 + "<p><a href=\"/TicketSeatMap/Mobile/seatSwapCompletePurchaseHistory\">Back to Ticket History</a> <a href=\"/TicketSeatMap/Mobile/seatSwapCompleteMovies\">Browse Movies</a></p>");
         });
+        app.MapGet("/movie-rewards-info/mobile", RewardsInfo);
         app.MapGet("/gift-cards", () => Html(Store.Data.GiftCardContent?.Title ?? "Gift Cards",
             $"<p>{E(Store.Data.GiftCardContent?.Content)}</p><p><img src=\"{E(Store.Data.GiftCardContent?.ImageUrl)}\" alt=\"Gift card designs\"></p>"));
         app.MapGet("/mobileappconfirmation.aspx", (HttpContext c) => Html("Thank you", $"<p>Confirmation {E(Q(c, "cnum"))}</p>"));
