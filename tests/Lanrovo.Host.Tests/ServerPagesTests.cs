@@ -1,0 +1,128 @@
+using System.Text.RegularExpressions;
+using Lanrovo.Mobile;
+
+namespace Lanrovo.Host.Tests;
+
+/// <summary>
+/// What screens ask the API server stand-in for (issue 19): the signed-out Rewards tab's web page
+/// and its join links, a guest's featured rewards on Home, the FAQs keyed by the category the app
+/// sends, the cast on a movie's detail, and a plan change that waits for the next billing date
+/// until Cancel Change drops it (the sample member kim@movieclub.example has one pending).
+/// </summary>
+[Collection("Phone")]
+public class ServerPagesTests
+{
+    private static readonly HttpClient Web = new();
+    private readonly PhoneFixture _phone;
+    private readonly Driver _app;
+
+    public ServerPagesTests(PhoneFixture phone)
+    {
+        _phone = phone;
+        _app = phone.App;
+    }
+
+    [Fact]
+    public async Task TheSignedOutRewardsTabShowsTheRewardsPageWhoseJoinLinkOpensRegistration()
+    {
+        await _app.Home(3);
+        string url = Regex.Match(await _app.WaitFor("(MovieRewardsInfoPage)"), @"web: (\S+)").Groups[1].Value;
+        string page = await Web.GetStringAsync(url);
+        Assert.Contains("href=\"/subscriptions/mobile?mode=SignUp&amp;scancc=1\"", page);
+
+        string join = Regex.Match(page, "href=\"(/membership/signin[^\"]*)\"").Groups[1].Value;
+        await _app.Browse("web:", _phone.Server.Address + join);
+        await _app.WaitFor("(RegisterPage)");
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task AGuestSeesTheFeaturedRewardsOnHome()
+    {
+        await _app.Home();
+        string home = await _app.WaitFor("Free Movie Ticket");
+        Assert.Matches(@"Featured Rewards\n[^\n]*\n\s*Free Movie Ticket\n[^\n]*\n\s*Free Small Popcorn", home);
+    }
+
+    [Fact]
+    public async Task TheRewardsTabsFaqListsItsQuestions()
+    {
+        await SignIn();
+        try
+        {
+            await _app.Tab(3);
+            await _app.WaitFor("] Movie Rewards FAQ");
+            await _app.Tap("Movie Rewards FAQ");
+            Assert.Contains("When do points expire?", await _app.WaitFor("How do I earn points?"));
+        }
+        finally { await SignOut(); }
+    }
+
+    [Fact]
+    public async Task AMoviesDetailShowsItsCast()
+    {
+        await _app.Home(1);
+        await _app.Tap("button: The Long Harbor");
+        await _app.WaitFor("A lighthouse keeper");
+        // The arrow below the synopsis opens the cast, release date and genre.
+        await TapNear("A lighthouse keeper", after: true);
+        Assert.Contains("Ada Quill", await _app.WaitFor("Cast\n"));
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task CancelChangeDropsAPendingPlanChange()
+    {
+        await SignIn();
+        try
+        {
+            await _app.Tap("YourAccount");
+            await _app.WaitFor("Member Management");
+            await TapNear("Member Management", after: false);
+            await _app.WaitFor("Your plan changes to Movie Club Annual");
+            await _app.Tap("SwitchMembership");
+            await _app.WaitFor("button: Cancel Change");
+            await _app.Tap("button: Cancel Change");
+            Assert.Contains("You stay on Movie Club", await _app.WaitFor("Plan change cancelled"));
+
+            await _app.Tap("Done");
+            Assert.DoesNotContain("Your plan changes", await _app.WaitFor("/month"));
+        }
+        finally { await SignOut(); }
+    }
+
+    /// <summary>
+    /// Taps the numbered element just after the text, or the one whose row the text is drawn below.
+    /// </summary>
+    private async Task TapNear(string text, bool after)
+    {
+        await _app.Show();
+        string page = await _app.Ui.Invoke(() =>
+        {
+            var screen = new Screen(_phone.Phone);
+            string shown = screen.Render();
+            int at = shown.IndexOf(text), line = shown.LastIndexOf('\n', Math.Max(0, at));
+            var targets = Regex.Matches(shown, @"\[(\d+)\]").Where(m => after ? m.Index > at : m.Index < line).ToList();
+            if (at >= 0 && targets.Count > 0)
+                screen.Tap(int.Parse((after ? targets[0] : targets[^1]).Groups[1].Value));
+            return shown;
+        });
+        Assert.True(page.Contains(text), $"no '{text}' on the page:\n{page}");
+    }
+
+    private async Task SignIn()
+    {
+        await _app.Home(4);
+        await _app.Tap("SignIn");
+        await _app.Type("emailAddressEntry", "kim@movieclub.example");
+        await _app.Type("passwordEntry", "secret123");
+        await _app.Tap("button: Sign In");
+        await _app.WaitFor("#SignOut");
+    }
+
+    private async Task SignOut()
+    {
+        await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
+        await _app.Home();
+    }
+}
