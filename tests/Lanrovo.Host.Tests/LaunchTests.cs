@@ -89,8 +89,8 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
 
         // A member who agreed a month ago signs in, then the app starts over (a new environment).
         host.Send("tab 4");
-        await host.WaitFor("#SignIn");
-        host.Tap("#SignIn");
+        await host.WaitFor("#SignIn button", host.Output.Length);
+        host.Tap("#SignIn button");
         await host.WaitFor("#passwordEntry");
         host.Type("#emailAddressEntry", "sam@movieclub.example");
         host.Type("#passwordEntry", "secret123");
