@@ -23,15 +23,16 @@ public sealed class Screen
     /// Marks the window's pages as shown on the phone, as their platform handlers would; a page
     /// keeps its alerts waiting until then.
     /// </summary>
-    private static void Enable(Page page)
+    private static void Enable(Page page, HashSet<Page> seen = null)
     {
-        if (page == null)
+        // Every page reached is walked, enabled or not: a page pushed inside an open modal flow
+        // sits below pages enabled before it came.
+        if (page == null || !(seen ??= new()).Add(page))
             return;
         if (!page.IsPlatformEnabled())
             PlatformEnabled.SetValue(page, true);
         foreach (var child in page.Navigation.ModalStack.Concat(page.Navigation.NavigationStack).Concat((page as IPageContainer<Page>) is { } c ? new[] { c.CurrentPage } : Array.Empty<Page>()).Concat((page as TabbedPage)?.Children ?? Enumerable.Empty<Page>()).Where(p => p != page).Distinct().ToList())
-            if (!child.IsPlatformEnabled())
-                Enable(child);
+            Enable(child, seen);
     }
 
     public string Render()

@@ -88,6 +88,10 @@ public class PurchaseTests
         string choose = await _app.Tap("AddToCalendar");
         if (choose.Contains("(SelectCalendarPage)"))
         {
+            // With none ticked, the page inside the purchase flow says so in an alert.
+            await _app.Tap("Select Calendar");
+            Assert.Contains("!! alert: Attention - You must select one calendar to continue.", await _app.WaitFor("!! alert"));
+            await _app.Answer("ok");
             await _app.Tap("CheckBox");
             await _app.Tap("Select Calendar");
         }
