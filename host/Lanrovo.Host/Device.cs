@@ -6,18 +6,20 @@ namespace Lanrovo.Host;
 
 /// <summary>
 /// The phone's device services that MAUI's platform-neutral build leaves unimplemented: an Android
-/// phone with internet and no location fix, secure storage in memory, and app files and
-/// preferences under the app's data folder, so they outlast a restart as on a phone. What the app
-/// hands to other apps (browser, maps, dialer, mail, share sheet) is written out and kept in Opened.
+/// phone with internet, its position from LANROVO_LOCATION ("latitude,longitude"; by default the
+/// Chicago Loop, near the sample theatres), and app files, preferences and secure storage under the
+/// app's data folder, so they outlast a restart as on a phone. What the app hands to other apps
+/// (browser, maps, dialer, mail, share sheet, app store) is written out and kept in Opened.
 /// </summary>
 public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, IConnectivity, IDeviceDisplay, ISecureStorage, IGeolocation,
-    IBrowser, IMap, IPhoneDialer, IEmail, IShare
+    IBrowser, IMap, IPhoneDialer, IEmail, IShare, ILauncher, IHapticFeedback
 {
     public ConcurrentQueue<string> Opened { get; } = new();
 
     private readonly ConcurrentDictionary<string, string> _preferences;
     private readonly string _preferencesFile;
-    private readonly ConcurrentDictionary<string, string> _secure = new();
+    private readonly ConcurrentDictionary<string, string> _secure;
+    private readonly string _secureFile;
 
     public Device(string appDataDirectory)
     {
@@ -27,6 +29,10 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         _preferencesFile = Path.Combine(appDataDirectory, "preferences.json");
         _preferences = new(File.Exists(_preferencesFile)
             ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_preferencesFile))
+            : new Dictionary<string, string>());
+        _secureFile = Path.Combine(appDataDirectory, "secure-storage.json");
+        _secure = new(File.Exists(_secureFile)
+            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_secureFile))
             : new Dictionary<string, string>());
     }
 
@@ -44,7 +50,7 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         SetCurrent(typeof(Preferences), "SetDefault", this);
         SetCurrent(typeof(SecureStorage), "SetDefault", this);
         SetCurrent(typeof(Geolocation), "SetDefault", this);
-        foreach (var type in new[] { typeof(Browser), typeof(Map), typeof(PhoneDialer), typeof(Email), typeof(Share) })
+        foreach (var type in new[] { typeof(Browser), typeof(Map), typeof(PhoneDialer), typeof(Email), typeof(Share), typeof(Launcher), typeof(HapticFeedback) })
             SetCurrent(type, "SetDefault", this);
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)
             .Invoke(null, new object[] { (Func<bool>)(() => !dispatcher.IsDispatchRequired), (Action<Action>)(action => dispatcher.Dispatch(action)) });
@@ -113,6 +119,11 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         lock (_preferences)
             File.WriteAllText(_preferencesFile, System.Text.Json.JsonSerializer.Serialize(_preferences));
     }
+    private void SaveSecure()
+    {
+        lock (_secure)
+            File.WriteAllText(_secureFile, System.Text.Json.JsonSerializer.Serialize(_secure));
+    }
 
     // Network and display
     public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
@@ -127,16 +138,31 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
     public Task SetAsync(string key, string value)
     {
         _secure[key] = value;
+        SaveSecure();
         return Task.CompletedTask;
     }
-    bool ISecureStorage.Remove(string key) => _secure.TryRemove(key, out _);
-    public void RemoveAll() => _secure.Clear();
+    bool ISecureStorage.Remove(string key)
+    {
+        bool removed = _secure.TryRemove(key, out _);
+        SaveSecure();
+        return removed;
+    }
+    public void RemoveAll()
+    {
+        _secure.Clear();
+        SaveSecure();
+    }
 
-    // Location: the host has no fix.
-    public Task<Location> GetLastKnownLocationAsync() => Task.FromResult<Location>(null);
-    public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult<Location>(null);
+    // Location: the set position.
+    private static Location Position()
+    {
+        var parts = (Environment.GetEnvironmentVariable("LANROVO_LOCATION") ?? "41.8819,-87.6278").Split(',');
+        return new Location(double.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture), double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)) { Timestamp = DateTimeOffset.Now };
+    }
+    public Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Position());
+    public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult(Position());
     public bool IsListeningForeground => false;
-    public bool IsEnabled => false;
+    public bool IsEnabled => true;
     public event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged { add { } remove { } }
     public event EventHandler<GeolocationListeningFailedEventArgs> ListeningFailed { add { } remove { } }
     public Task<bool> StartListeningForegroundAsync(GeolocationListeningRequest request) => Task.FromResult(false);
@@ -161,4 +187,11 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
     public Task RequestAsync(ShareTextRequest request) => Report($"share: {request.Title} {request.Text} {request.Uri}".TrimEnd());
     public Task RequestAsync(ShareFileRequest request) => Report($"share: {request.Title} {request.File?.FileName}");
     public Task RequestAsync(ShareMultipleFilesRequest request) => Report($"share: {request.Title} {request.Files?.Count} files");
+    public Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(true);
+    public Task<bool> OpenAsync(Uri uri) => Report($"open: {uri.OriginalString}");
+    public Task<bool> OpenAsync(OpenFileRequest request) => Report($"open: {request.File?.FullPath}");
+    public Task<bool> TryOpenAsync(Uri uri) => Report($"open: {uri.OriginalString}");
+
+    // The phone's vibration motor: the host has none.
+    public void Perform(HapticFeedbackType type) { }
 }

@@ -1,5 +1,6 @@
 using Lanrovo.Mobile;
 using Lanrovo.Mobile.Platforms;
+using Microsoft.Maui.Animations;
 using Microsoft.Maui.Dispatching;
 
 namespace Lanrovo.Host;
@@ -30,6 +31,9 @@ public sealed class Phone : IPlatformApplication
         IPlatformApplication.Current = this;
         App = (Application)Services.GetRequiredService<IApplication>();
         Window = (Window)((IApplication)App).CreateWindow(new ActivationState(new MauiContext(Services)));
+        var handler = new WindowPart();
+        handler.SetMauiContext(new MauiContext(new WindowServices(Services, new AnimationManager(new FrameTicker(dispatcher)))));
+        Window.Handler = handler;
         Alerts = Alerts.Attach(Window);
         // The platform creates the activity before the app's window comes up, and hands it the
         // intent it was launched with (a tapped notification's, say).
@@ -146,4 +150,51 @@ public sealed class FontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSize
         NamedSize.Header => 34,
         _ => 16
     };
+}
+
+/// <summary>
+/// The window's handler: it carries the window's services (the animation manager among them) to
+/// the pages in the window, as the phone's window does.
+/// </summary>
+public sealed class WindowPart : Microsoft.Maui.Handlers.ElementHandler<IWindow, object>
+{
+    public WindowPart() : base(new PropertyMapper<IWindow, WindowPart>()) { }
+
+    protected override object CreatePlatformElement() => new();
+}
+
+/// <summary>
+/// The window's services: the app's, with the window's own animation manager.
+/// </summary>
+public sealed class WindowServices(IServiceProvider app, IAnimationManager animations) : IServiceProvider
+{
+    public object GetService(Type serviceType) => serviceType == typeof(IAnimationManager) ? animations : app.GetService(serviceType);
+}
+
+/// <summary>
+/// The phone's frame clock: each frame of the running animations is run on the UI thread, as the
+/// phone's display clock runs it.
+/// </summary>
+public sealed class FrameTicker : ITicker
+{
+    private readonly IDispatcherTimer _timer;
+
+    public FrameTicker(HostDispatcher dispatcher)
+    {
+        _timer = dispatcher.CreateTimer();
+        _timer.Tick += (_, _) => Fire?.Invoke();
+    }
+
+    public bool IsRunning => _timer.IsRunning;
+    public bool SystemEnabled => true;
+    public int MaxFps { get; set; } = 60;
+    public Action Fire { get; set; }
+
+    public void Start()
+    {
+        _timer.Interval = TimeSpan.FromMilliseconds(1000.0 / MaxFps);
+        _timer.Start();
+    }
+
+    public void Stop() => _timer.Stop();
 }

@@ -1,5 +1,6 @@
 // Stand-in for Plugin.Maui.AppRating (not served by NuGet here): the members this app calls, written
-// from its callers. An app-store service: it records each request to rate the app and opens nothing.
+// from its callers. An app-store service: it records each request to rate the app and, as the plugin
+// does on Android, hands the app's store listing to the phone.
 using System.Collections.Concurrent;
 
 namespace Plugin.Maui.AppRating
@@ -21,7 +22,7 @@ namespace Plugin.Maui.AppRating
         public Task PerformRatingOnStoreAsync(string packageName, string applicationId, string productId)
         {
             Requests.Enqueue(packageName);
-            return Task.CompletedTask;
+            return Microsoft.Maui.ApplicationModel.Launcher.Default.OpenAsync(new Uri($"market://details?id={packageName}"));
         }
     }
 }
