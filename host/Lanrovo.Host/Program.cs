@@ -2,7 +2,7 @@ using Lanrovo.Host;
 
 // Stands in for the phone: launches the app and shows its current page as text. A person acts on
 // the numbered elements with typed commands.
-const string Help = "commands: tap N | type N TEXT | web N URL | tab N | back | link URL | testenv | push TITLE|MESSAGE | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
+const string Help = "commands: tap N | hold N | swipe N next|back | type N TEXT | web N URL | tab N | back | link URL | testenv | push TITLE|MESSAGE | ok | cancel | choose TEXT | answer TEXT | show | help | quit";
 
 // --notification "TITLE|MESSAGE": the app is launched by tapping a notification.
 var launch = args.Length == 2 && args[0] == "--notification" ? args[1].Split('|', 2) : null;
@@ -32,6 +32,12 @@ while (Console.ReadLine() is string line)
                 break;
             case "tap":
                 await ui.Invoke(() => { screen.Tap(int.Parse(words[1])); return true; });
+                break;
+            case "hold":
+                await ui.Invoke(() => screen.Hold(int.Parse(words[1])));
+                break;
+            case "swipe":
+                await ui.Invoke(() => { screen.Swipe(int.Parse(words[1]), words.ElementAtOrDefault(2) != "back"); return true; });
                 break;
             case "type":
                 await ui.Invoke(() => { screen.Type(int.Parse(words[1]), words.Length > 2 ? words[2] : ""); return true; });

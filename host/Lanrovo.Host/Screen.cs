@@ -6,7 +6,8 @@ namespace Lanrovo.Host;
 
 /// <summary>
 /// The phone's screen as text: the current page's title and its visible labels, buttons, entries,
-/// switches, tappable views and list items, the ones a person can act on numbered in order.
+/// switches, pickers, carousels, tappable views and list items (with their headers and footers),
+/// the ones a person can act on numbered in order.
 /// </summary>
 public sealed class Screen
 {
@@ -70,14 +71,19 @@ public sealed class Screen
 
         if (element is ItemsView items)
         {
-            foreach (var part in new[] { items is StructuredItemsView s ? s.Header : null }.OfType<Element>())
+            var structured = items as StructuredItemsView;
+            foreach (var part in Attached(items, structured?.Header))
                 Walk(part, text, depth + 1);
             foreach (var item in Items(items.ItemsSource, items.ItemTemplate, items))
                 Walk(item, text, depth + 1);
+            foreach (var part in Attached(items, structured?.Footer))
+                Walk(part, text, depth + 1);
             return;
         }
         if (element is ListView list)
         {
+            foreach (var part in Attached(list, list.Header))
+                Walk(part, text, depth + 1);
             // A list view's rows are tapped as a whole.
             foreach (var item in Items(list.ItemsSource, list.ItemTemplate, list))
             {
@@ -85,6 +91,8 @@ public sealed class Screen
                 text.Append(' ', depth + 1).AppendLine($"[{_targets.Count}] row");
                 Walk(item, text, depth + 1);
             }
+            foreach (var part in Attached(list, list.Footer))
+                Walk(part, text, depth + 1);
             return;
         }
         if (element is SwipeView swipe)
@@ -98,6 +106,19 @@ public sealed class Screen
     }
 
     private readonly Dictionary<int, SwipeItem> _swipes = new();
+
+    /// <summary>
+    /// A list's header or footer view, made the list's child as the phone's list handler does, so
+    /// it takes the list's binding context.
+    /// </summary>
+    private static IEnumerable<Element> Attached(Element list, object part)
+    {
+        if (part is not View view)
+            yield break;
+        if (view.Parent == null)
+            list.AddLogicalChild(view);
+        yield return view;
+    }
 
     private string Number(SwipeView swipe, SwipeItem action)
     {
@@ -125,6 +146,8 @@ public sealed class Screen
         Switch toggle => $"{Number(toggle)} switch: {(toggle.IsToggled ? "on" : "off")}",
         CheckBox box => $"{Number(box)} check box: {(box.IsChecked ? "checked" : "unchecked")}",
         Picker picker => $"{Number(picker)} picker: {picker.SelectedItem} of {string.Join(", ", picker.Items)}",
+        DatePicker date => $"{Number(date)} date: {date.Date?.ToString(date.Format)}",
+        CarouselView carousel => $"{Number(carousel)} carousel: item {carousel.Position + 1} of {carousel.ItemsSource?.Cast<object>().Count()}",
         WebView web => $"{Number(web)} web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.BaseUrl}{PageText(web.Source as HtmlWebViewSource)}",
         Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()) =>
             (Tappable(label) ? Number(label) + " " : "") + (label.Text ?? string.Concat(label.FormattedText.Spans.Select(s => s.Text))),
@@ -133,6 +156,42 @@ public sealed class Screen
     };
 
     private static bool Tappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+    /// <summary>
+    /// Swipes numbered carousel n to its next (or previous) item as a finger does: the carousel
+    /// moves one position, past either end only when it loops.
+    /// </summary>
+    public void Swipe(int n, bool next)
+    {
+        var carousel = (CarouselView)_targets[n - 1];
+        var items = carousel.ItemsSource.Cast<object>().ToList();
+        int position = carousel.Position + (next ? 1 : -1);
+        if (carousel.Loop)
+            position = (position + items.Count) % items.Count;
+        if (position < 0 || position >= items.Count)
+            return;
+        carousel.Position = position;
+        carousel.CurrentItem = items[position];
+    }
+
+    /// <summary>
+    /// Holds a finger on numbered view n for a second, then lifts it: its pointer recognizers see
+    /// the press and the release, as a long press on the phone.
+    /// </summary>
+    public async Task Hold(int n)
+    {
+        var view = (View)_targets[n - 1];
+        var pointers = view.GestureRecognizers.OfType<PointerGestureRecognizer>().ToList();
+        foreach (var pointer in pointers)
+            Send(pointer, "SendPointerPressed", view);
+        await Task.Delay(1000);
+        foreach (var pointer in pointers)
+            Send(pointer, "SendPointerReleased", view);
+    }
+
+    private static void Send(PointerGestureRecognizer pointer, string name, View view) =>
+        typeof(PointerGestureRecognizer).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(pointer, new object[] { view, null, null, ButtonsMask.Primary });
 
     /// <summary>
     /// A list's items, each drawn from its template with the item as its binding context; picking
@@ -221,7 +280,8 @@ public sealed class Screen
     }
 
     /// <summary>
-    /// Types into numbered entry n and completes it, as the keyboard's return key does.
+    /// Types into numbered entry n and completes it, as the keyboard's return key does; a date
+    /// picker takes the date typed (as 1990-05-17 or 05/17/1990).
     /// </summary>
     public void Type(int n, string text)
     {
@@ -236,6 +296,9 @@ public sealed class Screen
                 break;
             case Picker picker:
                 picker.SelectedItem = picker.Items.FirstOrDefault(i => i.Equals(text, StringComparison.OrdinalIgnoreCase));
+                break;
+            case DatePicker date:
+                date.Date = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
                 break;
         }
     }
