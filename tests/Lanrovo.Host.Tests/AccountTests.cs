@@ -247,10 +247,14 @@ public class AccountTests : IDisposable
         await TypeAt("Phone Number", "312-555-0146");
         await TypeAt("First Name", "Anna");
         await TypeAt("Gender", "Female");
+        await TypeAt("Birthday", "1990-05-17");
         await _app.Tap("SaveProfileButton");
         var info = await _app.WaitFor("Anna Lee");
         Assert.Contains("3125550146\n60614", info);
-        Assert.Equal(2, (await Api("GET", $"Base/Customer/Details/{m.Id}", token: m.Token)).GetProperty("Gender").GetInt32());
+        var details = await Api("GET", $"Base/Customer/Details/{m.Id}", token: m.Token);
+        Assert.Equal(2, details.GetProperty("Gender").GetInt32());
+        // Only the month and day are kept (in the year 1904).
+        Assert.StartsWith("1904-05-17", details.GetProperty("BirthDate").GetString());
     }
 
     [Fact]
@@ -535,7 +539,7 @@ public class AccountTests : IDisposable
     // starts with it).
     private Task<string> TypeAt(string label, string text) => Act(label,
         lines => lines.Skip(Array.FindIndex(lines, l => l.Trim() == label || l.Trim().StartsWith(label)) + 1)
-            .Where(l => Regex.IsMatch(l, @"\] (#\S+ )?(entry|picker)")), n => _screen.Type(n, text));
+            .Where(l => Regex.IsMatch(l, @"\] (#\S+ )?(entry|picker|date)")), n => _screen.Type(n, text));
 
     private async Task<string> Act(string text, Func<string[], IEnumerable<string>> candidates, Action<int> act)
     {

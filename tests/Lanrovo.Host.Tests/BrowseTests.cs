@@ -129,7 +129,7 @@ public class BrowseTests
         var page = await PickTheatre("60601", "Lanrovo Lakeshore 14");
         Assert.DoesNotContain("Starfall Academy", page[page.IndexOf("#6 tappable")..]);
 
-        await _app.Tap("5");
+        await _app.Tap(Driver.DateTab(5));
         page = await _app.WaitFor("Starfall Academy");
         Assert.Contains("Lanrovo XD", page[page.IndexOf("Starfall Academy")..]);
         await TapNear("Lanrovo XD", after: false, from: "Starfall Academy");
@@ -325,7 +325,7 @@ public class BrowseTests
     public async Task AShowtimeBoughtGoesIntoTheCalendarOnce()
     {
         await PickTheatre("60201", "Lanrovo Evanston 12");
-        await _app.Tap("1");
+        await _app.Tap(Driver.DateTab(1));
         await _app.WaitFor("9:30");
         await TapNear("9:30", after: false);
         var page = await _app.WaitFor("web: ");
@@ -340,14 +340,11 @@ public class BrowseTests
         var store = _phone.Phone.Services.GetRequiredService<ICalendarStore>();
         var start = DateTime.Today.AddDays(1).AddHours(21).AddMinutes(30);
         async Task<int> Saved() => (await store.GetEvents("1", start.AddMinutes(-1), start.AddMinutes(1))).Count(e => e.Title == "The Long Harbor");
-        // No calendar ticked: the page stays and nothing is saved. (Its alert stays hidden on this
-        // host while pages pushed inside a modal flow are not marked shown.)
-        page = await _app.Tap("Select Calendar");
-        if (page.Contains("!! alert"))
-        {
-            Assert.Contains("You must select one calendar to continue.", page);
-            page = await _app.Answer("ok");
-        }
+        // No calendar ticked: the page, inside the purchase flow, says so in an alert, stays, and
+        // nothing is saved.
+        await _app.Tap("Select Calendar");
+        Assert.Contains("!! alert: Attention - You must select one calendar to continue.", await _app.WaitFor("!! alert"));
+        page = await _app.Answer("ok");
         Assert.Contains("(SelectCalendarPage)", page);
         Assert.Equal(0, await Saved());
 
@@ -366,7 +363,7 @@ public class BrowseTests
     public async Task AShowtimeShareListsTheTimesOfTheChosenDay()
     {
         await PickTheatre("60201", "Lanrovo Evanston 12");
-        await _app.Tap("1");
+        await _app.Tap(Driver.DateTab(1));
         await _app.WaitFor("9:30");
         await _app.Tap("ShareShowtimeItemTemplate");
         var page = await _app.WaitFor("Share Showtimes");
@@ -438,6 +435,33 @@ public class BrowseTests
             await _app.Ui.Invoke(() => MobileApp.Instance.AppEnvironment = AppEnvironments.ProductionRelease);
             await _app.Home();
         }
+    }
+
+    [Fact]
+    public async Task ATheatresInfoExpandsAndItsArrowTurns()
+    {
+        await PickTheatre("60601", "Lanrovo Lakeshore 14");
+        int errors = _phone.Phone.Dispatcher.Errors.Count;
+
+        await TapNear("Fourteen screens by the lake.", after: true);
+
+        await _app.WaitFor("312-555-0101");
+        await Until(() => _screen.Targets.OfType<Image>().Any(arrow => arrow.Rotation == 180));
+        Assert.Equal(errors, _phone.Phone.Dispatcher.Errors.Count);
+        await TapNear("Fourteen screens by the lake.", after: true);
+    }
+
+    [Fact]
+    public async Task ALongPressOnAFeaturedMovieOpensItsInfo()
+    {
+        await _app.Home();
+        await _app.WaitFor("Featured Movies");
+
+        await _app.Hold("tappable CachedImage");
+
+        var info = await _app.WaitFor("(MovieInfoPopUpPage)");
+        Assert.Contains("#PopupLearnMore", info);
+        await _app.Home();
     }
 
     // Theatres near a ZIP code, from the Theatres tab (or its Change Theatre list).

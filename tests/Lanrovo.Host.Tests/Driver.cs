@@ -55,6 +55,12 @@ public sealed class Driver
     public HostDispatcher Ui => _phone.Dispatcher;
 
     /// <summary>
+    /// The AutomationId of the date tab for the day so many days from today. Before 6 AM the app
+    /// counts the day before as today and lists it first.
+    /// </summary>
+    public static string DateTab(int days) => (DateTime.Now.Hour < 6 ? days + 1 : days).ToString();
+
+    /// <summary>
     /// The page as text once it stops changing.
     /// </summary>
     public async Task<string> Show()
@@ -97,6 +103,13 @@ public sealed class Driver
     {
         int n = await Find(key);
         await Ui.Invoke(() => { _screen.Tap(n); return true; });
+        return await Show();
+    }
+
+    public async Task<string> Hold(string key)
+    {
+        int n = await Find(key);
+        await Ui.Invoke(() => _screen.Hold(n));
         return await Show();
     }
 

@@ -47,9 +47,9 @@ public sealed class HostProcess : IDisposable
     }
 
     /// <summary>
-    /// Taps the last shown element whose text holds the key.
+    /// Taps (or swipes, holds) the last shown element whose text holds the key.
     /// </summary>
-    public void Tap(string key) => Send($"tap {Find(key)}");
+    public void Tap(string key, string command = "tap") => Send($"{command} {Find(key)}");
 
     /// <summary>
     /// Types the text into the last shown element whose text holds the key.

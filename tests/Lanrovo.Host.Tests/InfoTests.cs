@@ -339,6 +339,9 @@ public class InfoTests
         Assert.Contains("(NewVersionPage)", shown);
         Assert.Contains("button: Update Now", shown);
         Assert.DoesNotContain("tabs:", shown);
+        // The phone is handed the app's store listing.
+        host.Tap("button: Update Now");
+        await host.WaitFor("[device] open: market://details?id=com.lanrovo.mobile");
     }
 
     [Fact]
@@ -347,13 +350,28 @@ public class InfoTests
         string data = AppData(null);
         using (var first = new HostProcess(_phone.Server.Address, data))
         {
-            var cards = await first.WaitFor("[2] Skip");
+            var cards = await first.WaitFor("] Skip");
             Assert.Contains("Quick Access at the Theatre", cards);
             first.Tap("Skip");
             await first.WaitFor("tabs: *0 Home", cards.Length);
         }
         using var second = new HostProcess(_phone.Server.Address, data);
         Assert.DoesNotContain("FlashCardsPage", await second.WaitFor("tabs: *0 Home"));
+    }
+
+    [Fact]
+    public async Task SwipingToTheLastFlashCardShowsGotItWhichGoesHome()
+    {
+        using var host = new HostProcess(_phone.Server.Address, AppData(null));
+        await host.WaitFor("carousel: item 1 of 4");
+        for (int card = 2; card <= 4; card++)
+        {
+            host.Tap("carousel:", "swipe");
+            await host.WaitFor($"carousel: item {card} of 4");
+        }
+
+        host.Tap("button: Got It");
+        await host.WaitFor("tabs: *0 Home");
     }
 
     // Helpers

@@ -6,9 +6,9 @@ using Lanrovo.Mobile.Tests;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Launches of the app (issues 7 and 18) that need a fresh start: with the server down and then
-/// back, with a theme already chosen, from a tapped notification, and with terms changed since a
-/// member agreed.
+/// Launches of the app (issues 7, 18 and 20) that need a fresh start: with the server down and then
+/// back, with a theme already chosen, from a tapped notification, with terms changed since a
+/// member agreed, after a restart with a member signed in, and with the phone's position.
 /// </summary>
 public class LaunchTests : IClassFixture<ApiServerFixture>
 {
@@ -88,14 +88,7 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
         await host.WaitFor("Featured Movies");
 
         // A member who agreed a month ago signs in, then the app starts over (a new environment).
-        host.Send("tab 4");
-        await host.WaitFor("#SignIn button", host.Output.Length);
-        host.Tap("#SignIn button");
-        await host.WaitFor("#passwordEntry");
-        host.Type("#emailAddressEntry", "sam@movieclub.example");
-        host.Type("#passwordEntry", "secret123");
-        host.Tap("button: Sign In");
-        await host.WaitFor("#SignOut");
+        await SignIn(host, "sam@movieclub.example");
         host.Send("testenv");
         int from = host.Output.Length;
         var environments = await host.WaitFor("QA 1", from);
@@ -106,5 +99,56 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
         Assert.DoesNotContain("Close", agreement[from..]);
         host.Tap("button: I Agree");
         await host.WaitFor("Featured Movies", host.Output.Length);
+    }
+
+    [Fact]
+    public async Task AMemberSignedInBeforeARestartIsStillSignedInAfterIt()
+    {
+        string data = NewAppData();
+        using (var first = new HostProcess(_server.Address, data))
+        {
+            await first.WaitFor("] Skip");
+            first.Tap("Skip");
+            await first.WaitFor("Featured Movies");
+            await SignIn(first, "dana@movieclub.example");
+        }
+        using var host = new HostProcess(_server.Address, data);
+        await host.WaitFor("Featured Movies");
+
+        host.Send("tab 4");
+        Assert.DoesNotContain("#SignIn button", (await host.WaitFor("#SignOut button"))[^400..]);
+    }
+
+    [Fact]
+    public async Task UseMyLocationListsTheTheatresNearThePhone()
+    {
+        using var host = new HostProcess(_server.Address, NewAppData());
+        await host.WaitFor("] Skip");
+        host.Tap("Skip");
+        await host.WaitFor("Featured Movies");
+        int tab = host.Output.Length;
+        host.Send("tab 2");
+        await host.WaitFor("(TheatersPage)", tab);
+        await host.WaitFor("#NearbyUseMyLocation", host.Output.LastIndexOf("(TheatersPage)"));
+
+        int from = host.Output.Length;
+        host.Tap("#NearbyUseMyLocation");
+
+        var list = (await host.WaitFor("button: Lanrovo Evanston 12\n", from))[from..];
+        list = list[list.LastIndexOf("Theatres Near You\n")..];
+        Assert.InRange(list.IndexOf("button: Lanrovo Lakeshore 14\n"), 0, list.IndexOf("button: Lanrovo Evanston 12\n"));
+        Assert.DoesNotContain("Lanrovo Dallas North 16", list);
+    }
+
+    private static async Task SignIn(HostProcess host, string email)
+    {
+        host.Send("tab 4");
+        await host.WaitFor("#SignIn button", host.Output.Length);
+        host.Tap("#SignIn button");
+        await host.WaitFor("#passwordEntry");
+        host.Type("#emailAddressEntry", email);
+        host.Type("#passwordEntry", "secret123");
+        host.Tap("button: Sign In");
+        await host.WaitFor("#SignOut");
     }
 }

@@ -88,10 +88,6 @@ public class PurchaseTests
         string choose = await _app.Tap("AddToCalendar");
         if (choose.Contains("(SelectCalendarPage)"))
         {
-            // With none ticked, the page inside the purchase flow says so in an alert.
-            await _app.Tap("Select Calendar");
-            Assert.Contains("!! alert: Attention - You must select one calendar to continue.", await _app.WaitFor("!! alert"));
-            await _app.Answer("ok");
             await _app.Tap("CheckBox");
             await _app.Tap("Select Calendar");
         }
@@ -390,7 +386,7 @@ public class PurchaseTests
             await _app.Tap("NearbySearchByZipCode");
         }
         await _app.WaitFor("Lanrovo Lakeshore 14");
-        await _app.Tap("1");
+        await _app.Tap(Driver.DateTab(1));
         await TapNear("Lanrovo Lakeshore 14", "7:00");
         return await _app.WaitFor("(BuyTicketsPurchasePage)");
     }

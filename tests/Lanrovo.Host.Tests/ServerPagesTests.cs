@@ -41,7 +41,7 @@ public class ServerPagesTests
     {
         await _app.Home();
         string home = await _app.WaitFor("Free Movie Ticket");
-        Assert.Matches(@"Featured Rewards\n[^\n]*\n\s*Free Movie Ticket\n[^\n]*\n\s*Free Small Popcorn", home);
+        Assert.Matches(@"Featured Rewards\n[^\n]*carousel[^\n]*\n[^\n]*\n\s*Free Movie Ticket\n[^\n]*\n\s*Free Small Popcorn", home);
     }
 
     [Fact]

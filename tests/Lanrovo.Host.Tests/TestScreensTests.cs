@@ -305,6 +305,22 @@ public class TestScreensTests
         await _app.Home();
     }
 
+    [Fact]
+    public async Task TheFileManagersHeaderNamesTheFolderAndTogglesTheSort()
+    {
+        await OpenTestEnvironment();
+        await _app.Tap("Isolated Files");
+        var page = await _app.WaitFor("(TestFileManagerPage)");
+        Assert.Matches(@"\] tappable HorizontalStackLayout\s+Root\n", page);
+        var names = Names(page);
+
+        names.Reverse();
+        Assert.Equal(names, Names(await _app.Tap("tappable HorizontalStackLayout")));
+        await _app.Home();
+
+        static List<string> Names(string page) => Regex.Matches(page, @"tappable VerticalStackLayout\s+(\S+)").Select(m => m.Groups[1].Value).ToList();
+    }
+
     private async Task<string> OpenTestEnvironment()
     {
         await _app.Home();
