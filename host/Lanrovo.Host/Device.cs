@@ -27,13 +27,19 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
         CacheDirectory = Path.Combine(appDataDirectory, "cache");
         Directory.CreateDirectory(CacheDirectory);
         _preferencesFile = Path.Combine(appDataDirectory, "preferences.json");
-        _preferences = new(File.Exists(_preferencesFile)
-            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_preferencesFile))
-            : new Dictionary<string, string>());
+        _preferences = Load(_preferencesFile);
         _secureFile = Path.Combine(appDataDirectory, "secure-storage.json");
-        _secure = new(File.Exists(_secureFile)
-            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_secureFile))
-            : new Dictionary<string, string>());
+        _secure = Load(_secureFile);
+    }
+
+    private static ConcurrentDictionary<string, string> Load(string file) => new(File.Exists(file)
+        ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))
+        : new Dictionary<string, string>());
+
+    private static void Save(string file, ConcurrentDictionary<string, string> values)
+    {
+        lock (values)
+            File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(values));
     }
 
     /// <summary>
@@ -114,16 +120,8 @@ public sealed class Device : IAppInfo, IDeviceInfo, IFileSystem, IPreferences, I
             ? DateTime.Parse(text, null, System.Globalization.DateTimeStyles.RoundtripKind)
             : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture));
     }
-    private void Save()
-    {
-        lock (_preferences)
-            File.WriteAllText(_preferencesFile, System.Text.Json.JsonSerializer.Serialize(_preferences));
-    }
-    private void SaveSecure()
-    {
-        lock (_secure)
-            File.WriteAllText(_secureFile, System.Text.Json.JsonSerializer.Serialize(_secure));
-    }
+    private void Save() => Save(_preferencesFile, _preferences);
+    private void SaveSecure() => Save(_secureFile, _secure);
 
     // Network and display
     public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };

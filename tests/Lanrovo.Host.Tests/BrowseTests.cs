@@ -116,10 +116,10 @@ public class BrowseTests
 
         page = await PickTheatre("60201", "Lanrovo Evanston 12");
         Assert.Contains("Amenities at Lanrovo Evanston 12", page);
-        await TapNear("D-BOX", after: false);
+        await _app.TapNear("D-BOX", after: false);
         Assert.Contains("Motion seats.", await _app.WaitFor("(TheaterAmenitiesPopupPage)"));
         await _app.Tap("Got It");
-        await TapNear("Downtown Evanston.", after: true);
+        await _app.TapNear("Downtown Evanston.", after: true);
         Assert.Contains("847-555-0102", await _app.WaitFor("847-555-0102"));
     }
 
@@ -132,7 +132,7 @@ public class BrowseTests
         await _app.Tap(Driver.DateTab(5));
         page = await _app.WaitFor("Starfall Academy");
         Assert.Contains("Lanrovo XD", page[page.IndexOf("Starfall Academy")..]);
-        await TapNear("Lanrovo XD", after: false, from: "Starfall Academy");
+        await _app.TapNear("Lanrovo XD", after: false, from: "Starfall Academy");
         Assert.Contains("Wall-to-wall screen.", await _app.WaitFor("(PrintTypePopupPage)"));
         await _app.Tap("Got It");
 
@@ -154,30 +154,30 @@ public class BrowseTests
     {
         await _app.Home(1);
         await _app.WaitFor("Now Playing");
-        await TapNear("#LocateSearchNearMe", after: true);
+        await _app.TapNear("#LocateSearchNearMe", after: true);
         await _app.WaitFor("(SortFilterMoviesPage)");
         try
         {
-            await TapNear("Alphabetical", after: true);
-            await TapNear("PG-13", after: false);
+            await _app.TapNear("Alphabetical", after: true);
+            await _app.TapNear("PG-13", after: false);
             await _app.Tap("Apply");
             var list = await Listed();
             Assert.Equal(new[] { "Quiet Fields", "The Long Harbor" }, list);
 
             // R and open caption together match no movie here.
-            await TapNear("#LocateSearchNearMe", after: true);
-            await TapNear("PG-13", after: false);
-            await TapNear("R\n", after: false);
-            await TapNear("Open Caption", after: false);
+            await _app.TapNear("#LocateSearchNearMe", after: true);
+            await _app.TapNear("PG-13", after: false);
+            await _app.TapNear("R\n", after: false);
+            await _app.TapNear("Open Caption", after: false);
             Assert.Contains("for selected filters.", await _app.Tap("Apply"));
             Assert.Empty(await Listed());
         }
         finally
         {
             if (!(await _app.Show()).Contains("(SortFilterMoviesPage)"))
-                await TapNear("#LocateSearchNearMe", after: true);
+                await _app.TapNear("#LocateSearchNearMe", after: true);
             await _app.Tap("Clear Filters");
-            await TapNear("Popular", after: true);
+            await _app.TapNear("Popular", after: true);
             await _app.Tap("Apply");
         }
     }
@@ -199,7 +199,7 @@ public class BrowseTests
 
         // The theatre's "map" hands its place to the phone's maps.
         _phone.Phone.Device.Opened.Clear();
-        await TapNear("map", after: false, from: "Lanrovo Lakeshore 14");
+        await _app.TapNear("map", after: false, from: "Lanrovo Lakeshore 14");
         await Until(() => _phone.Phone.Device.Opened.Any(o => Regex.IsMatch(o, @"^map: 41\.884\d*,-87\.624\d* Lanrovo Lakeshore 14$")));
     }
 
@@ -278,7 +278,7 @@ public class BrowseTests
             Assert.Contains("Favorite theatre", await _app.WaitFor("Favorite theatre"));
             Assert.True(Lanrovo.Mobile.Account.Instance.Favorites.Any(f => f.Id == 2));
 
-            await TapNear("Favorites", after: false);
+            await _app.TapNear("Favorites", after: false);
             await _app.WaitFor("button: Lanrovo Evanston 12");
             await _app.Tap("Favorite Lanrovo Evanston 12");
             Assert.False(Lanrovo.Mobile.Account.Instance.Favorites.Any(f => f.Id == 2));
@@ -296,16 +296,16 @@ public class BrowseTests
         foreach (var part in new[] { "Movies", "The Long Harbor", "Theatres", "Lanrovo Oak Park 8", "Pages", "Gift Cards", "Cities", "Oak Park, IL" })
             Assert.Contains(part, page);
 
-        await TapNear("The Long Harbor", after: false);
+        await _app.TapNear("The Long Harbor", after: false);
         await WaitAll("(MovieDetailPage)", "A lighthouse keeper");
         await _app.Back();
-        await TapNear("Oak Park, IL\n", after: false);
+        await _app.TapNear("Oak Park, IL\n", after: false);
         await WaitAll("(TheatersPage)", "Theatres Near 60302", "button: Lanrovo Oak Park 8");
 
         page = await Search("lanrovo");
         await _app.Tap("View All");
         await _app.WaitFor("(OmniSearchTheaterResultPage)");
-        await TapNear("Lanrovo Dallas North 16", after: false);
+        await _app.TapNear("Lanrovo Dallas North 16", after: false);
         await WaitAll("(TheaterHomePage)", "Lanrovo Dallas North 16", "11819 Webb Chapel Rd");
     }
 
@@ -327,7 +327,7 @@ public class BrowseTests
         await PickTheatre("60201", "Lanrovo Evanston 12");
         await _app.Tap(Driver.DateTab(1));
         await _app.WaitFor("9:30");
-        await TapNear("9:30", after: false);
+        await _app.TapNear("9:30", after: false);
         var page = await _app.WaitFor("web: ");
         string web = Regex.Match(page, @"web: (\S+)").Groups[1].Value;
 
@@ -348,7 +348,7 @@ public class BrowseTests
         Assert.Contains("(SelectCalendarPage)", page);
         Assert.Equal(0, await Saved());
 
-        await TapNear("Personal", after: false);
+        await _app.TapNear("Personal", after: false);
         await _app.Tap("Select Calendar");
         await _app.WaitFor("AddToCalendar");
         Assert.Equal(1, await Saved());
@@ -372,9 +372,9 @@ public class BrowseTests
 
         // Nothing ticked: the share does nothing and the list stays open.
         Assert.Contains("Share Showtimes", await _app.Tap("button: Share"));
-        page = await TapNear("All Showtimes", after: false);
+        page = await _app.TapNear("All Showtimes", after: false);
         Assert.Equal(4, Regex.Matches(page, "☑").Count);
-        await TapNear("9:30", after: false, from: "All Showtimes");
+        await _app.TapNear("9:30", after: false, from: "All Showtimes");
         _phone.Phone.Device.Opened.Clear();
         await _app.Tap("button: Share");
         await Until(() => _phone.Phone.Device.Opened.Any(o => o.StartsWith("share: The Long Harbor Let's go see The Long Harbor!")));
@@ -443,12 +443,13 @@ public class BrowseTests
         await PickTheatre("60601", "Lanrovo Lakeshore 14");
         int errors = _phone.Phone.Dispatcher.Errors.Count;
 
-        await TapNear("Fourteen screens by the lake.", after: true);
+        await _app.TapNear("Fourteen screens by the lake.", after: true);
 
         await _app.WaitFor("312-555-0101");
+        await _app.Ui.Invoke(_screen.Render);
         await Until(() => _screen.Targets.OfType<Image>().Any(arrow => arrow.Rotation == 180));
         Assert.Equal(errors, _phone.Phone.Dispatcher.Errors.Count);
-        await TapNear("Fourteen screens by the lake.", after: true);
+        await _app.TapNear("Fourteen screens by the lake.", after: true);
     }
 
     [Fact]
@@ -472,7 +473,7 @@ public class BrowseTests
             await _app.Tap("Change Theatre");
         await _app.WaitFor("#NearbyZipCode");
         if (!(await _app.Show()).Contains("#NearbySearchByZipCode"))
-            await TapNear("Nearby", after: false);
+            await _app.TapNear("Nearby", after: false);
         await _app.Type("NearbyZipCode", zip);
         await _app.Tap("NearbySearchByZipCode");
         return await _app.WaitFor($"Theatres Near {zip}\n");
@@ -543,25 +544,6 @@ public class BrowseTests
     {
         await _app.Ui.Invoke(() => { Lanrovo.Mobile.Account.Instance.Logout(true); return true; });
         await _app.Home();
-    }
-
-    // Taps the numbered element nearest a text the element itself does not show: the first one
-    // after the line, or the last one before it (the text looked for after the last 'from').
-    private async Task<string> TapNear(string text, bool after, string from = null)
-    {
-        await _app.Show();
-        string shown = null;
-        await _app.Ui.Invoke(() =>
-        {
-            shown = _screen.Render();
-            int at = shown.IndexOf(text, from == null ? 0 : Math.Max(0, shown.LastIndexOf(from))), line = at < 0 ? -1 : shown.LastIndexOf('\n', at);
-            var targets = Regex.Matches(shown, @"\[(\d+)\]").Where(m => after ? m.Index > at : m.Index < line).ToList();
-            if (at >= 0 && targets.Count > 0)
-                _screen.Tap(int.Parse((after ? targets.First() : targets.Last()).Groups[1].Value));
-            return true;
-        });
-        Assert.True(shown.Contains(text), $"no '{text}' on the page:\n{shown}");
-        return await _app.Show();
     }
 
     private static async Task Until(Func<bool> done)

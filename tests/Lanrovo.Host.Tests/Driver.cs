@@ -113,6 +113,27 @@ public sealed class Driver
         return await Show();
     }
 
+    /// <summary>
+    /// Taps the numbered element nearest a text the element itself does not show: the first one
+    /// after the line, or the last one before it (the text looked for after the last 'from').
+    /// </summary>
+    public async Task<string> TapNear(string text, bool after, string from = null)
+    {
+        await Show();
+        string shown = null;
+        await Ui.Invoke(() =>
+        {
+            shown = _screen.Render();
+            int at = shown.IndexOf(text, from == null ? 0 : Math.Max(0, shown.LastIndexOf(from))), line = at < 0 ? -1 : shown.LastIndexOf('\n', at);
+            var targets = Regex.Matches(shown, @"\[(\d+)\]").Where(m => after ? m.Index > at : m.Index < line).ToList();
+            if (at >= 0 && targets.Count > 0)
+                _screen.Tap(int.Parse((after ? targets.First() : targets.Last()).Groups[1].Value));
+            return true;
+        });
+        Assert.True(shown.Contains(text), $"no '{text}' on the page:\n{shown}");
+        return await Show();
+    }
+
     public async Task Type(string key, string text)
     {
         int n = await Find(key);

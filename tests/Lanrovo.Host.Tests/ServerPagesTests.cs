@@ -65,7 +65,7 @@ public class ServerPagesTests
         await _app.Tap("button: The Long Harbor");
         await _app.WaitFor("A lighthouse keeper");
         // The arrow below the synopsis opens the cast, release date and genre.
-        await TapNear("A lighthouse keeper", after: true);
+        await _app.TapNear("A lighthouse keeper", after: true);
         Assert.Contains("Ada Quill", await _app.WaitFor("Cast\n"));
         await _app.Home();
     }
@@ -78,7 +78,7 @@ public class ServerPagesTests
         {
             await _app.Tap("YourAccount");
             await _app.WaitFor("Member Management");
-            await TapNear("Member Management", after: false);
+            await _app.TapNear("Member Management", after: false);
             await _app.WaitFor("Your plan changes to Movie Club Annual");
             await _app.Tap("SwitchMembership");
             await _app.WaitFor("button: Cancel Change");
@@ -89,25 +89,6 @@ public class ServerPagesTests
             Assert.DoesNotContain("Your plan changes", await _app.WaitFor("/month"));
         }
         finally { await SignOut(); }
-    }
-
-    /// <summary>
-    /// Taps the numbered element just after the text, or the one whose row the text is drawn below.
-    /// </summary>
-    private async Task TapNear(string text, bool after)
-    {
-        await _app.Show();
-        string page = await _app.Ui.Invoke(() =>
-        {
-            var screen = new Screen(_phone.Phone);
-            string shown = screen.Render();
-            int at = shown.IndexOf(text), line = shown.LastIndexOf('\n', Math.Max(0, at));
-            var targets = Regex.Matches(shown, @"\[(\d+)\]").Where(m => after ? m.Index > at : m.Index < line).ToList();
-            if (at >= 0 && targets.Count > 0)
-                screen.Tap(int.Parse((after ? targets[0] : targets[^1]).Groups[1].Value));
-            return shown;
-        });
-        Assert.True(page.Contains(text), $"no '{text}' on the page:\n{page}");
     }
 
     private async Task SignIn()
