@@ -345,9 +345,10 @@ public partial class TheaterInfoView : TalvabexContentView<TheaterInfoViewModel>
 
     private async void OnExpandToggle(object? sender, TappedEventArgs e)
     {
-        // Flipping the flag drives the IsExpanded triggers; the local copy sets the rotation
-        // target to 180 when expanded or 0 when collapsed, over 300 ms.
-        ViewModel.IsExpanded = !ViewModel.IsExpanded;
+        // The toggle in TheaterInfoView.xaml.cs flips the flag (driving the IsExpanded triggers) and
+        // draws the map on expand; the local copy sets the rotation target to 180 when expanded or 0
+        // when collapsed, over 300 ms.
+        OnExpandToggle(sender, (EventArgs)e);
         bool isExpanded = ViewModel.IsExpanded;
 
         await Task.WhenAll(
