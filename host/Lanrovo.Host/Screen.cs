@@ -6,8 +6,8 @@ namespace Lanrovo.Host;
 
 /// <summary>
 /// The phone's screen as text: the current page's title and its visible labels, buttons, entries,
-/// switches, pickers, carousels, tappable views and list items (with their headers and footers),
-/// the ones a person can act on numbered in order.
+/// switches, pickers, carousels, tappable views, the tappable spans (links) of labels, map pins and
+/// list items (with their headers and footers), the ones a person can act on numbered in order.
 /// </summary>
 public sealed class Screen
 {
@@ -94,6 +94,18 @@ public sealed class Screen
             foreach (var part in Attached(list, list.Footer))
                 Walk(part, text, depth + 1);
             return;
+        }
+        if (element is Microsoft.Maui.Controls.Maps.Map map)
+        {
+            // A map's pins, each tapped on its info window.
+            foreach (var pin in map.Pins)
+                text.Append(' ', depth + 1).AppendLine($"{Number(pin)} pin: {pin.Label}, {pin.Address}");
+        }
+        if (element is Label { FormattedText: not null } formatted)
+        {
+            // The spans a finger can tap inside a label's text (its links).
+            foreach (var span in formatted.FormattedText.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                text.Append(' ', depth + 1).AppendLine($"{Number(span)} link: {span.Text}");
         }
         if (element is SwipeView swipe)
         {
@@ -227,7 +239,7 @@ public sealed class Screen
 
     /// <summary>
     /// Acts on numbered target n: a button is clicked, a switch or box toggled, a list row picked,
-    /// any other view tapped.
+    /// a map pin's info window or a label's link tapped, any other view tapped.
     /// </summary>
     public void Tap(int n)
     {
@@ -253,16 +265,27 @@ public sealed class Screen
                 list.SelectedItem = row.BindingContext;
                 list.NotifyRowTapped(list.ItemsSource.Cast<object>().ToList().IndexOf(row.BindingContext), null);
                 break;
+            case Microsoft.Maui.Controls.Maps.Pin pin:
+                pin.SendInfoWindowClick();
+                break;
+            case Span span:
+                // The phone sends a span's taps from the label that draws it.
+                foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                    SendTapped(tap, (View)span.Parent.Parent);
+                break;
             case SwipeView when _swipes.TryGetValue(n - 1, out var action):
                 ((Microsoft.Maui.Controls.ISwipeItem)action).OnInvoked();
                 break;
             case View view:
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(tap, new object[] { view, null });
+                    SendTapped(tap, view);
                 break;
         }
     }
+
+    private static void SendTapped(TapGestureRecognizer tap, View view) =>
+        typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(tap, new object[] { view, null });
 
     /// <summary>
     /// Takes numbered web view n to a URL, as a link or a form inside it would: the app sees the

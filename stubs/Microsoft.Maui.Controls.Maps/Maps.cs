@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Maui.Controls.Maps (not served by NuGet here): the members this app uses,
 // written from its callers. Map is a renderer: it holds its pins and the region it was moved to and
-// draws nothing.
+// draws nothing; a pin raises InfoWindowClicked when the host taps its info window.
 using Microsoft.Maui.Maps;
 
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2021/maui/maps", "Microsoft.Maui.Controls.Maps")]
@@ -76,8 +76,11 @@ namespace Microsoft.Maui.Controls.Maps
             set => SetValue(AddressProperty, value);
         }
 
-        /// <summary>Raised when the pin's info window is tapped; nothing is drawn here to tap.</summary>
-        public event EventHandler InfoWindowClicked { add { } remove { } }
+        /// <summary>Raised when the pin's info window is tapped.</summary>
+        public event EventHandler InfoWindowClicked;
+
+        /// <summary>The platform's map calls this when a finger taps the pin's info window.</summary>
+        public void SendInfoWindowClick() => InfoWindowClicked?.Invoke(this, EventArgs.Empty);
     }
 
     public class Map : ContentView
