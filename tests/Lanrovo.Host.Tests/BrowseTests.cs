@@ -453,6 +453,20 @@ public class BrowseTests
     }
 
     [Fact]
+    public async Task ATheatresExpandedInfoShowsItsMapWhosePinOpensTheTheatreInTheMaps()
+    {
+        await PickTheatre("60601", "Lanrovo Lakeshore 14");
+
+        var info = await _app.TapNear("Fourteen screens by the lake.", after: true);
+
+        Assert.Single(Regex.Matches(info, "pin: Lanrovo Lakeshore 14, 100 E Randolph St"));
+        _phone.Phone.Device.Opened.Clear();
+        await _app.Tap("pin: Lanrovo Lakeshore 14");
+        await Until(() => _phone.Phone.Device.Opened.Any(o => Regex.IsMatch(o, @"^map: 41\.884\d*,-87\.624\d* $")));
+        await _app.TapNear("Fourteen screens by the lake.", after: true);
+    }
+
+    [Fact]
     public async Task ALongPressOnAFeaturedMovieOpensItsInfo()
     {
         await _app.Home();

@@ -291,6 +291,42 @@ public class InfoTests
     }
 
     [Fact]
+    public async Task TheTrackingPromptsPrivacyPolicyLinkOpensThePolicy()
+    {
+        await _app.Home();
+        await _app.Ui.Invoke(() => App.Current.NavigationService.NavigateModal<AppTrackingTransparencyViewModel, AppTrackingTransparencyViewModel.Parameter>(new(), false));
+        await _app.WaitFor("(AppTrackingTransparencyPage)");
+
+        await _app.Tap("link: Lanrovo Privacy Policy");
+
+        var policy = await _app.WaitFor("(AboutDetailPage)");
+        Assert.Contains("web: " + MobileApp.Instance.Settings.PrivacyPolicyUrl, policy);
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task TheLanrovoCashFaqOpensFromItsLinkOnTheStoreCreditPage()
+    {
+        await SignUp();
+        try
+        {
+            await RefundedAsStoreCredit();
+            await _app.Home(4);
+            await _app.Tap("YourAccount");
+            await TapBefore("Lanrovo Cash", "tappable");
+            await _app.WaitFor("(ViewStoreCreditPage)");
+
+            await _app.Tap("link: Lanrovo Cash FAQ");
+
+            await _app.WaitFor("(FAQListPage)");
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
+    [Fact]
     public async Task ABasicWebPageShowsItsAddressAndBackClosesIt()
     {
         await _app.Home();
@@ -479,6 +515,23 @@ public class InfoTests
     {
         await _app.Home();
         await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
+    }
+
+    /// <summary>
+    /// The signed-in member buys a ticket for tomorrow's first show and has it refunded as store
+    /// credit, on the web checkout and refund pages.
+    /// </summary>
+    private async Task RefundedAsStoreCredit()
+    {
+        var token = Lanrovo.Web.Umbraco.Mobile.ApiClients.AuthenticatedServiceClient.Token;
+        var shows = (await _app.Ui.Invoke(() => ServiceHelper.GetService<ITheaterClient>().TheaterShowTimes(1, DateTime.Today.AddDays(1)))).Data;
+        int show = shows.ShowtimesByMovieIds[0].ShowtimesByPrintType[0].Showtimes[0].Id;
+        string who = $"CustomerId={token.Customer.Id}&Token={Uri.EscapeDataString(token.Token)}";
+        using var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        var bought = await web.PostAsync($"{_phone.Server.Address}/TicketSeatMap/Mobile?ShowtimeId={show}&{who}",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["email"] = token.Customer.Email, ["q111"] = "1", ["card"] = "4111111111111111" }));
+        string cnum = Regex.Match(bought.Headers.Location.ToString(), @"cnum=(\d+)").Groups[1].Value;
+        await web.PostAsync($"{_phone.Server.Address}/Refund?ConfirmationNumber={cnum}&{who}", new FormUrlEncodedContent(new Dictionary<string, string> { ["to"] = "credit" }));
     }
 
     /// <summary>
