@@ -10,7 +10,7 @@ namespace Lanrovo.Host.Tests;
 
 /// <summary>
 /// Buying (issue 13): tickets for a showtime on the checkout web page and their confirmation with
-/// its QR code, calendar entry, texted tickets and barcode page; food for the show; past orders,
+/// its QR code, calendar entry, texted tickets and barcode page; food for the show (a guest's kept on the phone, issue 25); past orders,
 /// a refund and a change of seats; gift cards and the gift card shop. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at
 /// Lanrovo Lakeshore 14, so that the show has not started whenever the tests run. Tests that sign
 /// in register their own customer and sign out.
@@ -72,11 +72,27 @@ public class PurchaseTests
         Assert.Contains("(TicketBarcodeScanPage)", scan);
         Assert.Contains(cnum, scan);
 
-        await _app.Home();
-        await _app.Ui.Invoke(() => App.Current.NavigationService.Navigate<TransactionsViewModel, TransactionsViewModel.Parameters>(
-            new() { DisplayFilter = TransactionsViewModel.DisplayFilter.UpcomingTickets }));
+        await OpenUpcomingTickets();
         await TapOrder(cnum);
         await _app.WaitFor(cnum);
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task AGuestsFoodOrderIsKeptOnThePhoneListedWithTheUpcomingTicketsAndOpensItsBarcodePage()
+    {
+        var (_, tickets) = await Buy(WebAddress(await OpenCheckout()), "email=guest@example.com&q111=1&card=4111111111111111");
+        await OpenUpcomingTickets();
+        await TapOrder(tickets, food: true);
+        var (_, landing) = await Post(WebAddress(await _app.WaitFor("(BuyConcessionsPurchasePage)")), "email=guest@example.com&c201=1&c203=2&fulfillment=3&card=4111111111111111");
+        await _app.Browse("web:", landing);
+        await _app.WaitFor("Your food and drink order is confirmed");
+
+        await OpenUpcomingTickets();
+        await TapOrder(Regex.Match(landing, @"cnum=(\d+)").Groups[1].Value);
+        await _app.WaitFor("Your food and drink order is confirmed");
+        await _app.Tap("tappable VerticalStackLayout");
+        Assert.Contains("1 Large Popcorn, 2 Nachos", await _app.WaitFor("(TicketBarcodeScanPage)"));
         await _app.Home();
     }
 
@@ -399,6 +415,14 @@ public class PurchaseTests
         await _app.Browse("web:", landing);
         await _app.WaitFor("(BuyTicketsConfirmationPage)");
         return (await _app.WaitFor(cnum), cnum);
+    }
+
+    // A guest reaches them from Home's View All Tickets, shown on the day of the show.
+    private async Task OpenUpcomingTickets()
+    {
+        await _app.Home();
+        await _app.Ui.Invoke(() => App.Current.NavigationService.Navigate<TransactionsViewModel, TransactionsViewModel.Parameters>(
+            new() { DisplayFilter = TransactionsViewModel.DisplayFilter.UpcomingTickets }));
     }
 
     private async Task<string> OpenOrders()

@@ -557,6 +557,29 @@ namespace Lanrovo.Mobile
             }
         }
 
+        public void SaveConcessionsConfirmationLocally(ConcessionConfirmation confirmation)
+        {
+            if (confirmation == null)
+            {
+                return;
+            }
+
+            lock (_sync)
+            {
+                var local = LoadLocalConfirmations();
+                local.Concessions.RemoveAll(x => x.Confirmation == confirmation.Confirmation);
+                local.Concessions.Add(confirmation);
+                try
+                {
+                    _fileHandler.WriteAllText(DataDir, ConfirmationsFilename, JsonConvert.SerializeObject(local));
+                }
+                catch (Exception ex)
+                {
+                    MobileApp.Instance?.LogException(ex);
+                }
+            }
+        }
+
         /// <summary>
         /// With upcomingOnly, orders whose showtimes all started before today are left out.
         /// </summary>

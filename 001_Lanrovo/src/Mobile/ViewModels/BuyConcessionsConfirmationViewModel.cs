@@ -83,6 +83,7 @@ public partial class BuyConcessionsConfirmationViewModel : BuyBaseConfirmationVi
             var confirmation = response.Data;
             Title = confirmation.IsRefund ? "Refund Confirmation" : "Your Order";
             ConfirmationViewModel = confirmation.ToViewModel();
+            Account.Instance.SaveConcessionsConfirmationLocally(confirmation);
             TheaterViewModel = TheaterViewModel.FromBasicTheater(confirmation.Theater);
             if (confirmation.Bulletin != null)
             {
