@@ -6,7 +6,7 @@ using Lanrovo.Mobile.Tests;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Launches of the app (issues 7, 18 and 20) that need a fresh start: with the server down and then
+/// Launches of the app (issues 7, 18, 20 and 25) that need a fresh start: with the server down and then
 /// back, with a theme already chosen, from a tapped notification, with terms changed since a
 /// member agreed, after a restart with a member signed in, and with the phone's position.
 /// </summary>
@@ -76,7 +76,7 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
     }
 
     [Fact]
-    public async Task TermsChangedSinceAMembersAgreementAreAskedForAtStartWithoutAClose()
+    public async Task TermsChangedSinceAMembersAgreementAreAskedForAtStartWithoutACloseAlsoAfterViewingThem()
     {
         string data = Path.Combine(NewAppData(), "data.json");
         File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/ApiServer/sample-data.json"))
@@ -97,6 +97,12 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
         var agreement = await host.WaitFor("button: I Agree", from);
         Assert.Contains("== AgreementPage", agreement[from..]);
         Assert.DoesNotContain("Close", agreement[from..]);
+        // Its terms open over it, and Back returns to it still without a Close.
+        host.Tap("View Lanrovo Terms and Conditions");
+        await host.WaitFor("(AboutDetailPage)", from);
+        from = host.Output.Length;
+        host.Send("back");
+        Assert.DoesNotContain("Close", (await host.WaitFor("button: I Agree", from))[from..]);
         host.Tap("button: I Agree");
         await host.WaitFor("Featured Movies", host.Output.Length);
     }

@@ -77,7 +77,7 @@ namespace Lanrovo.Mobile.ViewModels
                 CanDismissModal = false
             };
 
-            return this.NavigateModal<AboutDetailViewModel, AboutDetailViewModel.Parameters>(parameter);
+            return this.NavigateModal<AboutDetailViewModel, AboutDetailViewModel.Parameters>(parameter, false);
         }
 
 
@@ -92,7 +92,7 @@ namespace Lanrovo.Mobile.ViewModels
                 CanDismissModal = false
             };
 
-            return this.NavigateModal<AboutDetailViewModel, AboutDetailViewModel.Parameters>(parameter);
+            return this.NavigateModal<AboutDetailViewModel, AboutDetailViewModel.Parameters>(parameter, false);
         }
 
         public ICommand Agree { get; protected set; }
