@@ -541,20 +541,11 @@ namespace Lanrovo.Mobile
                 return;
             }
 
-            lock (_sync)
+            SaveLocally(local =>
             {
-                var local = LoadLocalConfirmations();
                 local.Tickets.RemoveAll(x => x.Confirmation == confirmation.Confirmation);
                 local.Tickets.Add(confirmation);
-                try
-                {
-                    _fileHandler.WriteAllText(DataDir, ConfirmationsFilename, JsonConvert.SerializeObject(local));
-                }
-                catch (Exception ex)
-                {
-                    MobileApp.Instance?.LogException(ex);
-                }
-            }
+            });
         }
 
         public void SaveConcessionsConfirmationLocally(ConcessionConfirmation confirmation)
@@ -564,11 +555,19 @@ namespace Lanrovo.Mobile
                 return;
             }
 
+            SaveLocally(local =>
+            {
+                local.Concessions.RemoveAll(x => x.Confirmation == confirmation.Confirmation);
+                local.Concessions.Add(confirmation);
+            });
+        }
+
+        private void SaveLocally(Action<LocalConfirmations> change)
+        {
             lock (_sync)
             {
                 var local = LoadLocalConfirmations();
-                local.Concessions.RemoveAll(x => x.Confirmation == confirmation.Confirmation);
-                local.Concessions.Add(confirmation);
+                change(local);
                 try
                 {
                     _fileHandler.WriteAllText(DataDir, ConfirmationsFilename, JsonConvert.SerializeObject(local));
