@@ -101,7 +101,7 @@ public static class SubscriptionRoutes
     /// Asks for another plan from the next billing date (the change waits until then), or for the
     /// current plan, which drops a pending change.
     /// </summary>
-    static ChangePlanConfirmation ChangePlan(Member m, PlanData plan)
+    internal static ChangePlanConfirmation ChangePlan(Member m, PlanData plan)
     {
         var current = Store.PlanOf(m);
         static ChangePlanConfirmation No(string text) => new() { Success = false, ChangePlanConfirmationHeader = "No change", ChangePlanConfirmationText = text };
@@ -134,7 +134,7 @@ public static class SubscriptionRoutes
     };
 
     /// <summary>Applies a membership action when the membership allows it.</summary>
-    static ChangeMembershipConfirmation Change(Member m, MembershipAction action)
+    internal static ChangeMembershipConfirmation Change(Member m, MembershipAction action)
     {
         var club = m.Club;
         var plan = Store.PlanOf(m);

@@ -239,7 +239,22 @@ public static class WebRoutes
         {
             case "cancel":
                 if (!club.CanCancel) return Html("Movie Club", "<p>There is no membership to cancel.</p>", 409);
-                if (!post) return Html("Cancel Movie Club", $"<p>Your benefits stay until {club.NextBillingDate:MMM d, yyyy}.</p>" + Form() + "<p><a href=\"/subscriptions/mobile/actionstopped\">Keep my membership</a></p>");
+                if (!post) return Html("Cancel Movie Club", $"<p>Your benefits stay until {club.NextBillingDate:MMM d, yyyy}.</p>" + Form() + "<p><a href=\"/subscriptions/mobile/actionstopped\">Keep my membership</a></p>"
+                    + (club.AccountStatus == AccountStatus.Active && !club.HasPendingPause ? $"<h2>Pause instead</h2><form method=\"post\"><input type=\"hidden\" name=\"instead\" value=\"pause\"><p>No billing and no credits for {Store.Data.PauseMonths} month(s) from {club.NextBillingDate:MMM d, yyyy}.</p><p><button type=\"submit\">Pause my membership</button></p></form>" : "")
+                    + (club.AccountStatus == AccountStatus.Active ? "<h2>Change plan instead</h2><form method=\"post\"><input type=\"hidden\" name=\"instead\" value=\"change\">"
+                        + string.Concat(Store.Data.Plans.Where(p => p.PlanType != m.Plan).Select(p => $"<p><label><input type=\"radio\" name=\"plan\" value=\"{(int)p.PlanType}\"> {E(p.PlanName)} {p.Price:$0.00}{E(p.PriceLabel)}</label></p>"))
+                        + "<p><button type=\"submit\">Change my plan</button></p></form>" : ""));
+                // The alternatives to cancelling: a pause, or another plan from the next billing date.
+                if (f.GetValueOrDefault("instead") == "pause")
+                    return club.AccountStatus == AccountStatus.Active && SubscriptionRoutes.Change(m, Lanrovo.Framework.Enums.Subscriptions.Action.PauseMembership).Success
+                        ? Results.Redirect("/subscriptions/mobile/pauseplanactioncomplete", false, false) : Html("Pause Movie Club", "<p>This membership cannot be paused now.</p>", 409);
+                if (f.GetValueOrDefault("instead") == "change")
+                {
+                    var to = Store.Data.Plans.FirstOrDefault(p => (int)p.PlanType == Num(f, "plan"));
+                    if (to == null) return Html("Change plan", "<p>Choose a plan.</p>", 400);
+                    var change = SubscriptionRoutes.ChangePlan(m, to);
+                    return change.Success ? Results.Redirect("/subscriptions/mobile/changeplanactioncomplete", false, false) : Html(change.ChangePlanConfirmationHeader, $"<p>{E(change.ChangePlanConfirmationText)}</p>", 409);
+                }
                 club.AccountStatus = AccountStatus.Cancelled;
                 club.HasPendingPause = false;
                 club.PauseStartDate = club.PauseEndDate = null;

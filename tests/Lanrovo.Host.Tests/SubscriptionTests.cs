@@ -280,6 +280,55 @@ public class SubscriptionTests
         }
     }
 
+    /// <summary>
+    /// Issue 24 item 1: the cancel page's pause instead pauses the membership from its next billing
+    /// date and ends on the app's pause confirmation.
+    /// </summary>
+    [Fact]
+    public async Task TheCancelPagePausesInstead()
+    {
+        await Register();
+        try
+        {
+            await Join("plan=1&card=4111111111111111");
+            await Manage();
+            string url = WebAddress(await _app.Tap("CancelMembership"));
+            var (_, landing) = await Post(url, "instead=pause");
+            await _app.Browse("web:", landing);
+            string confirmation = await _app.WaitFor("When will my pause start?");
+            Assert.Contains(NextBilling(1), confirmation);
+            Assert.Contains("#ResumeMembershipButton", await Manage());
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
+    /// <summary>
+    /// Issue 24 item 1: the cancel page's change plan instead asks for the annual plan from the next
+    /// billing date and ends on the app's plan change confirmation.
+    /// </summary>
+    [Fact]
+    public async Task TheCancelPageChangesThePlanInstead()
+    {
+        await Register();
+        try
+        {
+            await Join("plan=1&card=4111111111111111");
+            await Manage();
+            string url = WebAddress(await _app.Tap("CancelMembership"));
+            var (_, landing) = await Post(url, "instead=change&plan=3");
+            await _app.Browse("web:", landing);
+            string confirmed = await _app.WaitFor("Plan changed");
+            Assert.Contains("You are now on Movie Club Annual", confirmed);
+        }
+        finally
+        {
+            await SignOut();
+        }
+    }
+
     [Fact]
     public async Task UpdatesTheMembershipPaymentCard()
     {
