@@ -2,6 +2,7 @@
 // The membership (status, plan, pause, credits) lives on the customer; sign-up and cancel happen on
 // the web pages of WebRoutes, change, pause and resume here. No money is taken: a renewal that comes
 // due is answered unpaid, which starts the courtesy period (forced pause) with a failed payment.
+// A scheduled pause runs from its start date to its end date.
 // The data file's "Members" are sample customers who joined earlier, dated from today.
 using Lanrovo.Framework.Enums.Subscriptions;
 using MembershipAction = Lanrovo.Framework.Enums.Subscriptions.Action;
@@ -27,6 +28,8 @@ public static class SubscriptionRoutes
         public int NextBillingInDays { get; set; }
         /// <summary>A plan change asked for earlier, waiting for the next billing date.</summary>
         public PlanType? NextPlan { get; set; }
+        /// <summary>A pause asked for earlier, from the next billing date (running when that date has come).</summary>
+        public bool Pause { get; set; }
     }
 
     static void AddSampleMembers()
@@ -53,6 +56,7 @@ public static class SubscriptionRoutes
                 m.Credits.Add(new SubscriptionCreditHistoryItem { CreditDescription = plan.PlanName + " credit", DateAvailable = joined, DateExpire = billing.AddMonths(2), AvailableUseCount = 1 });
             Store.Members[m.Profile.Id] = m;
             Store.SyncClub(m);
+            if (s.Pause) Change(m, MembershipAction.PauseMembership);
             Renew(m);
         }
     }
@@ -66,6 +70,21 @@ public static class SubscriptionRoutes
     static void Renew(Member m)
     {
         var club = m.Club;
+        // A scheduled pause starts on its start date, the billing date it was asked from, which moves
+        // to the pause's end; at the end the membership is active again and that renewal comes due.
+        if (club.HasPendingPause && club.AccountStatus == AccountStatus.Active && club.PauseStartDate <= DateTime.Today)
+        {
+            club.AccountStatus = AccountStatus.Paused;
+            club.HasPendingPause = false;
+            club.NextBillingDate = club.PauseEndDate ?? club.NextBillingDate;
+            Store.SyncClub(m);
+        }
+        if (club.IsPaused && club.PauseEndDate <= DateTime.Today)
+        {
+            club.AccountStatus = AccountStatus.Active;
+            club.PauseStartDate = club.PauseEndDate = null;
+            Store.SyncClub(m);
+        }
         if (club.AccountStatus != AccountStatus.Active || club.NextBillingDate > DateTime.Today) return;
         if (m.NextPlan is PlanType next)
         {

@@ -425,6 +425,25 @@ public class RewardsTests
         finally { await SignOut(); }
     }
 
+    /// <summary>
+    /// Issue 24 item 2: the sample member whose pause began on the billing date five days ago sees
+    /// the paused panel with the date it resumes, and the Movie Club Pause FAQ.
+    /// </summary>
+    [Fact]
+    public async Task ARunningPauseShowsThePausedPanelAndThePauseFaq()
+    {
+        await SignIn(new Member("max@movieclub.example", 0, null), "secret123");
+        try
+        {
+            await _app.Home(3);
+            var tab = await _app.WaitFor("Your membership resumes");
+            Assert.Contains(DateTime.Today.AddDays(-5).AddMonths(1).ToString("MMMM d, yyyy"), tab);
+            await _app.Tap("Movie Club Pause FAQ");
+            Assert.Contains("How long does a pause last?", await _app.WaitFor("How long does a pause last?"));
+        }
+        finally { await SignOut(); }
+    }
+
     // The page the web view on screen shows, fetched as the web view asks for it (its URL and headers).
     private async Task<string> WebPage()
     {
@@ -505,13 +524,13 @@ public class RewardsTests
         return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data");
     }
 
-    private async Task SignIn(Member m)
+    private async Task SignIn(Member m, string password = "Passw0rd1")
     {
         if ((await _app.Home(4)).Contains("#SignOut"))
             await _app.Tap("SignOut");
         await _app.Tap("SignIn");
         await _app.Type("emailAddressEntry", m.Email);
-        await _app.Type("passwordEntry", "Passw0rd1");
+        await _app.Type("passwordEntry", password);
         await _app.Tap("button: Sign In");
         await _app.WaitFor("#SignOut");
     }
