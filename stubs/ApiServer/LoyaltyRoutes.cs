@@ -115,7 +115,7 @@ public static class LoyaltyRoutes
 
     // The member's web pages (badges, tier progress) that the app's web view opens with the signed-in
     // member's headers: CMSTAG names the session. Without a live session the page asks to sign in.
-    const int PlatinumTickets = 30, PlatinumVisits = 20;
+    internal const int PlatinumTickets = 30, PlatinumVisits = 20;
 
     static string E(object s) => System.Net.WebUtility.HtmlEncode(s?.ToString() ?? "");
 
@@ -127,9 +127,16 @@ public static class LoyaltyRoutes
     }
 
     /// <summary>The member's ticket orders this year that were not refunded, oldest first.</summary>
-    static List<Order> TicketOrders(Member m) => Store.Orders.Values
-        .Where(o => o.CustomerId == m.Profile.Id && o.Ticket != null && !o.Ticket.IsRefund && o.Ticket.TransactionDate.Year == DateTime.Today.Year)
+    static List<Order> TicketOrders(Member m, int year = 0) => Store.Orders.Values
+        .Where(o => o.CustomerId == m.Profile.Id && o.Ticket != null && !o.Ticket.IsRefund && o.Ticket.TransactionDate.Year == (year == 0 ? DateTime.Today.Year : year))
         .OrderBy(o => o.Ticket.TransactionDate).ToList();
+
+    /// <summary>The tickets and the visits (shows) of the member's ticket orders of a year (this year by default).</summary>
+    internal static (int Tickets, int Visits) Counts(Member m, int year = 0)
+    {
+        var tickets = TicketOrders(m, year);
+        return (tickets.Sum(o => o.Ticket.Showtimes.Sum(s => s.Tickets.Sum(t => t.Quantity))), tickets.Select(o => o.ShowId).Distinct().Count());
+    }
 
     static string Tier(Member m) => m.Club.HasSubscriptionMembership ? Store.PlanOf(m)?.PlanName : "Movie Rewards Member";
 
@@ -152,8 +159,8 @@ public static class LoyaltyRoutes
 
     static string TierProgress(Member m, bool visits, string theme)
     {
-        var tickets = TicketOrders(m);
-        int done = visits ? tickets.Select(o => o.ShowId).Distinct().Count() : tickets.Sum(o => o.Ticket.Showtimes.Sum(s => s.Tickets.Sum(t => t.Quantity)));
+        var counts = Counts(m);
+        int done = visits ? counts.Visits : counts.Tickets;
         int need = visits ? PlatinumVisits : PlatinumTickets;
         string unit = visits ? "visits" : "tickets";
         string head = $"<p>Your tier: {E(Tier(m))}</p><p>Points: {m.Points}</p><p><a href=\"?tab=1&amp;theme={E(theme)}\">Tickets</a> | <a href=\"?tab=2&amp;theme={E(theme)}\">Visits</a></p>";

@@ -2,7 +2,8 @@
 // The membership (status, plan, pause, credits) lives on the customer; sign-up and cancel happen on
 // the web pages of WebRoutes, change, pause and resume here. No money is taken: a renewal that comes
 // due is answered unpaid, which starts the courtesy period (forced pause) with a failed payment.
-// A scheduled pause runs from its start date to its end date.
+// A scheduled pause runs from its start date to its end date. Members' tier (Movie Club Platinum)
+// comes from their tickets and visits of the year, counted as the tier progress page counts them.
 // The data file's "Members" are sample customers who joined earlier, dated from today.
 using Lanrovo.Framework.Enums.Subscriptions;
 using MembershipAction = Lanrovo.Framework.Enums.Subscriptions.Action;
@@ -142,7 +143,41 @@ public static class SubscriptionRoutes
     }
 
     /// <summary>A signed call on a membership brought up to date first.</summary>
-    static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); return f(m); });
+    static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); Tier(m); return f(m); });
+
+    const string Platinum = "Movie Club Platinum";
+
+    static bool Reached((int Tickets, int Visits) n) => n.Tickets >= LoyaltyRoutes.PlatinumTickets || n.Visits >= LoyaltyRoutes.PlatinumVisits;
+
+    /// <summary>
+    /// Movie Club Platinum: a member reaches it with PlatinumTickets tickets or PlatinumVisits visits
+    /// in a year and keeps it through the next year, in which the tier is to be reached again
+    /// (requalifying). Sets the membership's tier (1: Platinum) and its welcome; true while requalifying.
+    /// </summary>
+    static bool Tier(Member m)
+    {
+        var club = m.Club;
+        bool member = club.HasSubscriptionMembership, now = member && Reached(LoyaltyRoutes.Counts(m)), last = member && Reached(LoyaltyRoutes.Counts(m, DateTime.Today.Year - 1));
+        club.SubscriptionTier = now || last ? 1 : 0;
+        club.HomePageSubscriptionsTierWelcomeMessage = club.SubscriptionTier > 0
+            ? new Message { Title = $"Welcome to {Platinum}!", Description = $"You reached {Platinum} with your movies of {(now ? DateTime.Today.Year : DateTime.Today.Year - 1)}." } : null;
+        return last && !now;
+    }
+
+    /// <summary>The member's progress of this year toward Movie Club Platinum; none for a non-member.</summary>
+    static SubscriptionTier Progress(Member m)
+    {
+        if (!m.Club.HasSubscriptionMembership) return null;
+        var (tickets, visits) = LoyaltyRoutes.Counts(m);
+        int moreTickets = Math.Max(0, LoyaltyRoutes.PlatinumTickets - tickets), moreVisits = Math.Max(0, LoyaltyRoutes.PlatinumVisits - visits);
+        return new SubscriptionTier
+        {
+            SubscriptionTierHeader = $"Your progress to {Platinum} this year", TicketsThreshold = LoyaltyRoutes.PlatinumTickets, VisitsThreshold = LoyaltyRoutes.PlatinumVisits,
+            TicketsCurrentProgressCount = tickets, VisitsCurrentProgressCount = visits,
+            TicketsRemainingStatusMessage = moreTickets > 0 ? $"more tickets to reach {Platinum}" : $"You reached {Platinum}.",
+            VisitsRemainingStatusMessage = moreVisits > 0 ? $"more visits to reach {Platinum}" : $"You reached {Platinum}."
+        };
+    }
 
     static ChangeMembershipConfirmation PauseInfo(Member m, bool success) => new()
     {
@@ -230,7 +265,9 @@ public static class SubscriptionRoutes
                 CancelBenefitsText = club.HasSubscriptionMembership ? $"Your benefits stay until {club.NextBillingDate:MMM d, yyyy}." : null,
                 CancelCreditsText = $"You have {m.Credits.Count(x => !x.IsUsed)} unused credit(s).",
                 PendingPlanChangeToolTipMessage = PendingChange(m), CourtesyActiveMessage = CourtesyMessage(m),
-                IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club)
+                IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club),
+                SubscriptionTier = Progress(m), IsMCPRequalifyState = Tier(m),
+                SubscriptionsTierWelcomeMessage = club.SubscriptionTier > 0 ? $"<p>{club.HomePageSubscriptionsTierWelcomeMessage.Title} {club.HomePageSubscriptionsTierWelcomeMessage.Description}</p>" : null
             });
         }));
         app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(new ManageMembershipInfo

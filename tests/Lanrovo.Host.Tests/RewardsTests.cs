@@ -426,6 +426,27 @@ public class RewardsTests
     }
 
     /// <summary>
+    /// Issue 24 item 3: a Movie Club member's Rewards tab shows the progress of the year toward
+    /// Movie Club Platinum from the tickets bought.
+    /// </summary>
+    [Fact]
+    public async Task TheRewardsTabShowsTheTierProgressOfTheYear()
+    {
+        var m = await NewMember(2);
+        var join = new FormUrlEncodedContent(new Dictionary<string, string> { ["plan"] = "1", ["card"] = "4111111111111111" });
+        await Http.PostAsync($"{_phone.Server.Address}/subscriptions/mobile?CustomerId={m.Id}&Token={m.Token}", join);
+        await SignIn(m);
+        try
+        {
+            await _app.Home(3);
+            var tab = await _app.WaitFor("Your progress to Movie Club Platinum this year");
+            Assert.Contains("2 of 30 tickets", tab);
+            Assert.Contains("more tickets to reach Movie Club Platinum", tab);
+        }
+        finally { await SignOut(); }
+    }
+
+    /// <summary>
     /// Issue 24 item 2: the sample member whose pause began on the billing date five days ago sees
     /// the paused panel with the date it resumes, and the Movie Club Pause FAQ.
     /// </summary>
