@@ -2,6 +2,8 @@
 // The membership (status, plan, pause, credits) lives on the customer; sign-up and cancel happen on
 // the web pages of WebRoutes, change, pause and resume here. No money is taken: a renewal that comes
 // due is answered unpaid, which starts the courtesy period (forced pause) with a failed payment.
+// A scheduled pause runs from its start date to its end date. Members' tier (Movie Club Platinum)
+// comes from their tickets and visits of the year, counted as the tier progress page counts them.
 // The data file's "Members" are sample customers who joined earlier, dated from today.
 using Lanrovo.Framework.Enums.Subscriptions;
 using MembershipAction = Lanrovo.Framework.Enums.Subscriptions.Action;
@@ -27,6 +29,8 @@ public static class SubscriptionRoutes
         public int NextBillingInDays { get; set; }
         /// <summary>A plan change asked for earlier, waiting for the next billing date.</summary>
         public PlanType? NextPlan { get; set; }
+        /// <summary>A pause asked for earlier, from the next billing date (running when that date has come).</summary>
+        public bool Pause { get; set; }
     }
 
     static void AddSampleMembers()
@@ -53,6 +57,7 @@ public static class SubscriptionRoutes
                 m.Credits.Add(new SubscriptionCreditHistoryItem { CreditDescription = plan.PlanName + " credit", DateAvailable = joined, DateExpire = billing.AddMonths(2), AvailableUseCount = 1 });
             Store.Members[m.Profile.Id] = m;
             Store.SyncClub(m);
+            if (s.Pause) Change(m, MembershipAction.PauseMembership);
             Renew(m);
         }
     }
@@ -66,6 +71,21 @@ public static class SubscriptionRoutes
     static void Renew(Member m)
     {
         var club = m.Club;
+        // A scheduled pause starts on its start date, the billing date it was asked from, which moves
+        // to the pause's end; at the end the membership is active again and that renewal comes due.
+        if (club.HasPendingPause && club.AccountStatus == AccountStatus.Active && club.PauseStartDate <= DateTime.Today)
+        {
+            club.AccountStatus = AccountStatus.Paused;
+            club.HasPendingPause = false;
+            club.NextBillingDate = club.PauseEndDate ?? club.NextBillingDate;
+            Store.SyncClub(m);
+        }
+        if (club.IsPaused && club.PauseEndDate <= DateTime.Today)
+        {
+            club.AccountStatus = AccountStatus.Active;
+            club.PauseStartDate = club.PauseEndDate = null;
+            Store.SyncClub(m);
+        }
         if (club.AccountStatus != AccountStatus.Active || club.NextBillingDate > DateTime.Today) return;
         if (m.NextPlan is PlanType next)
         {
@@ -101,7 +121,7 @@ public static class SubscriptionRoutes
     /// Asks for another plan from the next billing date (the change waits until then), or for the
     /// current plan, which drops a pending change.
     /// </summary>
-    static ChangePlanConfirmation ChangePlan(Member m, PlanData plan)
+    internal static ChangePlanConfirmation ChangePlan(Member m, PlanData plan)
     {
         var current = Store.PlanOf(m);
         static ChangePlanConfirmation No(string text) => new() { Success = false, ChangePlanConfirmationHeader = "No change", ChangePlanConfirmationText = text };
@@ -123,7 +143,41 @@ public static class SubscriptionRoutes
     }
 
     /// <summary>A signed call on a membership brought up to date first.</summary>
-    static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); return f(m); });
+    static IResult Signed(HttpContext c, int id, Func<Member, IResult> f) => Api.Signed(c, id, m => { Renew(m); Tier(m); return f(m); });
+
+    const string Platinum = "Movie Club Platinum";
+
+    static bool Reached((int Tickets, int Visits) n) => n.Tickets >= LoyaltyRoutes.PlatinumTickets || n.Visits >= LoyaltyRoutes.PlatinumVisits;
+
+    /// <summary>
+    /// Movie Club Platinum: a member reaches it with PlatinumTickets tickets or PlatinumVisits visits
+    /// in a year and keeps it through the next year, in which the tier is to be reached again
+    /// (requalifying). Sets the membership's tier (1: Platinum) and its welcome; true while requalifying.
+    /// </summary>
+    static bool Tier(Member m)
+    {
+        var club = m.Club;
+        bool member = club.HasSubscriptionMembership, now = member && Reached(LoyaltyRoutes.Counts(m)), last = member && Reached(LoyaltyRoutes.Counts(m, DateTime.Today.Year - 1));
+        club.SubscriptionTier = now || last ? 1 : 0;
+        club.HomePageSubscriptionsTierWelcomeMessage = club.SubscriptionTier > 0
+            ? new Message { Title = $"Welcome to {Platinum}!", Description = $"You reached {Platinum} with your movies of {(now ? DateTime.Today.Year : DateTime.Today.Year - 1)}." } : null;
+        return last && !now;
+    }
+
+    /// <summary>The member's progress of this year toward Movie Club Platinum; none for a non-member.</summary>
+    static SubscriptionTier Progress(Member m)
+    {
+        if (!m.Club.HasSubscriptionMembership) return null;
+        var (tickets, visits) = LoyaltyRoutes.Counts(m);
+        int moreTickets = Math.Max(0, LoyaltyRoutes.PlatinumTickets - tickets), moreVisits = Math.Max(0, LoyaltyRoutes.PlatinumVisits - visits);
+        return new SubscriptionTier
+        {
+            SubscriptionTierHeader = $"Your progress to {Platinum} this year", TicketsThreshold = LoyaltyRoutes.PlatinumTickets, VisitsThreshold = LoyaltyRoutes.PlatinumVisits,
+            TicketsCurrentProgressCount = tickets, VisitsCurrentProgressCount = visits,
+            TicketsRemainingStatusMessage = moreTickets > 0 ? $"more tickets to reach {Platinum}" : $"You reached {Platinum}.",
+            VisitsRemainingStatusMessage = moreVisits > 0 ? $"more visits to reach {Platinum}" : $"You reached {Platinum}."
+        };
+    }
 
     static ChangeMembershipConfirmation PauseInfo(Member m, bool success) => new()
     {
@@ -134,7 +188,7 @@ public static class SubscriptionRoutes
     };
 
     /// <summary>Applies a membership action when the membership allows it.</summary>
-    static ChangeMembershipConfirmation Change(Member m, MembershipAction action)
+    internal static ChangeMembershipConfirmation Change(Member m, MembershipAction action)
     {
         var club = m.Club;
         var plan = Store.PlanOf(m);
@@ -211,7 +265,9 @@ public static class SubscriptionRoutes
                 CancelBenefitsText = club.HasSubscriptionMembership ? $"Your benefits stay until {club.NextBillingDate:MMM d, yyyy}." : null,
                 CancelCreditsText = $"You have {m.Credits.Count(x => !x.IsUsed)} unused credit(s).",
                 PendingPlanChangeToolTipMessage = PendingChange(m), CourtesyActiveMessage = CourtesyMessage(m),
-                IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club)
+                IsCourtesyActivePauseEligible = DelayEligible(club), IsInDelayBillingPeriod = InDelay(club),
+                SubscriptionTier = Progress(m), IsMCPRequalifyState = Tier(m),
+                SubscriptionsTierWelcomeMessage = club.SubscriptionTier > 0 ? $"<p>{club.HomePageSubscriptionsTierWelcomeMessage.Title} {club.HomePageSubscriptionsTierWelcomeMessage.Description}</p>" : null
             });
         }));
         app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(new ManageMembershipInfo
