@@ -255,7 +255,7 @@ public static class CatalogRoutes
         });
         app.MapGet(Mo + "Configuration/{platformId}", (HttpContext c, int platformId) => Api.Ok(new ConfigSettings
         {
-            Settings = Store.Data.Settings.Select(s => new ConfigSetting { Name = s.Name, Value = s.Value?.Replace("{BaseUrl}", Api.BaseUrl(c)) }).ToList()
+            Settings = Store.Data.Settings.Select(s => new ConfigSetting { Name = s.Name, Value = s.Value?.Replace("{BaseUrl}", Api.BaseUrl(c)).Replace("{CardPublicKey}", CustomerRoutes.CardPublicKey()) }).ToList()
         }));
         app.MapPost(Mo + "RegisterMobileDevice", (HttpContext c) =>
         {

@@ -1,5 +1,7 @@
 // Stand-in for the app's mobile API server: the routes of CustomerClient (Base/Customer/): sign-in,
 // registration, profile, MFA, favourites, watch list, gift cards, purchases and their confirmations.
+using System.Security.Cryptography;
+using System.Text;
 using Lanrovo.Framework.Enums.Customer;
 
 namespace Lanrovo.ApiServer;
@@ -8,6 +10,40 @@ public static class CustomerRoutes
 {
     const string C = "Base/Customer/";
     const int MaxFailures = 5, LockMinutes = 15;
+
+    /// <summary>The card key (card-key.pem beside the program); the settings hand out its public half as RsaPublicKey.</summary>
+    static readonly RSA CardKey = ReadCardKey();
+
+    static RSA ReadCardKey()
+    {
+        var key = RSA.Create();
+        key.ImportFromPem(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "card-key.pem")));
+        return key;
+    }
+
+    /// <summary>The public half as the app reads RsaPublicKey: Base64 of the UTF-16 XML of its RSAParameters.</summary>
+    public static string CardPublicKey()
+    {
+        var k = CardKey.ExportParameters(false);
+        return Convert.ToBase64String(Encoding.Unicode.GetBytes(
+            $"<RSAParameters><Exponent>{Convert.ToBase64String(k.Exponent)}</Exponent><Modulus>{Convert.ToBase64String(k.Modulus)}</Modulus></RSAParameters>"));
+    }
+
+    /// <summary>
+    /// The card as EditDefaultPaymentViewModel sends it: the AES key (Key1) and IV (Key2) as Base64 text in UTF-16
+    /// under RSA-OAEP with the card key, the card's JSON in UTF-8 under AES-CBC (Payload). Null when it does not open.
+    /// </summary>
+    static PaymentMethod OpenCard(TalvabexEncryptedPayload p)
+    {
+        byte[] Unwrap(string s) => Convert.FromBase64String(Encoding.Unicode.GetString(CardKey.Decrypt(Convert.FromBase64String(s), RSAEncryptionPadding.OaepSHA1)));
+        try
+        {
+            using var aes = Aes.Create();
+            aes.Key = Unwrap(p.Key1);
+            return JsonConvert.DeserializeObject<PaymentMethod>(Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(p.Payload), Unwrap(p.Key2))));
+        }
+        catch (Exception e) when (e is CryptographicException or FormatException or ArgumentException or JsonException) { return null; }
+    }
 
     static IResult Locked(Member m) =>
         Api.Err(423, ErrorCodeType.AccountLockedOut, $"Your account is locked after too many failed attempts. Try again in {Math.Max(1, (int)Math.Ceiling((m.LockedUntil.Value - DateTime.UtcNow).TotalMinutes))} minute(s).");
@@ -187,16 +223,14 @@ public static class CustomerRoutes
         app.MapGet(C + "GetPaymentMethod/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(m.Card)));
         app.MapPost(C + "UpdatePaymentMethod", (HttpContext c) => Api.Signed(c, 0, m =>
         {
-            // No card data reaches a stand-in that takes no money: a readable payload is kept masked.
+            // The stand-in takes no money: of the card it keeps the last four digits, the expiry and the ZIP.
             var p = Api.Body<TalvabexEncryptedPayload>(c);
             if (p == null) return Api.Err(400);
-            PaymentMethod card = null;
-            try { card = JsonConvert.DeserializeObject<PaymentMethod>(p.Payload ?? ""); } catch (JsonException) { }
-            string last4 = card?.CardNumber?.Length >= 4 ? card.CardNumber[^4..] : "0000";
+            if (OpenCard(p) is not { CardNumber.Length: >= 4 } card) return Api.Ok(false, "The card could not be read.");
             m.Card = new PaymentMethod
             {
-                CustomerId = m.Profile.Id, CardType = card?.CardType ?? "Card", CardNumberMasked = "************" + last4,
-                ExpirationMonth = card?.ExpirationMonth, ExpirationYear = card?.ExpirationYear, BillingZipCode = card?.BillingZipCode
+                CustomerId = m.Profile.Id, CardType = card.CardType ?? "Card", CardNumberMasked = "************" + card.CardNumber[^4..],
+                ExpirationMonth = card.ExpirationMonth, ExpirationYear = card.ExpirationYear, BillingZipCode = card.BillingZipCode
             };
             return Api.Ok(true);
         }));

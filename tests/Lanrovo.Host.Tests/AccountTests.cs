@@ -402,10 +402,12 @@ public class AccountTests : IDisposable
             await TypeAt("Exp Year", year);
             await _app.Tap("button: Save");
         }
-        Assert.Contains("************", await _app.WaitFor("(SavedPaymentsPage)"));
+        Assert.Contains("************1111", await _app.WaitFor("(SavedPaymentsPage)"));
         Assert.Equal(JsonValueKind.Object, (await Api("GET", $"Base/Customer/GetPaymentMethod/{m.Id}", token: m.Token)).ValueKind);
 
+        // Issue 24, item 5: the stand-in reads the card the app encrypted with the settings' key.
         await TapAt("************");
+        Assert.Contains("entry (): 60601", await _app.WaitFor("picker: 01 of"));
         await _app.Tap("Delete Card");
         await _app.WaitFor("Add a payment method");
         await TapAt("Add a payment method");
