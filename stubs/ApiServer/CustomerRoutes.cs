@@ -66,7 +66,7 @@ public static class CustomerRoutes
                 Title = s.Title, StartTime = s.StartTime, PrintType = s.PrintType, IsVr = s.IsVr, MovieImageUrl = s.MovieImageUrl,
                 MovieStillLargeImageUrl = Store.Movie(s.MovieId)?.PrimaryMovieStill, MovieId = s.MovieId, Genre = s.Genre,
                 AuditoriumName = s.AuditoriumName, ShowTimeId = s.ShowTimeId, TotalTickets = s.Tickets.Sum(x => x.Quantity),
-                SeatsString = string.Join(", ", s.Tickets.Where(x => x.Seat != null).Select(x => x.Seat)),
+                SeatsString = string.Join(", ", s.Tickets.Where(x => x.Seat != null).Select(x => x.Seat).Distinct()),
                 ConcessionsString = string.Join(", ", s.ConcessionItems.Select(i => $"{i.Quantity} {i.ProductName}"))
             }).ToList()
         };
@@ -299,7 +299,8 @@ public static class CustomerRoutes
         app.MapPost(C + "RegisterGiftCardv2/{id}/{name}/{number}", (HttpContext c, int id, string name, string number) => Api.Signed(c, id, m =>
         {
             var issued = Store.Data.GiftCards.FirstOrDefault(g => g.Number == number.Trim());
-            if (issued == null) return Api.Err(404, ErrorCodeType.GiftCardDoesntExist, "That gift card number was not found.");
+            // A 409 as for a card already registered: of the refusals, the app's client reads the message of a 409 (and the lockout's 423) only.
+            if (issued == null) return Api.Err(409, ErrorCodeType.GiftCardDoesntExist, "That gift card number was not found.");
             if (Store.Members.Values.Any(x => x.GiftCards.Any(g => g.Number == issued.Number)))
                 return Api.Err(409, ErrorCodeType.GiftCardAlreadyRegistered, "That gift card is already registered.");
             var card = new GiftCard { Number = issued.Number, Name = name, Balance = issued.Balance };

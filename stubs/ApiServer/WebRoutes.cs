@@ -71,7 +71,10 @@ public static class WebRoutes
 
     static IEnumerable<string> AllSeats(Show show) => Enumerable.Range(0, show.TotalSeats).Select(i => $"{(char)('A' + i / 12)}{i % 12 + 1}");
 
-    static List<ConfirmationTicket> SeatedLines(Order o) => o.Ticket.Showtimes.SelectMany(s => s.Tickets).Where(t => t.Seat != null).ToList();
+    /// <summary>The seat of a ticket for unreserved seating, as the app's seat line (CreateSeatsString) reads it.</summary>
+    const string GeneralAdmission = "General Admission";
+
+    static List<ConfirmationTicket> SeatedLines(Order o) => o.Ticket.Showtimes.SelectMany(s => s.Tickets).Where(t => t.Seat is not (null or GeneralAdmission)).ToList();
 
     /// <summary>Seats held by the show's ticket orders that are not refunded, but the one left out.</summary>
     static HashSet<string> Taken(Show show, Order except = null) => Store.Orders.Values
@@ -144,7 +147,7 @@ public static class WebRoutes
             tickets.Add(new ConfirmationTicket
             {
                 Quantity = n, TicketType = p.Name, TicketPrice = unit, OriginalTicketPrice = p.OriginalPrice,
-                Seat = show.Seating == ReservedSeatingDisplayType.ReservedSeating ? string.Join(", ", seats) : null,
+                Seat = show.Seating == ReservedSeatingDisplayType.ReservedSeating ? string.Join(", ", seats) : GeneralAdmission,
                 DiscountPriceDescription = p.DiscountPrice == null ? null : "Discount price"
             });
             if (useCredit && savings == 0) savings = unit;
@@ -323,11 +326,17 @@ public static class WebRoutes
         bool toCredit = f.GetValueOrDefault("to") == "credit" && owner != null;
         p.IsRefund = true;
         p.RefundDate = DateTime.Now;
-        var payment = new Payment { PaymentType = "Refund", Amount = p.Amount, CardNumber = toCredit ? "Store credit" : p.Payments.FirstOrDefault()?.CardNumber };
-        p.Payments.Add(payment);
+        // A payment typed Refund marks the purchase refunded (ConfirmationExtentions.IsRefunded); the refund's own payment is
+        // store credit, which has no card number (the app shows a card number as "..." and its last four), or the card.
+        string card = p.Payments.FirstOrDefault()?.CardNumber;
+        p.Payments.Add(new Payment { PaymentType = "Refund", Amount = p.Amount, CardNumber = toCredit ? null : card });
+        var payment = toCredit ? new Payment { PaymentType = "Store Credit", Amount = p.Amount } : p.Payments[^1];
         var refund = new RefundConfirmation { RefundTotal = p.Amount - p.Tax, RefundTax = p.Tax, RefundDate = p.RefundDate, Payments = new() { payment }, PennyTransactionId = p.TransactionId };
         if (o.Ticket != null)
         {
+            o.Ticket.ConfirmationDescription = toCredit
+                ? $"Your refund is complete. {p.Amount:$0.00} was added to your store credit, which is used first at your next purchase."
+                : $"Your refund is complete. {p.Amount:$0.00} goes back to the card ending in {(card?.Length >= 4 ? card[^4..] : card)}.";
             refund.Showtimes = o.Ticket.Showtimes;
             o.Ticket.Refunds.Add(refund);
             show.Sold -= o.Ticket.Showtimes.Sum(s => s.Tickets.Sum(t => t.Quantity));

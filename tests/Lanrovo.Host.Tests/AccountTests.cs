@@ -20,6 +20,7 @@ public class AccountTests : IDisposable
 {
     private const string Pw = "Passw0rd1";
     private static readonly HttpClient Http = new();
+    private static readonly HttpClient NoRedirects = new(new HttpClientHandler { AllowAutoRedirect = false });
     private static readonly Lazy<TextingServer> Server = new(() => new TextingServer());
     private readonly PhoneFixture _phone;
     private readonly Driver _app;
@@ -415,6 +416,52 @@ public class AccountTests : IDisposable
         await Alert("There is no saved card to delete.");
     }
 
+    // Issue 24, item 7: a seat for unreserved seating, a refund to store credit as the app reads it.
+    [Fact]
+    public async Task AnUnreservedSeatIsGeneralAdmissionAndItsRefundGoesToStoreCredit()
+    {
+        // The checkout and refund pages are on the server the app's settings name.
+        UseServer(_phone.Server.Address);
+        string email = NewEmail();
+        await Register(email, Pw);
+        await _app.WaitFor("Your account was successfully created.");
+        await _app.Tap("Explore Movie Rewards");
+        await _app.Home(1);
+        await _app.Tap("button: Rocket Raccoons");
+        if ((await _app.WaitFor("NearbyZipCode", "Showtimes Near")).Contains("NearbyZipCode"))
+        {
+            await _app.Type("NearbyZipCode", "60601");
+            await _app.Tap("NearbySearchByZipCode");
+        }
+        await _app.WaitFor("Lanrovo Oak Park 8");
+        await _app.Tap(Driver.DateTab(1));
+        await _app.TapNear("4:30", false, "Lanrovo Oak Park 8");
+        await _app.Browse("web:", await Post(await _app.WaitFor("(BuyTicketsPurchasePage)"), $"email={Uri.EscapeDataString(email)}&q111=1&card=4111111111111111"));
+        Assert.Contains("General Admission", await _app.WaitFor("(BuyTicketsConfirmationPage)"));
+
+        await _app.Home(4);
+        await _app.Tap("Purchases");
+        await TapAt("Rocket Raccoons");
+        await _app.Browse("web:", await Post(await _app.Tap("RefundButton"), "to=credit"));
+        await _app.WaitFor("was added to your store credit");
+        string details = await _app.Tap("DetailsButton");
+        Assert.Contains("Store Credit", details);
+        Assert.DoesNotContain("...", details);
+    }
+
+    // Issue 24, item 7: an unknown gift card number is refused in the stand-in's words.
+    [Fact]
+    public async Task AnUnknownGiftCardNumberIsRefusedWithTheServersMessage()
+    {
+        await SignIn(await NewMember());
+        await _app.Home(4);
+        await _app.Tap("GiftCards");
+        await TypeAt("Name Your Card", "Lost card");
+        await TypeAt("Card Number", "6006490000009999");
+        await _app.Tap("Save");
+        await Alert("That gift card number was not found.");
+    }
+
     [Fact]
     public async Task DeletesTheAccount()
     {
@@ -555,6 +602,14 @@ public class AccountTests : IDisposable
             return true;
         });
         return await _app.Show();
+    }
+
+    // Posts the form of the page's web view as the person would; the address it then leads to.
+    private static async Task<string> Post(string page, string form)
+    {
+        string url = Regex.Match(page, @"web: (\S+)").Groups[1].Value;
+        var response = await NoRedirects.PostAsync(url, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded"));
+        return new Uri(new Uri(url), response.Headers.Location).ToString();
     }
 
     private static async Task Until(Func<Task<bool>> done)

@@ -335,7 +335,8 @@ namespace Lanrovo.Mobile.ViewModels
         #region errors
         /// <summary>
         /// ShowAlert logs the error, dismisses progress and shows an alert (closing the screen
-        /// after it when shouldClose). InLineError shows the try-again panel instead, with texts
+        /// after it when shouldClose): the service's own words when its refusal carries them (a
+        /// conflict), else a generic text. InLineError shows the try-again panel instead, with texts
         /// from HandleNoConnectivity or HandleGenericError.
         /// </summary>
         public virtual void HandleException(Exception exception, string alertTitle = null, bool shouldClose = false,
@@ -362,7 +363,9 @@ namespace Lanrovo.Mobile.ViewModels
             DismissProgress();
             var message = offline
                 ? "You appear to be offline. Please check your network connection and try again."
-                : "Something went wrong. Please try again later.";
+                : exception is Web.Umbraco.Mobile.ApiClients.RestResourceConflict { Response.ErrorCount: > 0 } conflict
+                    ? conflict.FriendlyMessage.Trim()
+                    : "Something went wrong. Please try again later.";
             ShowAlert(alertTitle ?? "Error", message, shouldClose);
         }
 
