@@ -19,6 +19,7 @@ public class SampleData
     public List<ConcessionItem> Concessions { get; set; } = new();
     public List<LoyaltyReward> Rewards { get; set; } = new();
     public List<int> FeaturedRewardIds { get; set; } = new();
+    public List<WebRoutes.SampleOrder> Orders { get; set; } = new();
     public List<PlanData> Plans { get; set; } = new();
     public List<GiftCard> GiftCards { get; set; } = new();
     public GiftCardContent GiftCardContent { get; set; }

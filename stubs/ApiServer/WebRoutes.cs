@@ -26,6 +26,41 @@ public static class WebRoutes
 
     static readonly Dictionary<string, IterableUser> Users = new();
 
+    /// <summary>
+    /// An order in the data file, made at start as the checkout makes it: a Movie Club sign-up
+    /// (Plan) of the member with that email, else tickets (price name: how many) for the show at
+    /// that theater of that movie, InDays from today at Time.
+    /// </summary>
+    public class SampleOrder
+    {
+        public long Cnum { get; set; }
+        public string Email { get; set; }
+        public PlanType? Plan { get; set; }
+        public int TheaterId { get; set; }
+        public int MovieId { get; set; }
+        public int InDays { get; set; }
+        public string Time { get; set; }
+        public Dictionary<string, int> Tickets { get; set; } = new();
+    }
+
+    static void AddSampleOrders()
+    {
+        foreach (var s in Store.Data.Orders.Where(x => !Store.Orders.ContainsKey(x.Cnum)))
+        {
+            var m = Store.ByEmail(s.Email);
+            if (s.Plan != null)
+            {
+                if (m != null && Store.Data.Plans.FirstOrDefault(p => p.PlanType == s.Plan) is PlanData plan)
+                    PlanOrder(s.Cnum, m, plan, m.Card?.CardNumberMasked, m.ActivatedAt ?? DateTime.Now);
+                continue;
+            }
+            var start = DateTime.Today.AddDays(s.InDays).Add(TimeSpan.Parse(s.Time ?? "0:00"));
+            if (Store.Shows.FirstOrDefault(x => x.TheaterId == s.TheaterId && x.MovieId == s.MovieId && x.Start == start) is not Show show) continue;
+            var lines = Prices(show.Start, show.PrintTypeName).Select(p => (P: p, N: s.Tickets.GetValueOrDefault(p.Name))).Where(x => x.N > 0).ToList();
+            if (lines.Count > 0) TicketOrder(s.Cnum, show, m, s.Email, lines, m?.Card?.CardNumberMasked, null);
+        }
+    }
+
     public static List<TicketPricev2> Prices(DateTime start, string print)
     {
         decimal up = Store.Data.PrintUpcharges.GetValueOrDefault(print ?? "");
@@ -132,8 +167,21 @@ public static class WebRoutes
         if (count == 0 || string.IsNullOrEmpty(email)) return Html("Tickets", "<p>Choose at least one ticket and enter an email address.</p>", 400);
         if (show.Start <= DateTime.Now || count > show.TotalSeats - show.Sold) return Html("Tickets", "<p>Not enough seats are left for this show.</p>", 409);
 
+        var o = TicketOrder(Store.NewCnum(), show, m, email, lines, f.GetValueOrDefault("card"), credit != null && f.ContainsKey("credit") ? credit : null);
+        return Done(o.Cnum, email);
+    }
+
+    /// <summary>
+    /// A ticket order for a show (lines: how many of each price), seated on seats still free,
+    /// paid with the card, with one ticket on the Movie Club credit when one is given; stored.
+    /// </summary>
+    public static Order TicketOrder(long cnum, Show show, Member m, string email, List<(TicketPricev2 P, int N)> lines, string card, SubscriptionCreditHistoryItem credit)
+    {
+        var movie = Store.Movie(show.MovieId);
+        var theater = Store.Theater(show.TheaterId);
+        int count = lines.Sum(x => x.N);
         var free = new Queue<string>(AllSeats(show).Except(Taken(show)));
-        bool useCredit = credit != null && f.ContainsKey("credit");
+        bool useCredit = credit != null;
         decimal savings = 0;
         var tickets = new List<ConfirmationTicket>();
         foreach (var (p, n) in lines)
@@ -151,11 +199,11 @@ public static class WebRoutes
         }
         decimal subtotal = tickets.Sum(t => t.TicketPrice.Value * t.Quantity) - savings, fee = Store.Data.OnlineFee * count;
         decimal tax = Math.Round(subtotal * Store.Data.TaxRate, 2);
-        var o = new Order { Cnum = Store.NewCnum(), CustomerId = m?.Profile.Id ?? 0, Email = email, ShowId = show.Id, UsedCredit = useCredit };
+        var o = new Order { Cnum = cnum, CustomerId = m?.Profile.Id ?? 0, Email = email, ShowId = show.Id, UsedCredit = useCredit };
         var t = o.Ticket = new TicketConfirmation
         {
             Confirmation = o.Cnum, TransactionId = (int)(o.Cnum % 100000000), Email = email, TransactionDate = DateTime.Now, Amount = subtotal + fee + tax, Tax = tax,
-            Payments = new() { Card(subtotal + fee + tax, f.GetValueOrDefault("card")) }, Theater = Store.Basic(theater), OrderNumber = o.Cnum.ToString(),
+            Payments = new() { Card(subtotal + fee + tax, card) }, Theater = Store.Basic(theater), OrderNumber = o.Cnum.ToString(),
             OnlineFeeSubTotal = fee, OnlineFeeListPrice = Store.Data.OnlineFee, SubscriptionSavings = savings, IsOrderInitiated = true,
             TicketInstructionHeader = "Your tickets", TicketInstruction = "Show the confirmation code at the door.", PickupTime = show.Start,
             Showtimes = new()
@@ -180,7 +228,7 @@ public static class WebRoutes
         if (m?.Profile.OptedIntoLoyaltyProgram == true && (o.Points = (int)(subtotal * Store.Data.PointsPerDollar)) > 0)
             t.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.WebPurchase, $"Tickets for {movie.Title}", theater.Id, movie.HiResMoviePosterUrl);
         Store.Orders[o.Cnum] = o;
-        return Done(o.Cnum, email);
+        return o;
     }
 
     static IResult Food(HttpContext c)
@@ -266,20 +314,27 @@ public static class WebRoutes
                 m.Card ??= new PaymentMethod { CustomerId = m.Profile.Id, CardType = "Card", CardNumberMasked = Masked(f.GetValueOrDefault("card")) };
                 for (int i = 0; i < plan.Credits; i++)
                     m.Credits.Add(new SubscriptionCreditHistoryItem { CreditDescription = plan.PlanName + " credit", DateAvailable = DateTime.Today, DateExpire = club.NextBillingDate.AddMonths(2), AvailableUseCount = 1 });
-                decimal tax = Math.Round(plan.Price * Store.Data.TaxRate, 2);
-                var o = new Order { Cnum = Store.NewCnum(), CustomerId = m.Profile.Id, Email = m.Profile.Email };
-                o.Plan = new SubscriptionConfirmation
-                {
-                    Confirmation = o.Cnum, TransactionId = (int)(o.Cnum % 100000000), Email = m.Profile.Email, TransactionDate = DateTime.Now, Amount = plan.Price + tax, Tax = tax,
-                    Payments = new() { Card(plan.Price + tax, f.GetValueOrDefault("card")) }, ProductId = plan.ProductId, ProductName = plan.PlanName,
-                    MembershipType = plan.PlanName, MembershipPrice = plan.Price, PlanType = plan.PlanType, NextBillingDate = club.NextBillingDate,
-                    MembershipDescription = string.Join(" ", plan.Benefits)
-                };
-                if (m.Profile.OptedIntoLoyaltyProgram && (o.Points = (int)(plan.Price * Store.Data.PointsPerDollar)) > 0)
-                    o.Plan.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.MovieClubSignup, plan.PlanName + " sign-up");
-                Store.Orders[o.Cnum] = o;
+                var o = PlanOrder(Store.NewCnum(), m, plan, f.GetValueOrDefault("card"), DateTime.Now);
                 return Done(o.Cnum, m.Profile.Email);
         }
+    }
+
+    /// <summary>The order of a Movie Club sign-up (made at <paramref name="when"/>), paid with the card; stored.</summary>
+    public static Order PlanOrder(long cnum, Member m, PlanData plan, string card, DateTime when)
+    {
+        decimal tax = Math.Round(plan.Price * Store.Data.TaxRate, 2);
+        var o = new Order { Cnum = cnum, CustomerId = m.Profile.Id, Email = m.Profile.Email };
+        o.Plan = new SubscriptionConfirmation
+        {
+            Confirmation = o.Cnum, TransactionId = (int)(o.Cnum % 100000000), Email = m.Profile.Email, TransactionDate = when, Amount = plan.Price + tax, Tax = tax,
+            Payments = new() { Card(plan.Price + tax, card) }, ProductId = plan.ProductId, ProductName = plan.PlanName,
+            MembershipType = plan.PlanName, MembershipPrice = plan.Price, PlanType = plan.PlanType, NextBillingDate = m.Club.NextBillingDate,
+            MembershipDescription = string.Join(" ", plan.Benefits)
+        };
+        if (m.Profile.OptedIntoLoyaltyProgram && (o.Points = (int)(plan.Price * Store.Data.PointsPerDollar)) > 0)
+            o.Plan.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.MovieClubSignup, plan.PlanName + " sign-up");
+        Store.Orders[o.Cnum] = o;
+        return o;
     }
 
     /// <summary>
@@ -390,6 +445,7 @@ public static class WebRoutes
 
     public static void Map(WebApplication app)
     {
+        AddSampleOrders();
         app.MapMethods("/TicketSeatMap/Mobile", new[] { "GET", "POST" }, Tickets);
         app.MapMethods("/TicketSelector.aspx", new[] { "GET", "POST" }, Tickets);
         app.MapMethods("/concessions/onlineconcessions/mobile", new[] { "GET", "POST" }, Food);

@@ -245,9 +245,9 @@ public class TestScreensTests
     [InlineData("Test Talvabex WebView", "web: http://localhost:5271")]
     [InlineData("Test Map View", "Toggle Map Layout")]
     [InlineData("Test Aldevik SDK View", "Display Aldevik Ad View")]
-    [InlineData("Test Movie Detail View", "(TestMovieDetailPage)")]
+    [InlineData("Test Movie Detail View", "carousel: item 1 of 3")]
     [InlineData("Test MC Sign Up Confirmation Page", "Welcome to Movie Club!")]
-    [InlineData("Test Buy Tickets Confirmation", "Confirmation Number")]
+    [InlineData("Test Buy Tickets Confirmation", "Iron Meridian")]
     [InlineData("Test Top Toast Popup", "how the word wrapping is working")]
     [InlineData("Test LongPress Page", "Long Press Box Below to test")]
     [InlineData("Test Movies Page", "Iron Meridian")]
@@ -257,6 +257,28 @@ public class TestScreensTests
 
         Assert.Contains(shown, await _app.WaitFor(shown));
         await _app.Home();
+    }
+
+    [Fact]
+    public async Task TheSignUpConfirmationPageShowsTheTestersMovieClubOrder()
+    {
+        await _app.Home(4);
+        await _app.Tap("SignIn");
+        await _app.Type("emailAddressEntry", "tester@mail.example");
+        await _app.Type("passwordEntry", "secret123");
+        await _app.Tap("button: Sign In");
+        await _app.WaitFor("#SignOut");
+        try
+        {
+            await OpenTesting("Test MC Sign Up Confirmation Page");
+            await _app.WaitFor("A confirmation has been sent to tester@mail.example.");
+            Assert.Matches(@"Total\s+\$9\.99", await _app.Show());
+        }
+        finally
+        {
+            await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
+            await _app.Home();
+        }
     }
 
     [Fact]
