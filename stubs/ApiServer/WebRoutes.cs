@@ -407,6 +407,22 @@ public static class WebRoutes
         return Results.Redirect($"/Refund/Confirmation/{o.Cnum}", false, false);
     }
 
+    /// <summary>The gift card offer: the shop's page, and its mobile view (the Gifts page's web view), which links the balance check.</summary>
+    static IResult GiftCardOffer(bool mobile) => Html(Store.Data.GiftCardContent?.Title ?? "Gift Cards",
+        $"<p>{E(Store.Data.GiftCardContent?.Content)}</p><p><img src=\"{E(Store.Data.GiftCardContent?.ImageUrl)}\" alt=\"Gift card designs\"></p>"
+        + (mobile ? "<p><a href=\"/gift-cards/balance\">Check a gift card balance</a></p>" : ""));
+
+    /// <summary>The gift card balance check: the number given is looked up among the cards issued.</summary>
+    static IResult GiftCardBalance(HttpContext c)
+    {
+        string form = Form(Input("Gift card number", "number"));
+        if (!HttpMethods.IsPost(c.Request.Method)) return Html("Gift Card Balance", form);
+        string number = string.Concat((FormOf(c).GetValueOrDefault("number") ?? "").Where(char.IsDigit));
+        return Store.Data.GiftCards.FirstOrDefault(g => g.Number == number) is GiftCard card
+            ? Html("Gift Card Balance", $"<p>Gift card ending in {E(number[^4..])}: {card.Balance:$0.00}</p>" + form)
+            : Html("Gift Card Balance", "<p>That gift card number was not found.</p>" + form, 404);
+    }
+
     static IterableUser User(string userId, string email)
     {
         var u = (userId != null ? Users.GetValueOrDefault(userId) : null)
@@ -461,8 +477,9 @@ public static class WebRoutes
                 + "<p><a href=\"/TicketSeatMap/Mobile/seatSwapCompletePurchaseHistory\">Back to Ticket History</a> <a href=\"/TicketSeatMap/Mobile/seatSwapCompleteMovies\">Browse Movies</a></p>");
         });
         app.MapGet("/movie-rewards-info/mobile", RewardsInfo);
-        app.MapGet("/gift-cards", () => Html(Store.Data.GiftCardContent?.Title ?? "Gift Cards",
-            $"<p>{E(Store.Data.GiftCardContent?.Content)}</p><p><img src=\"{E(Store.Data.GiftCardContent?.ImageUrl)}\" alt=\"Gift card designs\"></p>"));
+        app.MapGet("/gift-cards", () => GiftCardOffer(false));
+        app.MapGet("/gift-cards/mobile", () => GiftCardOffer(true));
+        app.MapMethods("/gift-cards/balance", new[] { "GET", "POST" }, GiftCardBalance);
         app.MapGet("/mobileappconfirmation.aspx", (HttpContext c) => Html("Thank you", $"<p>Confirmation {E(Q(c, "cnum"))}</p>"));
         app.MapGet("/Refund/Confirmation/{cnum}", (long cnum) => Html("Refund complete", $"<p>Order {cnum} was refunded.</p>"));
         app.MapGet("/account/purchase", () => Html("Your purchases", "<p>Nothing was changed.</p>"));

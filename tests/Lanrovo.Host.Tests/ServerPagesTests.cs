@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Lanrovo.Mobile;
+using Microsoft.Maui.Controls;
 
 namespace Lanrovo.Host.Tests;
 
@@ -7,7 +8,8 @@ namespace Lanrovo.Host.Tests;
 /// What screens ask the API server stand-in for (issue 19): the signed-out Rewards tab's web page
 /// and its join links, a guest's featured rewards on Home, the FAQs keyed by the category the app
 /// sends, the cast on a movie's detail, and a plan change that waits for the next billing date
-/// until Cancel Change drops it (the sample member kim@movieclub.example has one pending).
+/// until Cancel Change drops it (the sample member kim@movieclub.example has one pending); and
+/// (issue 24) the Gifts page's web page and a guest's gift card balance check.
 /// </summary>
 [Collection("Phone")]
 public class ServerPagesTests
@@ -89,6 +91,39 @@ public class ServerPagesTests
             Assert.DoesNotContain("Your plan changes", await _app.WaitFor("/month"));
         }
         finally { await SignOut(); }
+    }
+
+    [Fact]
+    public async Task TheGiftsPageShowsTheGiftCardPageInItsWebView()
+    {
+        await _app.OpenLink(_phone.Server.Address + "/gifts");
+        await _app.WaitFor("(BuyGiftCardsPage)");
+        // The page shows its web view once the page loads; the host does not load a web view's
+        // first address, so the load the phone's web view reports is raised here.
+        await _app.Ui.Invoke(() =>
+        {
+            var web = _phone.Phone.CurrentPage.FindByName<WebView>("BuyGiftsWebView");
+            if (web.Source is UrlWebViewSource { Url.Length: > 0 } source)
+                ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url, WebNavigationResult.Success));
+            return true;
+        });
+        string url = Regex.Match(await _app.WaitFor("web: "), @"web: (\S+)").Groups[1].Value;
+        Assert.Contains("Give the gift of movies", await Web.GetStringAsync(url));
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task AGuestsBalanceCheckOpensAPageThatLooksTheCardUp()
+    {
+        await _app.Home(4);
+        await _app.Tap("GiftCards");
+        _phone.Phone.Device.Opened.Clear();
+        await _app.Tap("Check a Gift Card Balance");
+        string url = Assert.Single(_phone.Phone.Device.Opened)["browser: ".Length..];
+
+        var answer = await Web.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { ["number"] = "6006490000000003" }));
+        Assert.Contains("$100.00", await answer.Content.ReadAsStringAsync());
+        await _app.Home();
     }
 
     private async Task SignIn()
