@@ -4,6 +4,7 @@
 // Pages are plain HTML forms; finishing one lands on the URL the app's web-view pages watch for
 // (mobileappconfirmation.aspx?email=..&cnum=.., .../actioncomplete, Refund/Confirmation/..,
 // TicketSeatMap/Mobile/seatSwap...). No money is taken.
+// It also answers the public address lookup of About (/ip) with the caller's address as seen here.
 using System.Text;
 using Lanrovo.Framework.Enums.Subscriptions;
 using Microsoft.AspNetCore.WebUtilities;
@@ -480,6 +481,7 @@ public static class WebRoutes
         app.MapGet("/gift-cards", () => GiftCardOffer(false));
         app.MapGet("/gift-cards/mobile", () => GiftCardOffer(true));
         app.MapMethods("/gift-cards/balance", new[] { "GET", "POST" }, GiftCardBalance);
+        app.MapGet("/ip", (HttpContext c) => Results.Text(c.Connection.RemoteIpAddress is { } a ? (a.IsIPv4MappedToIPv6 ? a.MapToIPv4() : a).ToString() : ""));
         app.MapGet("/mobileappconfirmation.aspx", (HttpContext c) => Html("Thank you", $"<p>Confirmation {E(Q(c, "cnum"))}</p>"));
         app.MapGet("/Refund/Confirmation/{cnum}", (long cnum) => Html("Refund complete", $"<p>Order {cnum} was refunded.</p>"));
         app.MapGet("/account/purchase", () => Html("Your purchases", "<p>Nothing was changed.</p>"));

@@ -9,7 +9,7 @@ namespace Lanrovo.Host.Tests;
 /// and its join links, a guest's featured rewards on Home, the FAQs keyed by the category the app
 /// sends, the cast on a movie's detail, and a plan change that waits for the next billing date
 /// until Cancel Change drops it (the sample member kim@movieclub.example has one pending); and
-/// (issue 24) the Gifts page's web page and a guest's gift card balance check.
+/// (issue 24) the Gifts page's web page, a guest's gift card balance check, About's public address.
 /// </summary>
 [Collection("Phone")]
 public class ServerPagesTests
@@ -123,6 +123,16 @@ public class ServerPagesTests
 
         var answer = await Web.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { ["number"] = "6006490000000003" }));
         Assert.Contains("$100.00", await answer.Content.ReadAsStringAsync());
+        await _app.Home();
+    }
+
+    [Fact]
+    public async Task AboutShowsTheAddressTheServerSeesTheAppCallFrom()
+    {
+        await _app.Home(4);
+        await _app.Tap("About");
+        string host = new Uri(_phone.Server.Address).Host;
+        Assert.Matches($@"Public IP Address\s+{Regex.Escape(host)}\n", await _app.WaitFor("Unavailable", host + "\n"));
         await _app.Home();
     }
 
