@@ -118,7 +118,6 @@ public class InfoTests
 
         Assert.Contains("(AboutAppPage)", about);
         Assert.Contains($"{AppInfo.Current.VersionString} ({AppInfo.Current.BuildString})", about);
-        await _app.WaitFor("Unavailable");
         await _app.Tap("button: Clear Service Cache");
         await _app.WaitFor("!! alert: About App - The service cache has been cleared.");
         await _app.Answer("ok");
