@@ -62,6 +62,9 @@ public sealed class Screen
 
     private void Walk(Element element, StringBuilder text, int depth)
     {
+        // A web view loads its address once it is on the page, shown or hidden, as the phone's does.
+        if (element is WebView { Source: UrlWebViewSource { Url.Length: > 0 } source } web && (!Loaded.TryGetValue(web, out var url) || url != source.Url))
+            Navigate(web, source.Url);
         if (element is VisualElement { IsVisible: false })
             return;
 
@@ -291,14 +294,19 @@ public sealed class Screen
     /// Takes numbered web view n to a URL, as a link or a form inside it would: the app sees the
     /// navigation start (and may cancel it) and finish. The page itself is not drawn here.
     /// </summary>
-    public void Browse(int n, string url)
+    public void Browse(int n, string url) => Navigate((WebView)_targets[n - 1], url);
+
+    private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<WebView, string> Loaded = new();
+
+    private static void Navigate(WebView web, string url)
     {
-        var web = (WebView)_targets[n - 1];
+        Loaded.AddOrUpdate(web, url);
         var starting = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
         ((IWebViewController)web).SendNavigating(starting);
         if (starting.Cancel)
             return;
-        web.Source = url;
+        if ((web.Source as UrlWebViewSource)?.Url != url)
+            web.Source = url;
         ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
     }
 

@@ -98,15 +98,6 @@ public class ServerPagesTests
     {
         await _app.OpenLink(_phone.Server.Address + "/gifts");
         await _app.WaitFor("(BuyGiftCardsPage)");
-        // The page shows its web view once the page loads; the host does not load a web view's
-        // first address, so the load the phone's web view reports is raised here.
-        await _app.Ui.Invoke(() =>
-        {
-            var web = _phone.Phone.CurrentPage.FindByName<WebView>("BuyGiftsWebView");
-            if (web.Source is UrlWebViewSource { Url.Length: > 0 } source)
-                ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url, WebNavigationResult.Success));
-            return true;
-        });
         string url = Regex.Match(await _app.WaitFor("web: "), @"web: (\S+)").Groups[1].Value;
         Assert.Contains("Give the gift of movies", await Web.GetStringAsync(url));
         await _app.Home();
