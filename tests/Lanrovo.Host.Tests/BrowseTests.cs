@@ -245,7 +245,7 @@ public class BrowseTests
             Assert.DoesNotContain("Remove The Long Harbor", await _app.Show());
 
             // Signing in again does not repeat that tap.
-            await SignOut();
+            await _app.SignOut();
             await _app.Home(4);
             await _app.Tap("SignIn");
             await _app.Type("emailAddressEntry", email);
@@ -257,7 +257,7 @@ public class BrowseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -285,7 +285,7 @@ public class BrowseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -552,12 +552,6 @@ public class BrowseTests
         Assert.True(Lanrovo.Mobile.Account.Instance.IsLoggedIn);
         await _app.Home();
         return email;
-    }
-
-    private async Task SignOut()
-    {
-        await _app.Ui.Invoke(() => { Lanrovo.Mobile.Account.Instance.Logout(true); return true; });
-        await _app.Home();
     }
 
     private static async Task Until(Func<bool> done)

@@ -185,4 +185,26 @@ public sealed class Driver
             await Answer(null);
         return await Tab(tab);
     }
+
+    /// <summary>
+    /// Signs a member in on the More tab's sign-in page.
+    /// </summary>
+    public async Task SignIn(string email, string password = "secret123")
+    {
+        await Home(4);
+        await Tap("SignIn");
+        await Type("emailAddressEntry", email);
+        await Type("passwordEntry", password);
+        await Tap("button: Sign In");
+        await WaitFor("#SignOut");
+    }
+
+    /// <summary>
+    /// Signs the member out as the app does on Sign Out, and goes Home.
+    /// </summary>
+    public async Task SignOut()
+    {
+        await Ui.Invoke(() => { Lanrovo.Mobile.Account.Instance.Logout(true); return true; });
+        await Home();
+    }
 }

@@ -176,7 +176,7 @@ public class PurchaseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -207,7 +207,7 @@ public class PurchaseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -240,7 +240,7 @@ public class PurchaseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -283,7 +283,7 @@ public class PurchaseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -327,7 +327,7 @@ public class PurchaseTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -447,12 +447,6 @@ public class PurchaseTests
         await _app.WaitFor("ManageDevicesButton");
         await _app.Tap("ManageDevicesButton");
         await _app.WaitFor("MovieRewardsPage");
-    }
-
-    private async Task SignOut()
-    {
-        await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
-        await _app.Home();
     }
 
     // Helpers for what the driver does not name: the web view's address, a form posted as the

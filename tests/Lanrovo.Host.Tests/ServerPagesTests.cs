@@ -49,7 +49,7 @@ public class ServerPagesTests
     [Fact]
     public async Task TheRewardsTabsFaqListsItsQuestions()
     {
-        await SignIn();
+        await _app.SignIn("kim@movieclub.example");
         try
         {
             await _app.Tab(3);
@@ -57,7 +57,7 @@ public class ServerPagesTests
             await _app.Tap("Movie Rewards FAQ");
             Assert.Contains("When do points expire?", await _app.WaitFor("How do I earn points?"));
         }
-        finally { await SignOut(); }
+        finally { await _app.SignOut(); }
     }
 
     [Fact]
@@ -75,7 +75,7 @@ public class ServerPagesTests
     [Fact]
     public async Task CancelChangeDropsAPendingPlanChange()
     {
-        await SignIn();
+        await _app.SignIn("kim@movieclub.example");
         try
         {
             await _app.Tap("YourAccount");
@@ -90,7 +90,7 @@ public class ServerPagesTests
             await _app.Tap("Done");
             Assert.DoesNotContain("Your plan changes", await _app.WaitFor("/month"));
         }
-        finally { await SignOut(); }
+        finally { await _app.SignOut(); }
     }
 
     [Fact]
@@ -124,22 +124,6 @@ public class ServerPagesTests
         await _app.Tap("About");
         string host = new Uri(_phone.Server.Address).Host;
         Assert.Matches($@"Public IP Address\s+{Regex.Escape(host)}\n", await _app.WaitFor("Unavailable", host + "\n"));
-        await _app.Home();
-    }
-
-    private async Task SignIn()
-    {
-        await _app.Home(4);
-        await _app.Tap("SignIn");
-        await _app.Type("emailAddressEntry", "kim@movieclub.example");
-        await _app.Type("passwordEntry", "secret123");
-        await _app.Tap("button: Sign In");
-        await _app.WaitFor("#SignOut");
-    }
-
-    private async Task SignOut()
-    {
-        await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
         await _app.Home();
     }
 }

@@ -65,7 +65,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -105,7 +105,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -138,7 +138,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -172,7 +172,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -205,7 +205,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -240,7 +240,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -276,7 +276,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -301,7 +301,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -325,7 +325,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -345,7 +345,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -356,7 +356,7 @@ public class SubscriptionTests
     [Fact]
     public async Task AFailedRenewalLeadsToUpdatingThePayment()
     {
-        await SignIn("lee@movieclub.example");
+        await _app.SignIn("lee@movieclub.example");
         try
         {
             await _app.Home(3);
@@ -374,7 +374,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -386,7 +386,7 @@ public class SubscriptionTests
     public async Task DelaysBillingInTheForcedPause()
     {
         var due = DateTime.Today.AddDays(-2);
-        await SignIn("dana@movieclub.example");
+        await _app.SignIn("dana@movieclub.example");
         try
         {
             await _app.Home(3);
@@ -414,7 +414,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -428,7 +428,7 @@ public class SubscriptionTests
     [InlineData("sam@movieclub.example", false, false)]
     public async Task DelayBillingIsOfferedWhileTheFailedRenewalIsRecent(string email, bool forcedPause, bool canDelay)
     {
-        await SignIn(email);
+        await _app.SignIn(email);
         try
         {
             string manage = await Manage();
@@ -438,7 +438,7 @@ public class SubscriptionTests
         }
         finally
         {
-            await SignOut();
+            await _app.SignOut();
         }
     }
 
@@ -479,15 +479,6 @@ public class SubscriptionTests
         await _app.WaitFor("MovieRewardsPage");
     }
 
-    private async Task SignIn(string email)
-    {
-        await _app.Home(4);
-        await _app.Tap("SignIn");
-        await _app.Type("emailAddressEntry", email);
-        await _app.Type("passwordEntry", "secret123");
-        await _app.Tap("button: Sign In");
-        await _app.WaitFor("#SignOut");
-    }
 
     private async Task Join(string form)
     {
@@ -506,12 +497,6 @@ public class SubscriptionTests
         await _app.WaitFor("Member Management");
         await TapText("Member Management");
         return await _app.WaitFor(shows);
-    }
-
-    private async Task SignOut()
-    {
-        await _app.Ui.Invoke(() => { Account.Instance.Logout(true); return true; });
-        await _app.Home();
     }
 
     // Helpers for what the driver does not name: the web view's address, the page's form posted as

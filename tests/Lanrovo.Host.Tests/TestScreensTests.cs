@@ -262,12 +262,7 @@ public class TestScreensTests
     [Fact]
     public async Task TheSignUpConfirmationPageShowsTheTestersMovieClubOrder()
     {
-        await _app.Home(4);
-        await _app.Tap("SignIn");
-        await _app.Type("emailAddressEntry", "tester@mail.example");
-        await _app.Type("passwordEntry", "secret123");
-        await _app.Tap("button: Sign In");
-        await _app.WaitFor("#SignOut");
+        await _app.SignIn("tester@mail.example");
         try
         {
             await OpenTesting("Test MC Sign Up Confirmation Page");
