@@ -10,10 +10,11 @@ namespace Lanrovo.Host.Tests;
 
 /// <summary>
 /// Buying (issue 13): tickets for a showtime on the checkout web page and their confirmation with
-/// its QR code, calendar entry, texted tickets and barcode page; food for the show (a guest's kept on the phone, issue 25); past orders,
-/// a refund and a change of seats; gift cards and the gift card shop. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at
-/// Lanrovo Lakeshore 14, so that the show has not started whenever the tests run. Tests that sign
-/// in register their own customer and sign out.
+/// its QR code, calendar entry, texted tickets and barcode page; food for the show (a guest's kept
+/// on the phone, issue 25); past orders, a refund and a change of seats; gift cards and the gift
+/// card shop. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at Lanrovo
+/// Lakeshore 14, so that the show has not started whenever the tests run. Tests that sign in
+/// register their own customer and sign out.
 /// </summary>
 [Collection("Phone")]
 public class PurchaseTests

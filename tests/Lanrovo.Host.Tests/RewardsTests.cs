@@ -396,8 +396,7 @@ public class RewardsTests
     public async Task TierProgressShowsTheMembersTicketsAndVisitsAndAGuestIsAskedToSignIn(bool member)
     {
         var m = await NewMember(2);
-        var join = new FormUrlEncodedContent(new Dictionary<string, string> { ["plan"] = "1", ["card"] = "4111111111111111" });
-        await Http.PostAsync($"{_phone.Server.Address}/subscriptions/mobile?CustomerId={m.Id}&Token={m.Token}", join);
+        await JoinMovieClub(m);
         await SignIn(m);
         try
         {
@@ -426,15 +425,14 @@ public class RewardsTests
     }
 
     /// <summary>
-    /// Issue 24 item 3: a Movie Club member's Rewards tab shows the progress of the year toward
-    /// Movie Club Platinum from the tickets bought.
+    /// A Movie Club member's Rewards tab shows the progress of the year toward Movie Club Platinum
+    /// from the tickets bought.
     /// </summary>
     [Fact]
     public async Task TheRewardsTabShowsTheTierProgressOfTheYear()
     {
         var m = await NewMember(2);
-        var join = new FormUrlEncodedContent(new Dictionary<string, string> { ["plan"] = "1", ["card"] = "4111111111111111" });
-        await Http.PostAsync($"{_phone.Server.Address}/subscriptions/mobile?CustomerId={m.Id}&Token={m.Token}", join);
+        await JoinMovieClub(m);
         await SignIn(m);
         try
         {
@@ -447,8 +445,8 @@ public class RewardsTests
     }
 
     /// <summary>
-    /// Issue 24 item 2: the sample member whose pause began on the billing date five days ago sees
-    /// the paused panel with the date it resumes, and the Movie Club Pause FAQ.
+    /// The sample member whose pause began on the billing date five days ago sees the paused panel
+    /// with the date it resumes, and the Movie Club Pause FAQ.
     /// </summary>
     [Fact]
     public async Task ARunningPauseShowsThePausedPanelAndThePauseFaq()
@@ -509,6 +507,13 @@ public class RewardsTests
         if (tickets > 0)
             await BuyTickets(member, tickets);
         return member;
+    }
+
+    // Joins the monthly Movie Club on the sign-up web form.
+    private async Task JoinMovieClub(Member m)
+    {
+        var join = new FormUrlEncodedContent(new Dictionary<string, string> { ["plan"] = "1", ["card"] = "4111111111111111" });
+        await Http.PostAsync($"{_phone.Server.Address}/subscriptions/mobile?CustomerId={m.Id}&Token={m.Token}", join);
     }
 
     // Buys tickets for tomorrow's first show on the web checkout form; returns the order number.

@@ -281,11 +281,13 @@ public class SubscriptionTests
     }
 
     /// <summary>
-    /// Issue 24 item 1: the cancel page's pause instead pauses the membership from its next billing
-    /// date and ends on the app's pause confirmation.
+    /// The cancel page's alternatives: a pause from the next billing date, ending on the app's pause
+    /// confirmation, or the annual plan from that date, ending on the plan change confirmation.
     /// </summary>
-    [Fact]
-    public async Task TheCancelPagePausesInstead()
+    [Theory]
+    [InlineData("instead=pause", "When will my pause start?")]
+    [InlineData("instead=change&plan=3", "Plan changed")]
+    public async Task TheCancelPagePausesOrChangesThePlanInstead(string form, string confirmation)
     {
         await Register();
         try
@@ -293,35 +295,16 @@ public class SubscriptionTests
             await Join("plan=1&card=4111111111111111");
             await Manage();
             string url = WebAddress(await _app.Tap("CancelMembership"));
-            var (_, landing) = await Post(url, "instead=pause");
+            var (_, landing) = await Post(url, form);
             await _app.Browse("web:", landing);
-            string confirmation = await _app.WaitFor("When will my pause start?");
-            Assert.Contains(NextBilling(1), confirmation);
-            Assert.Contains("#ResumeMembershipButton", await Manage());
-        }
-        finally
-        {
-            await _app.SignOut();
-        }
-    }
-
-    /// <summary>
-    /// Issue 24 item 1: the cancel page's change plan instead asks for the annual plan from the next
-    /// billing date and ends on the app's plan change confirmation.
-    /// </summary>
-    [Fact]
-    public async Task TheCancelPageChangesThePlanInstead()
-    {
-        await Register();
-        try
-        {
-            await Join("plan=1&card=4111111111111111");
-            await Manage();
-            string url = WebAddress(await _app.Tap("CancelMembership"));
-            var (_, landing) = await Post(url, "instead=change&plan=3");
-            await _app.Browse("web:", landing);
-            string confirmed = await _app.WaitFor("Plan changed");
-            Assert.Contains("You are now on Movie Club Annual", confirmed);
+            string shown = await _app.WaitFor(confirmation);
+            if (form == "instead=pause")
+            {
+                Assert.Contains(NextBilling(1), shown);
+                Assert.Contains("#ResumeMembershipButton", await Manage());
+            }
+            else
+                Assert.Contains("You are now on Movie Club Annual", shown);
         }
         finally
         {
