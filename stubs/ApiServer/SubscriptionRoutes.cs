@@ -273,7 +273,7 @@ public static class SubscriptionRoutes
         app.MapGet(S + "GetManageMembershipInfo/{id}", (HttpContext c, int id) => Signed(c, id, m => Api.Ok(new ManageMembershipInfo
         {
             BillingPaymentType = m.Card?.CardType ?? "Card", BillingPaymentNumber = m.Card?.CardNumberMasked, BillingPaymentName = $"{m.Profile.FirstName} {m.Profile.LastName}",
-            NextBillingAmount = m.Club.IsActive ? Billed(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
+            NextBillingAmount = m.Club.IsActive || m.Club.IsPaused ? Billed(m)?.Price ?? 0 : 0, IsPauseEligible = m.Club.IsActive && !m.Club.HasPendingPause
         })));
         app.MapGet(S + "SubscriptionsConfirmation/{cnum}", (HttpContext c, long cnum) => Signed(c, 0, m =>
             Store.Orders.TryGetValue(cnum, out var o) && o.Plan != null && o.CustomerId == m.Profile.Id ? Api.Ok(o.Plan) : Api.NotFound("The membership order")));

@@ -446,19 +446,27 @@ public class RewardsTests
 
     /// <summary>
     /// The sample member whose pause began on the billing date five days ago sees the paused panel
-    /// with the date it resumes, and the Movie Club Pause FAQ.
+    /// with the date it resumes, and the Movie Club Pause FAQ; Manage Your Membership bills the
+    /// plan's price on that date.
     /// </summary>
     [Fact]
-    public async Task ARunningPauseShowsThePausedPanelAndThePauseFaq()
+    public async Task ARunningPauseShowsThePausedPanelThePauseFaqAndTheNextBilling()
     {
         await SignIn(new Member("max@movieclub.example", 0, null), "secret123");
         try
         {
+            string resumes = DateTime.Today.AddDays(-5).AddMonths(1).ToString("MMMM d, yyyy");
             await _app.Home(3);
             var tab = await _app.WaitFor("Your membership resumes");
-            Assert.Contains(DateTime.Today.AddDays(-5).AddMonths(1).ToString("MMMM d, yyyy"), tab);
+            Assert.Contains(resumes, tab);
             await _app.Tap("Movie Club Pause FAQ");
             Assert.Contains("How long does a pause last?", await _app.WaitFor("How long does a pause last?"));
+
+            await _app.Home(4);
+            await _app.Tap("YourAccount");
+            await _app.WaitFor("Member Management");
+            await TapAt("Member Management");
+            Assert.Matches(@"Next Billing Date\s+\$9\.99\s+" + resumes, await _app.WaitFor("$9.99", "$0.00"));
         }
         finally { await SignOut(); }
     }
