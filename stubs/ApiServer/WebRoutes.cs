@@ -1,6 +1,7 @@
 // Stand-in for the app's web checkout (the pages its web views open on the service address: the
 // ticket seat map and seat change, food order, Movie Club sign-up/cancel/payment, refund, the gift
-// card shop, the signed-out Movie Rewards page) and for the marketing service Iterable (api/...).
+// card shop, the signed-out Movie Rewards page, Movie Club's plans and Platinum) and for the
+// marketing service Iterable (api/...).
 // Pages are plain HTML forms; finishing one lands on the URL the app's web-view pages watch for
 // (mobileappconfirmation.aspx?email=..&cnum=.., .../actioncomplete, Refund/Confirmation/..,
 // TicketSeatMap/Mobile/seatSwap...). No money is taken.
@@ -371,9 +372,19 @@ public static class WebRoutes
             + $"<p>Earn {Store.Data.PointsPerDollar} points for every dollar you spend on tickets and food, and {Store.Data.SignUpBonusPoints} points when you join.</p><ul>"
             + string.Concat(featured.Select(r => $"<li>{E(r.Name)}: {r.RequiredPoints} points</li>")) + "</ul>"
             + (m == null ? "<p><a href=\"/membership/signin?returnurl=/subscriptions/mobile\">Join Movie Rewards, free</a></p>" : $"<p>You have {m.Points} points.</p>")
-            + "<h2>Movie Club</h2><ul>" + string.Concat(Store.Data.Plans.Select(p => $"<li>{E(p.PlanName)} {p.Price:$0.00}{E(p.PriceLabel)}: {E(string.Join(", ", p.Benefits))}</li>")) + "</ul>"
+            + "<h2>Movie Club</h2>" + PlanList()
             + (m?.Club.HasSubscriptionMembership == true ? "" : "<p><a href=\"/subscriptions/mobile?mode=SignUp&amp;scancc=1\">Join Movie Club</a></p>"));
     }
+
+    static string PlanList() => "<ul>" + string.Concat(Store.Data.Plans.Select(p => $"<li>{E(p.PlanName)} {p.Price:$0.00}{E(p.PriceLabel)}: {E(string.Join(", ", p.Benefits))}</li>")) + "</ul>";
+
+    /// <summary>
+    /// Movie Club's plans and Movie Club Platinum (MCPMoreInfoURL, the app's Learn More and See All
+    /// Plans): the tickets or visits of a year that reach it, as the tier progress counts them.
+    /// </summary>
+    static IResult MovieClubInfo() => Html("Movie Club", PlanList()
+        + $"<h2>Movie Club Platinum</h2><p>A Movie Club member who buys {LoyaltyRoutes.PlatinumTickets} tickets or makes {LoyaltyRoutes.PlatinumVisits} visits in a year"
+        + " is Movie Club Platinum through the next year, and keeps it by reaching it again in that year. The Rewards tab shows your progress this year.</p>");
 
     static IResult Refund(HttpContext c)
     {
@@ -502,6 +513,7 @@ public static class WebRoutes
                 + "<p><a href=\"/TicketSeatMap/Mobile/seatSwapCompletePurchaseHistory\">Back to Ticket History</a> <a href=\"/TicketSeatMap/Mobile/seatSwapCompleteMovies\">Browse Movies</a></p>");
         });
         app.MapGet("/movie-rewards-info/mobile", RewardsInfo);
+        app.MapGet("/movie-club", MovieClubInfo);
         app.MapGet("/gift-cards", () => GiftCardOffer(false));
         app.MapGet("/gift-cards/mobile", () => GiftCardOffer(true));
         app.MapMethods("/gift-cards/balance", new[] { "GET", "POST" }, GiftCardBalance);

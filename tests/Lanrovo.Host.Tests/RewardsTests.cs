@@ -426,7 +426,7 @@ public class RewardsTests
 
     /// <summary>
     /// A Movie Club member's Rewards tab shows the progress of the year toward Movie Club Platinum
-    /// from the tickets bought.
+    /// from the tickets bought, and its Learn More opens the stand-in's page on the plans and Platinum.
     /// </summary>
     [Fact]
     public async Task TheRewardsTabShowsTheTierProgressOfTheYear()
@@ -440,6 +440,12 @@ public class RewardsTests
             var tab = await _app.WaitFor("Your progress to Movie Club Platinum this year");
             Assert.Contains("2 of 30 tickets", tab);
             Assert.Contains("more tickets to reach Movie Club Platinum", tab);
+
+            await _app.Tap("Learn More about Movie Club Platinum");
+            Assert.Contains($"web: {_phone.Server.Address}/movie-club\n", await _app.WaitFor("(BasicWebPage)"));
+            var page = await WebPage();
+            Assert.Contains("Movie Club Annual $99.00/year", page);
+            Assert.Contains("buys 30 tickets or makes 20 visits in a year", page);
         }
         finally { await SignOut(); }
     }
