@@ -89,8 +89,11 @@ public class PurchaseTests
         await _app.Browse("web:", landing);
         await _app.WaitFor("Your food and drink order is confirmed");
 
-        await OpenUpcomingTickets();
-        await TapOrder(Regex.Match(landing, @"cnum=(\d+)").Groups[1].Value);
+        // The list still open under the order lists it.
+        await _app.Back();
+        await _app.WaitFor("1 Large Popcorn, 2 Nachos");
+        string cnum = Regex.Match(landing, @"cnum=(\d+)").Groups[1].Value;
+        await TapOrder(cnum);
         await _app.WaitFor("Your food and drink order is confirmed");
         await _app.Tap("tappable VerticalStackLayout");
         Assert.Contains("1 Large Popcorn, 2 Nachos", await _app.WaitFor("(TicketBarcodeScanPage)"));

@@ -1,7 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using Lanrovo.Mobile.Common.Interfaces;
 using Lanrovo.Mobile.Extensions;
+using Lanrovo.Mobile.Messages;
 using Lanrovo.Mobile.Services;
 using Lanrovo.Mobile.Services.Facebook;
 using Lanrovo.Mobile.Utilities;
@@ -96,6 +98,7 @@ public partial class BuyConcessionsConfirmationViewModel : BuyBaseConfirmationVi
             if (PurchaseCompletion)
             {
                 await Account.Instance.RefreshAccountSummary(false);
+                WeakReferenceMessenger.Default.Send(new TicketPurchasedMessage());
                 Analytics.MeasureEvent("Purchase SIAT", new Dictionary<string, string>
                 {
                     { "CustomerId", Account.Instance.IsLoggedIn ? Account.Instance.Customer.Id.ToString() : "Guest" },
