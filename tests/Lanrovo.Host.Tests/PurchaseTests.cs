@@ -2,6 +2,8 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using Lanrovo.Mobile;
+using Lanrovo.Mobile.Extensions;
+using Lanrovo.Mobile.Utilities;
 using Lanrovo.Mobile.ViewModels;
 using Microsoft.Maui.Storage;
 using Plugin.Maui.CalendarStore;
@@ -97,6 +99,14 @@ public class PurchaseTests
         await _app.WaitFor("Your food and drink order is confirmed");
         await _app.Tap("tappable VerticalStackLayout");
         Assert.Contains("1 Large Popcorn, 2 Nachos", await _app.WaitFor("(TicketBarcodeScanPage)"));
+
+        // Home's row of the order, shown on the day of the show, opens the barcodes through the
+        // dashboard: a guest's start with no member card.
+        await _app.Home();
+        await _app.Ui.Invoke(() => ServiceHelper.GetService<AccountDashboardViewModel>().ShowSIATBarCodeCommand.ExecuteAsync(
+            Account.Instance.GetLocalConcessionsConfirmations(true).ToConcessionMiniViewModels(DateTime.Now, Tomorrow7).Single(o => o.Confirmation.ToString() == cnum)));
+        await _app.WaitFor("1 Large Popcorn, 2 Nachos");
+        Assert.DoesNotContain("Movie Rewards Member", await _app.Show());
         await _app.Home();
     }
 

@@ -250,8 +250,8 @@ public partial class AccountDashboardViewModel : TalvabexViewModel
     Task ShowGiftCard(GiftCard giftCard) => ShowBarcodes(TicketType.GiftCard, giftCard: giftCard.Number);
 
     /// <summary>
-    /// Opens the swipeable barcode screen holding the member code, today's tickets, coupons and
-    /// gift cards, at the item tapped.
+    /// Opens the swipeable barcode screen holding the signed-in member's code, today's tickets,
+    /// coupons and gift cards, at the item tapped.
     /// </summary>
     Task ShowBarcodes(TicketType type, long confirmation = 0, int showtimeId = 0, DateTime? showDate = null, string coupon = null, string giftCard = null)
         => NavigateModal<TicketBarcodeScanViewModel, TicketBarcodeScanViewModel.Parameter>(new TicketBarcodeScanViewModel.Parameter
@@ -262,7 +262,7 @@ public partial class AccountDashboardViewModel : TalvabexViewModel
             ShowtimeDate = showDate,
             CouponNumber = coupon,
             GiftCardNumber = giftCard,
-            AddLoyaltyMemberInfo = true,
+            AddLoyaltyMemberInfo = Account.Instance.IsLoggedIn,
             HoldScreenBrightness = true,
             ConfirmationShowtimeMiniViewModels = TicketShowtimes.ToList(),
             ConcessionConfirmationMiniViewModels = _siatOrders,
