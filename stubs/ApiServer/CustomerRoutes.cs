@@ -81,7 +81,8 @@ public static class CustomerRoutes
             Title = c.Title, IsRefund = c.IsRefund, MovieImageUrl = c.MovieImageUrl, StartTime = c.StartTime, ShowTimeId = c.ShowTimeId,
             ConcessionItemImageUrl = c.ConcessionItems.FirstOrDefault()?.ConcessionItemImageUrl, ConcessionInstructionHeader = c.ConcessionInstructionHeader,
             ConcessionInstruction = c.ConcessionInstruction, ConcessionsString = string.Join(", ", c.ConcessionItems.Select(i => $"{i.Quantity} {i.ProductName}")),
-            FulFillmentTypeId = c.FulFillmentTypeId, PickupTime = c.PickupTime, TransactionDate = c.TransactionDate
+            FulFillmentTypeId = c.FulFillmentTypeId, PickupTime = c.PickupTime, TransactionDate = c.TransactionDate,
+            ConcessionFulfillmentMessage = c.ConcessionFulfillmentMessage, ConcessionDeliveryMessage = c.ConcessionDeliveryMessage
         };
     }
 

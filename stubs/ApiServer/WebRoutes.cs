@@ -263,15 +263,18 @@ public static class WebRoutes
         if (items.Count == 0 || string.IsNullOrEmpty(email)) return Html("Food and drinks", "<p>Choose at least one item and enter an email address.</p>", 400);
         decimal subtotal = items.Sum(i => i.ProductSubTotal), tax = Math.Round(subtotal * Store.Data.TaxRate, 2);
         int fulfillment = Num(f, "fulfillment") is int n and > 0 ? n : 3;
+        var pickup = show.Start.AddMinutes(-15);
         var o = new Order { Cnum = Store.NewCnum(), CustomerId = m?.Profile.Id ?? 0, Email = email, ShowId = show.Id };
         o.Concession = new ConcessionConfirmation
         {
             Confirmation = o.Cnum, TransactionId = (int)(o.Cnum % 100000000), Email = email, TransactionDate = DateTime.Now, Amount = subtotal + tax, Tax = tax,
             Payments = new() { Card(subtotal + tax, f.GetValueOrDefault("card")) }, OrderNumber = o.Cnum.ToString(), Theater = Store.Basic(theater),
             Title = movie.Title, MovieImageUrl = movie.HiResMoviePosterUrl, StartTime = show.Start, ShowTimeId = show.Id, ConcessionItems = items,
-            FulFillmentTypeId = fulfillment, PickupTime = show.Start.AddMinutes(-15), ConcessionInstructionHeader = "Your order",
+            FulFillmentTypeId = fulfillment, PickupTime = pickup, ConcessionInstructionHeader = "Your order",
             ConcessionInstruction = fulfillment == 1 ? "We bring your order to your seat." : "Pick up your order at the concession stand.",
-            ConcessionFulfillmentMessage = ((Lanrovo.Framework.Enums.Concessions.FulFillmentType)fulfillment).ToString()
+            ConcessionFulfillmentMessage = fulfillment switch { 1 => "Delivery to your seat", 2 => "I Am Here pick-up", _ => "Walk-up pick-up" },
+            // Delivery to the seat: the time the order is brought, which the app shows after "at" and "Seat".
+            ConcessionDeliveryMessage = fulfillment == 1 ? $"{pickup:h:mm tt}" : null
         };
         if (m?.Profile.OptedIntoLoyaltyProgram == true && (o.Points = (int)(subtotal * Store.Data.PointsPerDollar)) > 0)
             o.Concession.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.ConcessionPurchase, "Food and drinks", theater.Id);

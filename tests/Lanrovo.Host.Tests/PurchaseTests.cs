@@ -87,7 +87,7 @@ public class PurchaseTests
         var (_, tickets) = await Buy(WebAddress(await OpenCheckout()), "email=guest@example.com&q111=1&card=4111111111111111");
         await OpenUpcomingTickets();
         await TapOrder(tickets, food: true);
-        var (_, landing) = await Post(WebAddress(await _app.WaitFor("(BuyConcessionsPurchasePage)")), "email=guest@example.com&c201=1&c203=2&fulfillment=3&card=4111111111111111");
+        var (_, landing) = await Post(WebAddress(await _app.WaitFor("(BuyConcessionsPurchasePage)")), "email=guest@example.com&c201=1&c203=2&fulfillment=1&card=4111111111111111");
         await _app.Browse("web:", landing);
         await _app.WaitFor("Your food and drink order is confirmed");
 
@@ -98,7 +98,10 @@ public class PurchaseTests
         await TapOrder(cnum);
         await _app.WaitFor("Your food and drink order is confirmed");
         await _app.Tap("tappable VerticalStackLayout");
-        Assert.Contains("1 Large Popcorn, 2 Nachos", await _app.WaitFor("(TicketBarcodeScanPage)"));
+        string scan = await _app.WaitFor("(TicketBarcodeScanPage)");
+        Assert.Contains("1 Large Popcorn, 2 Nachos", scan);
+        Assert.Contains("Delivery to your seat", scan);
+        Assert.Contains(" at 6:45 PM", scan);
 
         // Home's row of the order, shown on the day of the show, opens the barcodes through the
         // dashboard: a guest's start with no member card.
@@ -187,6 +190,7 @@ public class PurchaseTests
             string scan = await _app.WaitFor("(TicketBarcodeScanPage)");
             Assert.Contains(tickets, scan);
             Assert.Contains("1 Large Popcorn, 2 Fountain Drink", scan);
+            Assert.Contains("Walk-up pick-up", scan);
         }
         finally
         {
