@@ -447,6 +447,9 @@ public class AccountTests : IDisposable
         string details = await _app.Tap("DetailsButton");
         Assert.Contains("Store Credit", details);
         Assert.DoesNotContain("...", details);
+        // Issue 28, item 1: the refund's own fees: no upgrades to show, its online fee with the amount.
+        Assert.DoesNotContain("Premium Upgrades", details);
+        Assert.Matches(@"Online Ticket Fees\s+\$1\.50", details);
     }
 
     // Issue 24, item 7: an unknown gift card number is refused in the stand-in's words.

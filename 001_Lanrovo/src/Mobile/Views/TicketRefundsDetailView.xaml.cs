@@ -59,9 +59,8 @@ namespace Lanrovo.Mobile.Views
                 StyleId = "MovieRepeater"
             };
             ((INameScope)nameScope).RegisterName("MovieRepeater", movieRepeater);
-            // "Showtimes" and the "RefundConfirmation." paths resolve against the item's
-            // BindingContext, while the "ConfirmationViewModel." paths expect that same item to
-            // expose a confirmation view model; both must live on the item type.
+            // "Showtimes", the "RefundConfirmation." paths and the fee and coupon members resolve
+            // against the item's BindingContext, the RefundConfirmationViewModel of one refund.
             movieRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "Showtimes");
             // Passing the method group makes the DataTemplate call CreateShowtimeItemView once per
             // showtime, so each row gets fresh controls.
@@ -79,7 +78,7 @@ namespace Lanrovo.Mobile.Views
             };
             // The whole premium section, including its trailing separator, hides as one unit, so
             // no orphan divider is left when there are no upcharges.
-            premiumGrid.SetBinding(VisualElement.IsVisibleProperty, "ConfirmationViewModel.ShowPremiumUpcharges");
+            premiumGrid.SetBinding(VisualElement.IsVisibleProperty, "ShowPremiumUpcharges");
 
             var premiumTitleLabel = new Label
             {
@@ -97,7 +96,7 @@ namespace Lanrovo.Mobile.Views
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)LookupResource("tl_Regular14Style")
             };
-            premiumAmountLabel.SetBinding(Label.TextProperty, "ConfirmationViewModel.PremiumUpchargeString");
+            premiumAmountLabel.SetBinding(Label.TextProperty, "PremiumUpchargeString");
             premiumGrid.Add(premiumAmountLabel, 1, 0);
 
             var premiumDescriptionLabel = new Label
@@ -121,7 +120,7 @@ namespace Lanrovo.Mobile.Views
             var couponRepeater = new VerticalStackLayout { Spacing = 0d };
             // An empty or null Coupons collection renders no rows and takes no height, because the
             // repeater has no spacing or margin of its own.
-            couponRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.Coupons");
+            couponRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "Coupons");
             BindableLayout.SetItemTemplate(couponRepeater, CreateCouponTemplate());
             content.Children.Add(couponRepeater);
 
@@ -134,7 +133,7 @@ namespace Lanrovo.Mobile.Views
             };
             // Like the premium and online-fee grids, visibility comes from a view-model flag, not
             // from whether the fee string is empty.
-            deliveryFeeGrid.SetBinding(VisualElement.IsVisibleProperty, "ConfirmationViewModel.ShowConcessionsDeliveryFee");
+            deliveryFeeGrid.SetBinding(VisualElement.IsVisibleProperty, "ShowConcessionsDeliveryFee");
 
             var deliveryFeeTitleLabel = new Label
             {
@@ -153,7 +152,7 @@ namespace Lanrovo.Mobile.Views
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)LookupResource("tl_Regular14Style")
             };
-            deliveryFeeAmountLabel.SetBinding(Label.TextProperty, "ConfirmationViewModel.ConcessionsDeliveryFeeString");
+            deliveryFeeAmountLabel.SetBinding(Label.TextProperty, "ConcessionsDeliveryFeeString");
             deliveryFeeGrid.Add(deliveryFeeAmountLabel, 1, 0);
 
             var deliveryFeeSeparator = new SeparatorLine { Margin = new Thickness(0d, 20d, 0d, 0d) };
@@ -168,7 +167,7 @@ namespace Lanrovo.Mobile.Views
                 ColumnDefinitions = { new ColumnDefinition(GridLength.Star), new ColumnDefinition(GridLength.Auto) },
                 RowDefinitions = { new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto), new RowDefinition(GridLength.Auto) }
             };
-            onlineFeeGrid.SetBinding(VisualElement.IsVisibleProperty, "ConfirmationViewModel.ShowOnlineFeeSubTotal");
+            onlineFeeGrid.SetBinding(VisualElement.IsVisibleProperty, "ShowOnlineFeeSubTotal");
 
             var onlineFeeTitleLabel = new Label
             {
@@ -186,7 +185,7 @@ namespace Lanrovo.Mobile.Views
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)LookupResource("tl_Regular14Style")
             };
-            onlineFeeAmountLabel.SetBinding(Label.TextProperty, "ConfirmationViewModel.OnlineFeeSubTotalString");
+            onlineFeeAmountLabel.SetBinding(Label.TextProperty, "OnlineFeeSubTotalString");
             onlineFeeGrid.Add(onlineFeeAmountLabel, 1, 0);
 
             var onlineFeeDescriptionLabel = new Label
@@ -195,7 +194,7 @@ namespace Lanrovo.Mobile.Views
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)LookupResource("tl_DescriptionTextStyle")
             };
-            onlineFeeDescriptionLabel.SetBinding(Label.TextProperty, "ConfirmationViewModel.OnlineFeeSubTotalDescription");
+            onlineFeeDescriptionLabel.SetBinding(Label.TextProperty, "OnlineFeeSubTotalDescription");
             onlineFeeGrid.Add(onlineFeeDescriptionLabel, 0, 1);
             Grid.SetColumnSpan(onlineFeeDescriptionLabel, 2);
 
