@@ -385,6 +385,8 @@ public class AccountTests : IDisposable
         await OpenAccountRow("Saved Payment Methods");
         await TapAt("Add a payment method");
         string year = (DateTime.Today.Year + 1).ToString();
+        // Typed key by key, the brand is known at the fourth digit.
+        await TypeAt("Card Number", "4111");
         await TypeAt("Card Number", "411111111111111");
         await TypeAt("Exp Month", "12");
         await TypeAt("Exp Year", year);
@@ -403,11 +405,12 @@ public class AccountTests : IDisposable
             await TypeAt("Exp Year", year);
             await _app.Tap("button: Save");
         }
-        Assert.Contains("************1111", await _app.WaitFor("(SavedPaymentsPage)"));
+        // Issue 28, item 2: the row is spaced for the card's own brand (and, once it is deleted, not at all).
+        await _app.WaitFor("**** **** **** 1111");
         Assert.Equal(JsonValueKind.Object, (await Api("GET", $"Base/Customer/GetPaymentMethod/{m.Id}", token: m.Token)).ValueKind);
 
         // Issue 24, item 5: the stand-in reads the card the app encrypted with the settings' key.
-        await TapAt("************");
+        await TapAt("**** 1111");
         Assert.Contains("entry (): 60601", await _app.WaitFor("picker: 01 of"));
         await _app.Tap("Delete Card");
         await _app.WaitFor("Add a payment method");

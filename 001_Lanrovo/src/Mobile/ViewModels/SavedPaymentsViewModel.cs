@@ -16,7 +16,7 @@ public partial class SavedPaymentsViewModel : TalvabexViewModel, ICloseOnSignOut
     readonly ICustomerClient _customerClient;
     readonly ISubscriptionsClient _subscriptionsClient;
 
-    [ObservableProperty, NotifyPropertyChangedFor(nameof(DefaultPaymentTitle), nameof(DefaultCardType), nameof(DefaultCreditCardImageName), nameof(IsDefaultCardImageVisible))]
+    [ObservableProperty, NotifyPropertyChangedFor(nameof(DefaultCardType), nameof(DefaultPaymentTitle), nameof(DefaultCreditCardImageName), nameof(IsDefaultCardImageVisible))]
     PaymentMethod defaultPaymentMethod;
 
     [ObservableProperty, NotifyPropertyChangedFor(nameof(ShowMCPaymentInfo), nameof(IsSubscriptionCardImageVisible))]
