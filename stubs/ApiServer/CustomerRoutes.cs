@@ -299,7 +299,7 @@ public static class CustomerRoutes
         app.MapGet(C + "GiftCards/{id}", (HttpContext c, int id) => Api.Signed(c, id, m => Api.Ok(m.GiftCards)));
         app.MapPost(C + "RegisterGiftCardv2/{id}/{name}/{number}", (HttpContext c, int id, string name, string number) => Api.Signed(c, id, m =>
         {
-            var issued = Store.Data.GiftCards.FirstOrDefault(g => g.Number == number.Trim());
+            var issued = Store.Data.GiftCards.FirstOrDefault(g => g.Number == string.Concat(number.Where(char.IsDigit)));
             // A 409 as for a card already registered: of the refusals, the app's client reads the message of a 409 (and the lockout's 423) only.
             if (issued == null) return Api.Err(409, ErrorCodeType.GiftCardDoesntExist, "That gift card number was not found.");
             if (Store.Members.Values.Any(x => x.GiftCards.Any(g => g.Number == issued.Number)))

@@ -278,7 +278,8 @@ public class PurchaseTests
             Assert.Contains("Invalid Gift Card", refused.Replace("Invalid Gift Card Name", ""));
 
             await TypeAfter("Name Your Card", "Birthday card");
-            await TypeAfter("Card Number", "6006490000000002");
+            // Issue 28, item 5: a number typed with spaces, as the app takes it.
+            await TypeAfter("Card Number", "6006 4900 0000 0002");
             await _app.Tap("Save");
             string cards = await _app.WaitFor("Birthday card");
             Assert.Contains("$50.00", cards);
