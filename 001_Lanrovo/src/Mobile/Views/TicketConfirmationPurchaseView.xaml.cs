@@ -79,47 +79,43 @@ public partial class TicketConfirmationPurchaseView : TalvabexContentView
             {
                 Margin = new Thickness(10d, 0d, 10d, 0d)
             };
-            showtimeLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Movies"));
-            BindableLayout.SetItemTemplate(showtimeLayout, new DataTemplate(() =>
+            // Each item is a ConfirmationShowtimeViewModel: its showtime's start and auditorium.
+            var movieLayout = new VerticalStackLayout();
+
+            var _title = new Label
             {
-                var movieLayout = new VerticalStackLayout();
-                movieLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPurchaseSummary"));
+                Style = (Style)FindStaticResource("tl_CaptionHeaderDataStyle")
+            };
+            _title.SetBinding(Label.TextProperty, new Binding("Showtime.StartTime", stringFormat: "{0: MMM d, yyyy • }"));
+            movieLayout.Children.Add(_title);
 
-                var _title = new Label
-                {
-                    Style = (Style)FindStaticResource("tl_CaptionHeaderDataStyle")
-                };
-                _title.SetBinding(Label.TextProperty, new Binding("Showtime.Experiences", stringFormat: "{0: MMM d, yyyy • }"));
-                movieLayout.Children.Add(_title);
+            var _showtimeLabel = new Label
+            {
+                Style = (Style)FindStaticResource("tl_HeaderStyle")
+            };
+            _showtimeLabel.SetBinding(Label.TextProperty, new Binding("Showtime.StartTime", stringFormat: "{0: h:mm tt}"));
+            movieLayout.Children.Add(_showtimeLabel);
 
-                var _showtimeLabel = new Label
-                {
-                    Style = (Style)FindStaticResource("tl_HeaderStyle")
-                };
-                _showtimeLabel.SetBinding(Label.TextProperty, new Binding("Showtime.Experiences", stringFormat: "{0: h:mm tt}"));
-                movieLayout.Children.Add(_showtimeLabel);
+            var _auditoriumLabel = new Label
+            {
+                Style = (Style)FindStaticResource("tl_HeaderStyle")
+            };
+            _auditoriumLabel.SetBinding(Label.TextProperty, new Binding("AuditoriumCaption"));
+            movieLayout.Children.Add(_auditoriumLabel);
 
-                var _auditoriumLabel = new Label
-                {
-                    Style = (Style)FindStaticResource("tl_HeaderStyle")
-                };
-                _auditoriumLabel.SetBinding(Label.TextProperty, new Binding("AuditoriumLocationString"));
-                movieLayout.Children.Add(_auditoriumLabel);
+            var _image = new Image
+            {
+                Margin = new Thickness(0d, 0d, 0d, 15d)
+            };
+            movieLayout.Children.Add(_image);
 
-                var _image = new Image
-                {
-                    Margin = new Thickness(0d, 0d, 0d, 15d)
-                };
-                movieLayout.Children.Add(_image);
+            var horizontalLine = new SeparatorLine
+            {
+                Margin = new Thickness(0d, 5d, 0d, 0d)
+            };
+            movieLayout.Children.Add(horizontalLine);
 
-                var horizontalLine = new SeparatorLine
-                {
-                    Margin = new Thickness(0d, 5d, 0d, 0d)
-                };
-                movieLayout.Children.Add(horizontalLine);
-
-                return movieLayout;
-            }));
+            showtimeLayout.Children.Add(movieLayout);
             return showtimeLayout;
         }));
         _VerticalStackLayout.Children.Add(_MovieRepeater);
@@ -408,22 +404,15 @@ public partial class TicketConfirmationPurchaseView : TalvabexContentView
         _SubscriptionSavingsItemsRepeater.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("ConfirmationViewModel.TicketConfirmation.SubscriptionsSavings"));
         BindableLayout.SetItemTemplate(_SubscriptionSavingsItemsRepeater, new DataTemplate(() =>
         {
+            // Each item is a SubscriptionsSaving: its title and amount.
             var savingLayout = new VerticalStackLayout();
-
-            var _screenTimeLabel = new Label();
-            _screenTimeLabel.SetBinding(Label.TextProperty, new Binding("ScreenTime"));
-            savingLayout.Children.Add(_screenTimeLabel);
-
-            var _dateLabel = new Label();
-            _dateLabel.SetBinding(Label.TextProperty, new Binding("Date", stringFormat: "{0: MM/dd/yyyy}"));
-            savingLayout.Children.Add(_dateLabel);
 
             var _subscriptionSavingMessageRichText = new Label
             {
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)FindStaticResource("tl_RewardDescTextStyle")
             };
-            _subscriptionSavingMessageRichText.SetBinding(Label.TextProperty, new Binding("Message", stringFormat: "Redeemed using {0}"));
+            _subscriptionSavingMessageRichText.SetBinding(Label.TextProperty, new Binding("Title", stringFormat: "Redeemed using {0}"));
             savingLayout.Children.Add(_subscriptionSavingMessageRichText);
 
             var _subscriptionSavingPlanNameRichText = new Label
@@ -431,7 +420,8 @@ public partial class TicketConfirmationPurchaseView : TalvabexContentView
                 LineBreakMode = LineBreakMode.WordWrap,
                 Style = (Style)FindStaticResource("tl_RewardDescTextStyle")
             };
-            _subscriptionSavingPlanNameRichText.SetBinding(Label.TextProperty, new Binding("PlanName"));
+            _subscriptionSavingPlanNameRichText.SetBinding(Label.TextProperty, new Binding("Amount",
+                converter: (IValueConverter)FindStaticResource("CurrencyConverter")));
             savingLayout.Children.Add(_subscriptionSavingPlanNameRichText);
 
             return savingLayout;
