@@ -161,7 +161,25 @@ public static class SubscriptionRoutes
         club.SubscriptionTier = now || last ? 1 : 0;
         club.HomePageSubscriptionsTierWelcomeMessage = club.SubscriptionTier > 0
             ? new Message { Title = $"Welcome to {Platinum}!", Description = $"You reached {Platinum} with your movies of {(now ? DateTime.Today.Year : DateTime.Today.Year - 1)}." } : null;
+        club.SubscriptionsTierProgressMessage = ProgressMessage(m);
         return last && !now;
+    }
+
+    /// <summary>
+    /// The tier progress message (Home's Platinum panel, the ticket confirmation): the tickets and
+    /// visits of this year still needed for Movie Club Platinum, or that it is reached; none for a
+    /// non-member.
+    /// </summary>
+    internal static Message ProgressMessage(Member m)
+    {
+        if (!m.Club.HasSubscriptionMembership) return null;
+        var (tickets, visits) = LoyaltyRoutes.Counts(m);
+        return new Message
+        {
+            Title = $"Your progress to {Platinum}",
+            Description = Reached((tickets, visits)) ? $"You reached {Platinum} this year."
+                : $"{LoyaltyRoutes.PlatinumTickets - tickets} more tickets or {LoyaltyRoutes.PlatinumVisits - visits} more visits this year to reach {Platinum}."
+        };
     }
 
     /// <summary>The member's progress of this year toward Movie Club Platinum; none for a non-member.</summary>

@@ -233,6 +233,7 @@ public static class WebRoutes
         if (m?.Profile.OptedIntoLoyaltyProgram == true && (o.Points = (int)(subtotal * Store.Data.PointsPerDollar)) > 0)
             t.LoyaltyAccumulation = Store.AddPoints(m, o.Points, AccumulationType.WebPurchase, $"Tickets for {movie.Title}", theater.Id, movie.HiResMoviePosterUrl);
         Store.Orders[o.Cnum] = o;
+        if (m != null) t.SubscriptionsTierProgressMessage = SubscriptionRoutes.ProgressMessage(m);
         return o;
     }
 
@@ -268,7 +269,7 @@ public static class WebRoutes
         o.Concession = new ConcessionConfirmation
         {
             Confirmation = o.Cnum, TransactionId = (int)(o.Cnum % 100000000), Email = email, TransactionDate = DateTime.Now, Amount = subtotal + tax, Tax = tax,
-            Payments = new() { Card(subtotal + tax, f.GetValueOrDefault("card")) }, OrderNumber = o.Cnum.ToString(), Theater = Store.Basic(theater),
+            Payments = new() { Card(subtotal + tax, f.GetValueOrDefault("card")) }, OrderNumber = fulfillment == 1 ? null : o.Cnum.ToString(), Theater = Store.Basic(theater),
             Title = movie.Title, MovieImageUrl = movie.HiResMoviePosterUrl, StartTime = show.Start, ShowTimeId = show.Id, ConcessionItems = items,
             FulFillmentTypeId = fulfillment, PickupTime = pickup, ConcessionInstructionHeader = "Your order",
             ConcessionInstruction = fulfillment == 1 ? "We bring your order to your seat." : "Pick up your order at the concession stand.",
