@@ -59,11 +59,46 @@ public class PurchaseTests
         // Right after buying, the order offers no refund.
         Assert.DoesNotContain("RefundButton", page);
 
+        // A guest's order has no Movie Club progress.
+        Assert.DoesNotContain("Movie Club Platinum", page);
+
         string details = await _app.Tap("DetailsButton");
         Assert.Contains("(TicketConfirmationDetailPage)", details);
+        Assert.Matches($@"{Tomorrow7:MMM d, yyyy} •\s+7:00 PM\s+Auditorium \d+\s+Tax", details);
         Assert.Contains("Credit Card", details);
         Assert.Matches(@"Amount: \$\d+\.\d\d", details);
         await _app.Home();
+    }
+
+    /// <summary>
+    /// A new Movie Club member pays one of two tickets with the membership's credit: the
+    /// confirmation shows the year's progress toward Movie Club Platinum, and Transaction Details
+    /// the credit's saving.
+    /// </summary>
+    [Fact]
+    public async Task AMovieClubMemberPaysATicketWithACreditAndSeesTheTierProgressAndTheSaving()
+    {
+        await Register();
+        try
+        {
+            await _app.Home(3);
+            await _app.WaitFor("Join Today");
+            var (_, joined) = await Post(WebAddress(await _app.Tap("Join Today")), "plan=1&card=4111111111111111");
+            await _app.Browse("web:", joined);
+            await _app.WaitFor("Welcome to Movie Club!");
+
+            var (page, _) = await Buy(WebAddress(await OpenCheckout()), "email=member@example.com&q111=2&credit=1&card=4111111111111111");
+            Assert.Contains("Your progress to Movie Club Platinum", page);
+            Assert.Contains("28 more tickets or 19 more visits this year to reach Movie Club Platinum.", page);
+            Assert.Contains("#LearnMoreButton", page);
+
+            string details = await _app.Tap("DetailsButton");
+            Assert.Matches(@"Movie Club Savings\s+Redeemed using Movie Club credit\s+\$9\.00", details);
+        }
+        finally
+        {
+            await _app.SignOut();
+        }
     }
 
     [Fact]
@@ -100,6 +135,7 @@ public class PurchaseTests
         await _app.Tap("tappable VerticalStackLayout");
         string scan = await _app.WaitFor("(TicketBarcodeScanPage)");
         Assert.Contains("1 Large Popcorn, 2 Nachos", scan);
+        Assert.Contains("Delivery To Seat", scan);
         Assert.Contains("Delivery to your seat", scan);
         Assert.Contains(" at 6:45 PM", scan);
 
@@ -190,6 +226,7 @@ public class PurchaseTests
             string scan = await _app.WaitFor("(TicketBarcodeScanPage)");
             Assert.Contains(tickets, scan);
             Assert.Contains("1 Large Popcorn, 2 Fountain Drink", scan);
+            Assert.Contains("Guest Pick Up", scan);
             Assert.Contains("Walk-up pick-up", scan);
         }
         finally

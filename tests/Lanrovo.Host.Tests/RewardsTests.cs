@@ -425,17 +425,22 @@ public class RewardsTests
     }
 
     /// <summary>
-    /// A Movie Club member's Rewards tab shows the progress of the year toward Movie Club Platinum
-    /// from the tickets bought, and its Learn More opens the stand-in's page on the plans and Platinum.
+    /// A Movie Club member's Home and Rewards tab show the progress of the year toward Movie Club
+    /// Platinum from the tickets bought, and the tab's Learn More opens the stand-in's page on the
+    /// plans and Platinum.
     /// </summary>
     [Fact]
-    public async Task TheRewardsTabShowsTheTierProgressOfTheYear()
+    public async Task HomeAndTheRewardsTabShowTheTierProgressOfTheYear()
     {
         var m = await NewMember(2);
         await JoinMovieClub(m);
         await SignIn(m);
         try
         {
+            // Home's Platinum panel, from the account status.
+            await _app.Home();
+            await _app.WaitFor("28 more tickets or 19 more visits this year to reach Movie Club Platinum.");
+
             await _app.Home(3);
             var tab = await _app.WaitFor("Your progress to Movie Club Platinum this year");
             Assert.Contains("2 of 30 tickets", tab);
