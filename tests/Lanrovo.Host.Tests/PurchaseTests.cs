@@ -59,9 +59,6 @@ public class PurchaseTests
         // Right after buying, the order offers no refund.
         Assert.DoesNotContain("RefundButton", page);
 
-        // A guest's order has no Movie Club progress.
-        Assert.DoesNotContain("Movie Club Platinum", page);
-
         string details = await _app.Tap("DetailsButton");
         Assert.Contains("(TicketConfirmationDetailPage)", details);
         Assert.Matches($@"{Tomorrow7:MMM d, yyyy} •\s+7:00 PM\s+Auditorium \d+\s+Tax", details);
@@ -200,7 +197,9 @@ public class PurchaseTests
         await Register();
         try
         {
-            var (_, tickets) = await Buy(WebAddress(await OpenCheckout()), "email=buyer@example.com&q111=1&card=4111111111111111");
+            var (page, tickets) = await Buy(WebAddress(await OpenCheckout()), "email=buyer@example.com&q111=1&card=4111111111111111");
+            // A customer who isn't in Movie Club has no progress toward Movie Club Platinum.
+            Assert.DoesNotContain("Movie Club Platinum", page);
             await OpenOrders();
             await TapOrder(tickets, food: true);
             string url = WebAddress(await _app.WaitFor("(BuyConcessionsPurchasePage)"));
