@@ -449,7 +449,8 @@ public class AccountTests : IDisposable
         await _app.WaitFor("was added to your store credit");
         string details = await _app.Tap("DetailsButton");
         Assert.Contains("Store Credit", details);
-        Assert.DoesNotContain("...", details);
+        // The refund's own payments (after the purchase's card): no card number.
+        Assert.DoesNotContain("...", details[details.LastIndexOf("Payments")..]);
         // Issue 28, item 1: the refund's own fees: no upgrades to show, its online fee with the amount.
         Assert.DoesNotContain("Premium Upgrades", details);
         Assert.Matches(@"Online Ticket Fees\s+\$1\.50", details);

@@ -62,8 +62,7 @@ public class PurchaseTests
         string details = await _app.Tap("DetailsButton");
         Assert.Contains("(TicketConfirmationDetailPage)", details);
         Assert.Matches($@"{Tomorrow7:MMM d, yyyy} •\s+7:00 PM\s+Auditorium \d+\s+Tax", details);
-        Assert.Contains("Credit Card", details);
-        Assert.Matches(@"Amount: \$\d+\.\d\d", details);
+        Assert.Matches(@"Credit Card\s+\.\.\.1111\s+\$\d+\.\d\d", details);
         await _app.Home();
     }
 
@@ -91,6 +90,7 @@ public class PurchaseTests
 
             string details = await _app.Tap("DetailsButton");
             Assert.Matches(@"Movie Club Savings\s+Redeemed using Movie Club credit\s+\$9\.00", details);
+            Assert.Matches(@"Movie Club Credit\s+1\s", details);
         }
         finally
         {

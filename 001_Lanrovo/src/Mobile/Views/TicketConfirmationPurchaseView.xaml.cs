@@ -513,20 +513,7 @@ public partial class TicketConfirmationPurchaseView : TalvabexContentView
             Spacing = 10d
         };
         _PaymentRepeater.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("ConfirmationViewModel.TicketConfirmation.Payments"));
-        BindableLayout.SetItemTemplate(_PaymentRepeater, new DataTemplate(() =>
-        {
-            var paymentLayout = new VerticalStackLayout();
-
-            var _paymentTypeLabel = new Label();
-            _paymentTypeLabel.SetBinding(Label.TextProperty, new Binding("PaymentType"));
-            paymentLayout.Children.Add(_paymentTypeLabel);
-
-            var _paymentAmountLabel = new Label();
-            _paymentAmountLabel.SetBinding(Label.TextProperty, new Binding("Amount", stringFormat: "Amount: {0:C}"));
-            paymentLayout.Children.Add(_paymentAmountLabel);
-
-            return paymentLayout;
-        }));
+        BindableLayout.SetItemTemplate(_PaymentRepeater, new DataTemplate(LoadPaymentTemplate));
         _VerticalStackLayout.Children.Add(_PaymentRepeater);
 
         var _footerGrid = new Grid
