@@ -60,12 +60,16 @@ public sealed class Phone : IPlatformApplication
     }
 
     /// <summary>
-    /// Switches the main tabs to tab n, as a tap on the tab bar does.
+    /// Switches the main tabs to tab n, as a tap on the tab bar does; a tap on the tab already
+    /// shown is a reselect, as the phone's tab bar reports it.
     /// </summary>
     public void SelectTab(int n)
     {
         var tabs = Window.Page as TabbedPage ?? (Window.Page as NavigationPage)?.RootPage as TabbedPage;
-        tabs.CurrentPage = tabs.Children[n];
+        if (tabs.CurrentPage == tabs.Children[n] && tabs is Lanrovo.Mobile.Views.TalvabexTabbedNavPage nav)
+            nav.SendPageReselected();
+        else
+            tabs.CurrentPage = tabs.Children[n];
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ public sealed class Screen
         if (_phone.Window.Page is TabbedPage tabs || (_phone.Window.Page as NavigationPage)?.RootPage is TabbedPage)
         {
             tabs = _phone.Window.Page as TabbedPage ?? (TabbedPage)((NavigationPage)_phone.Window.Page).RootPage;
-            text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + $"{i} {c.Title}")));
+            text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + $"{i} {c.Title} ({(c.IconImageSource as FileImageSource)?.File})")));
         }
         if (_phone.App.UserAppTheme != AppTheme.Unspecified)
             text.AppendLine($"theme: {_phone.App.UserAppTheme}");

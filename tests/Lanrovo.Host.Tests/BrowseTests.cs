@@ -74,7 +74,7 @@ public class BrowseTests
         await _app.WaitFor($"Theatres Near {zip}");
         await _app.Tap(name);
 
-        var page = await WaitAll("tabs: 0 Home | 1 Movies | *2 Theatre", "(TheaterHomePage)", name, "Change Theatre");
+        var page = await WaitAll("| *2 Theatre (", "(TheaterHomePage)", name, "Change Theatre");
         Assert.Contains("Showtimes", page);
     }
 

@@ -1,3 +1,5 @@
+using Microsoft.Maui.Controls;
+
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
@@ -22,10 +24,33 @@ public class StartTests
     {
         var home = await _app.Home();
 
-        Assert.Contains("tabs: *0 Home | 1 Movies | 2 Theatre", home);
-        Assert.Contains("| 3 Rewards | 4 More", home);
+        Assert.Matches(@"tabs: \*0 Home \(\S+\) \| 1 Movies \(\S+\) \| 2 Theatre", home);
+        Assert.Matches(@"\| 3 Rewards \(\S+\) \| 4 More", home);
         Assert.Contains("Featured Movies", home);
         Assert.Contains("Iron Meridian", home);
+    }
+
+    [Fact]
+    public async Task TheShownTabCarriesItsActiveIconAndATapOnItAgainScrollsItsPageToTheTop()
+    {
+        await _app.Home();
+        var scrollView = await _app.Ui.Invoke(() => _phone.Phone.CurrentPage.FindByName<ScrollView>("ScrollView"));
+        int scrolls = 0;
+        EventHandler<ScrollToRequestedEventArgs> count = (_, e) => scrolls += e.ScrollY == 0 ? 1 : 0;
+        scrollView.ScrollToRequested += count;
+        try
+        {
+            Assert.Matches(@"tabs: 0 Home \(home_32_inactive_\d\.png\) \| \*1 Movies \(movies_32_active_\d\.png\)", await _app.Tab(1));
+            Assert.Matches(@"\*0 Home \(home_active_32_\d\.png\) \| 1 Movies \(movies_32_inactive_\d\.png\)", await _app.Tab(0));
+            Assert.Equal(0, scrolls);
+
+            await _app.Tab(0);
+            Assert.Equal(1, scrolls);
+        }
+        finally
+        {
+            scrollView.ScrollToRequested -= count;
+        }
     }
 
     [Fact]

@@ -224,7 +224,7 @@ public class TestScreensTests
 
         var shown = await _app.WaitFor(page);
         if (page == "(MoviesPage)")
-            Assert.Contains("tabs: 0 Home | *1 Movies", shown);
+            Assert.Matches(@"tabs: 0 Home \(\S+\) \| \*1 Movies", shown);
         await _app.Home();
     }
 

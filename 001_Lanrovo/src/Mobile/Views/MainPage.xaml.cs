@@ -118,6 +118,8 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
         // The loading page holds the tab host until SetupTabs replaces it.
         Children.Add(new LoadingPage());
 
+        CurrentPageChanged += MainPage_CurrentPageChanged;
+        PageReselected += MainPage_PageReselected;
         Account.Instance.LoginStateChanged += LoginStateChanged;
         MobileApp.Instance.SelectedTheaterChanged += SelectedTheaterChanged;
 
@@ -181,6 +183,8 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
                 UnSubscribeRoot_Appearing(item.Value);
             }
 
+            CurrentPageChanged -= MainPage_CurrentPageChanged;
+            PageReselected -= MainPage_PageReselected;
             Account.Instance.LoginStateChanged -= LoginStateChanged;
             MobileApp.Instance.SelectedTheaterChanged -= SelectedTheaterChanged;
 
@@ -413,7 +417,7 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
         if (CurrentPage != null)
         {
             //Need to replace the icon for the last active page, ONLY IF it wasn't cleaned up
-            if (Children.Contains(_lastActivePage))
+            if (_lastActivePage != null && Children.Contains(_lastActivePage))
             {
                 SetTabIcon(_lastActivePage);
             }
@@ -422,7 +426,7 @@ public partial class MainPage : TalvabexTabbedNavPage<MainViewModel>
             SetTabIcon(CurrentPage);
             _lastActivePage = CurrentPage;
 
-            if (CurrentPage == Tabs[MainPageTab.More])
+            if (CurrentPage == Tabs.GetValueOrDefault(MainPageTab.More))
             {
                 Settings.LastTimeMorePageSelected = DateTime.Now;
             }
