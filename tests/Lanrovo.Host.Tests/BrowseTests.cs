@@ -433,6 +433,13 @@ public class BrowseTests
         {
             UseServer(_phone.Server.Address);
             await _app.Ui.Invoke(() => MobileApp.Instance.AppEnvironment = AppEnvironments.ProductionRelease);
+            // A failure after the restart leaves the app starting, on the flash cards or offline.
+            await SkipCardsUntil("| 4 More");
+            if ((await _app.Home(2)).Contains("button: Try Again"))
+            {
+                await _app.Tap("button: Try Again");
+                await SkipCardsUntil("tabs: *0 Home");
+            }
             await _app.Home();
         }
     }
