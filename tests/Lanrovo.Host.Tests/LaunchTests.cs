@@ -61,10 +61,12 @@ public class LaunchTests : IClassFixture<ApiServerFixture>
         string data = NewAppData();
         using (var running = new HostProcess(_server.Address, data))
         {
-            await running.WaitFor("== ");
+            await running.WaitFor("] Skip");
+            running.Tap("Skip");
+            await running.WaitFor("toolbar: Notifications");
             running.Send("push Snack Deal|Free refill");
-            running.Send("show");
-            await running.WaitFor("== ", running.Output.Length);
+            running.Tap("toolbar: Notifications");
+            await running.WaitFor("Free refill");
         }
         using var host = new HostProcess(_server.Address, data, "--notification", "Snack Deal|Free refill");
 
