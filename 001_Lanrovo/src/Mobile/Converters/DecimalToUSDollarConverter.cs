@@ -38,16 +38,24 @@ namespace Lanrovo.Mobile.Converters
 			if (!(value is String))
 				throw new ArgumentException("Value must be a string.", "value");
 
-			// Parses with the current culture, not the en-US culture used for output, and does not
-			// reverse the "N" negation.
-			return Decimal.Parse(value as string,
+			// Parses with the en-US culture used for output, and reverses the "N" negation.
+			CultureInfo us = CultureInfo.CreateSpecificCulture("en-US");
+			Decimal amount = Decimal.Parse(value as string,
 				NumberStyles.AllowLeadingWhite |
 				NumberStyles.AllowTrailingWhite |
 				NumberStyles.AllowLeadingSign |
 				NumberStyles.AllowTrailingSign |
 				NumberStyles.AllowDecimalPoint |
 				NumberStyles.AllowThousands |
-				NumberStyles.AllowCurrencySymbol);
+				NumberStyles.AllowCurrencySymbol, us);
+
+			if (parameter != null && parameter is string &&
+				((string)parameter) == "N")
+			{
+				amount *= Decimal.MinusOne;
+			}
+
+			return amount;
 		}
 	}
 }
