@@ -49,10 +49,8 @@ public class TalvabexHtmlLabel : Label
               // The href is read when the link is tapped, not when the span is built.
               var url = node.GetAttributeValue("href", string.Empty);
 
-              // The match works in either direction, so an href that is part of the configured
-              // privacy URL, or contains it, opens the in-app page. An anchor without href gives
-              // an empty url, which every string contains, so it opens that page too.
-              if (MobileApp.Instance.Settings.PrivacyPolicyUrl.Contains(url) || url.Contains(MobileApp.Instance.Settings.PrivacyPolicyUrl))
+              // An href that contains the configured privacy URL opens the in-app page.
+              if (url.Contains(MobileApp.Instance.Settings.PrivacyPolicyUrl))
               {
                 // While no main navigation exists, a tap does nothing.
                 if (App.Current.NavigationService?.MainNavigationExists ?? false)

@@ -264,9 +264,8 @@ namespace Lanrovo.Mobile.ViewModels
         [RelayCommand]
         private async Task LinkTapped(string url)
         {
-            // Matching is done in both directions so the tapped link and the configured URL match
-            // even when one holds extra text around the other.
-            if (MobileApp.Instance.Settings.PrivacyPolicyUrl.Contains(url) || url.Contains(MobileApp.Instance.Settings.PrivacyPolicyUrl))
+            // An href that contains the configured privacy URL opens the in-app page.
+            if (url.Contains(MobileApp.Instance.Settings.PrivacyPolicyUrl))
             {
                 await Navigate<Lanrovo.Mobile.ViewModels.AboutDetailViewModel, AboutDetailViewModel.Parameters>(new AboutDetailViewModel.Parameters
                 {
