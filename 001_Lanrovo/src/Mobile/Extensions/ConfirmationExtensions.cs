@@ -279,9 +279,18 @@ public static class ConfirmationExtensions
 
     public static List<ConcessionItem> CreateAdjustedShowtimeConcessions(int showtimeId, TicketConfirmation ticketConfirmation, List<ConcessionItem> originalConcessions)
     {
-        // This creates a new list over the same item objects, so the quantity subtraction below
-        // acts on the items that were passed in.
-        var adjustedConcessions = originalConcessions.ToList();
+        // This creates a new list of copied items, so the quantity subtraction below does not
+        // change the items that were passed in.
+        var adjustedConcessions = originalConcessions.Select(i => new ConcessionItem
+        {
+            ProductVariantName = i.ProductVariantName,
+            ProductName = i.ProductName,
+            ProductId = i.ProductId,
+            ProductSubTotal = i.ProductSubTotal,
+            Quantity = i.Quantity,
+            ConcessionItemImageUrl = i.ConcessionItemImageUrl,
+            IngredientNote = i.IngredientNote
+        }).ToList();
 
         foreach (var refund in ticketConfirmation.Refunds)
         {
@@ -317,7 +326,7 @@ public static class ConfirmationExtensions
         }
 
         // Unlike the other adjust methods, this does not filter, so zero or negative quantities
-        // remain. The string builder downstream groups and sums them by product name.
+        // remain. ConcessionsString drops them before it groups and sums by product name.
         return adjustedConcessions;
     }
 
@@ -330,7 +339,16 @@ public static class ConfirmationExtensions
     {
         // This follows the same rule as the list-based overload, working on the API items instead
         // of view models.
-        var adjustedConcessions = concessionConfirmation.ConcessionItems.ToList();
+        var adjustedConcessions = concessionConfirmation.ConcessionItems.Select(i => new ConcessionItem
+        {
+            ProductVariantName = i.ProductVariantName,
+            ProductName = i.ProductName,
+            ProductId = i.ProductId,
+            ProductSubTotal = i.ProductSubTotal,
+            Quantity = i.Quantity,
+            ConcessionItemImageUrl = i.ConcessionItemImageUrl,
+            IngredientNote = i.IngredientNote
+        }).ToList();
 
         // createn a list of concession items that where refunded and update the concession item properties
         foreach (var refund in concessionConfirmation.Refunds)
@@ -672,6 +690,12 @@ public static class ConfirmationExtensions
 
         foreach (var confirmation in confirmations)
         {
+            var dateTime = confirmation.StartTime;
+            if ((dateTime.CompareTo(startCutOff) < 0) || (dateTime.CompareTo(endCutOff) > 0))
+            {
+                continue;
+            }
+
             var vms = confirmation.ToViewModel();
             concessionsVms.Add(vms);
         }
@@ -781,7 +805,8 @@ public static class ConfirmationExtensions
 
     public static string ConcessionsString(this ConfirmationShowtime confirmationShowtime, TicketConfirmation ticketConfirmation)
     {
-        var adjustedShowtimeConcessions = CreateAdjustedShowtimeConcessions(confirmationShowtime.ShowTimeId, ticketConfirmation, confirmationShowtime.ConcessionItems);
+        var adjustedShowtimeConcessions = CreateAdjustedShowtimeConcessions(confirmationShowtime.ShowTimeId, ticketConfirmation, confirmationShowtime.ConcessionItems)
+            .Where(x => x.Quantity > 0).ToList();
 
         if (adjustedShowtimeConcessions.Count is 0)
         {
@@ -792,8 +817,8 @@ public static class ConfirmationExtensions
         StringBuilder sb = new StringBuilder(adjustedShowtimeConcessions.Count);
 
         // Quantities are summed per product name, ignoring variant. For example, 1 Small Popcorn
-        // and 2 Large Popcorn with the product name "Popcorn" become "3 Popcorn". Because refunded
-        // items may still be present with quantity 0 here, a product can show as "0 Popcorn".
+        // and 2 Large Popcorn with the product name "Popcorn" become "3 Popcorn". Refunded items
+        // with no remaining quantity were removed above.
         List<ConcessionItem> reducedConcessionList =
             adjustedShowtimeConcessions.GroupBy(ci => ci.ProductName)
                 .Select(ci => new ConcessionItem()
@@ -1079,11 +1104,14 @@ public static class ConfirmationExtensions
     ///  <param name="confirmations"></param>
     public static TicketConfirmation SelectTicketConfirmation(this ConfirmationShowtime showtime, List<TicketConfirmation> confirmations)
     {
-        // The first lookup matches by reference. If it succeeds, the loop below only examines the
-        // first confirmation before breaking, and a ShowTimeId match there replaces the result. If
+        // The first lookup matches by reference. If it succeeds, that result is returned. If
         // it fails, the loop returns the first confirmation with a showtime of the same
         // ShowTimeId, or null if there is none.
         var ticketConfirmation = confirmations.Find(x => x.Showtimes.Contains(showtime));
+        if (ticketConfirmation != null)
+        {
+            return ticketConfirmation;
+        }
         foreach (var confirmation in confirmations)
         {
             foreach (var fs in confirmation.Showtimes)
