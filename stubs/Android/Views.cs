@@ -29,6 +29,7 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
 
         public void AddView(View child) { }
+        public void RemoveAllViews() { }
 
         public class LayoutParams : Java.Lang.Object
         {

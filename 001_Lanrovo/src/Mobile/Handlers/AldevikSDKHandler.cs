@@ -58,6 +58,7 @@ namespace Lanrovo.Mobile.Handlers
 
         protected override void DisconnectHandler(FrameLayout platformView)
         {
+            platformView.RemoveAllViews();
             base.DisconnectHandler(platformView);
         }
 
@@ -79,6 +80,7 @@ namespace Lanrovo.Mobile.Handlers
                         this._widget = _aldevikAndroidView.Widget;
                         this._widget.RegisterDimensionListener(new AldevikWidgetCallBack(this));
                     }
+                    platformView.AddView(_aldevikAndroidView);
                     var viewDictionary = new Dictionary<string, Java.Lang.Ref.WeakReference>();
                     // Aldevik locates the placement by ControlName and holds only a weak reference to
                     // the widget, so this handler must keep _widget alive.
