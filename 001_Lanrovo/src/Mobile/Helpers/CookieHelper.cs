@@ -4,9 +4,11 @@ namespace Lanrovo.Mobile.Helpers
 {
     public static class CookieHelper
     {
+        private static readonly CookieContainer _cookieContainer = new CookieContainer();
+
         /// <summary>
-        /// The cookie is added to a new container that is then discarded, so nothing persists
-        /// beyond this call. A true result only means the cookie could be built.
+        /// The cookie is added to the shared container so later reads can find it.
+        /// A true result means the cookie was built and stored.
         /// </summary>
         public static bool CreateCookie(string url, string cookieName, string cookieValue)
         {
@@ -16,7 +18,7 @@ namespace Lanrovo.Mobile.Helpers
                 // The stored value is "name=value", not the bare value; GetCookieValue splits on
                 // '=' to undo this.
                 var cookie = new Cookie(cookieName, $"{cookieName}={cookieValue}", uri.PathAndQuery, uri.Host);
-                var cookieContainer = new CookieContainer();
+                var cookieContainer = _cookieContainer;
                 cookieContainer.Add(cookie);
                 return true;
             }
@@ -30,9 +32,8 @@ namespace Lanrovo.Mobile.Helpers
         public static string GetCookieValue(string url, string cookieName)
         {
             var uri = new Uri(url, UriKind.RelativeOrAbsolute);
-            // A new, empty container is queried, so this returns null unless cookies are shared
-            // elsewhere.
-            Cookie cookie = new CookieContainer().GetCookies(uri)?.FirstOrDefault(c => string.Equals(c.Name, cookieName, StringComparison.OrdinalIgnoreCase));
+            // The shared container is queried, so cookies stored through CreateCookie are found.
+            Cookie cookie = _cookieContainer.GetCookies(uri)?.FirstOrDefault(c => string.Equals(c.Name, cookieName, StringComparison.OrdinalIgnoreCase));
             if (cookie != null && !string.IsNullOrWhiteSpace(cookie.Value))
             {
                 // Takes the text after the first '=', so a value that itself contains '=' is cut
@@ -45,7 +46,7 @@ namespace Lanrovo.Mobile.Helpers
         public static bool CookieExist(string url, string cookieName)
         {
             var uri = new Uri(url, UriKind.RelativeOrAbsolute);
-            List<Cookie> cookies = new CookieContainer().GetCookies(uri)?.ToList();
+            List<Cookie> cookies = _cookieContainer.GetCookies(uri)?.ToList();
             return cookies != null && cookies.Exists(c => string.Equals(c.Name, cookieName, StringComparison.OrdinalIgnoreCase));
         }
     }
