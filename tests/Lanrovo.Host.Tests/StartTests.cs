@@ -1,3 +1,6 @@
+using Lanrovo.Mobile;
+using Lanrovo.Mobile.Common.Interfaces;
+using Lanrovo.Mobile.Utilities;
 using Microsoft.Maui.Controls;
 
 namespace Lanrovo.Host.Tests;
@@ -62,5 +65,24 @@ public class StartTests
 
         Assert.Contains("(MovieDetailPage)", await _app.WaitFor("(MovieDetailPage)"));
         await _app.Home();
+    }
+
+    [Fact]
+    public async Task AnEmptyDeviceIdFileGetsANewIdThatIsSaved()
+    {
+        string old = await _app.Ui.Invoke(() => MobileApp.Instance.DeviceId);
+        try
+        {
+            await _app.Ui.Invoke(() => MobileApp.Instance.DeviceId = "");
+
+            string id = await _app.Ui.Invoke(() => MobileApp.Instance.DeviceId);
+
+            Assert.Matches("^[0-9a-f]{32}$", id);
+            Assert.Equal(id, ServiceHelper.GetService<IFileHandler>().ReadAllText("data", "deviceid.txt"));
+        }
+        finally
+        {
+            await _app.Ui.Invoke(() => MobileApp.Instance.DeviceId = old);
+        }
     }
 }

@@ -757,9 +757,8 @@ namespace Lanrovo.Mobile
                 {
                     _deviceId = _fileHandler.ReadAllText(_dataDir, DeviceIdFilename);
 
-                    // Checking DeviceId instead of _deviceId goes back through GetDeviceId. An
-                    // empty file makes the check false; GetDeviceId then creates a new id.
-                    if (!String.IsNullOrEmpty(DeviceId))
+                    // An empty file makes the check false; GetDeviceId then creates a new id.
+                    if (!String.IsNullOrEmpty(_deviceId))
                     {
                         // The message is not interpolated, so the literal braces are logged, not
                         // the id.
