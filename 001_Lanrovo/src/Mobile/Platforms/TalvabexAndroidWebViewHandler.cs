@@ -114,7 +114,7 @@ public class TalvabexAndroidWebViewHandler : WebViewHandler
                 } else if (talvabexWebView.Source is HtmlWebViewSource htmlWebViewSource)
                 {
 #if ANDROID
-                    PlatformView.LoadData(htmlWebViewSource.Html, null, "charset=UTF-8");
+                    PlatformView.LoadDataWithBaseURL(null, htmlWebViewSource.Html, "text/html", "UTF-8", null);
 #endif
                 }
             }
