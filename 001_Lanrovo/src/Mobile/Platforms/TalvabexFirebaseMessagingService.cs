@@ -21,9 +21,6 @@ namespace Lanrovo.Mobile.Platforms
         static object _pushTokenLock = new object();
         static readonly string TAG = "TalvabexPush";
 
-        // Used as the request code for every PendingIntent built here, not as a notification id.
-        // Notification ids come from MessageId.
-        public static int DEFAULT_NOTIFICATION_ID = 100;
 
         public override void OnNewToken(string token)
         {
@@ -171,7 +168,7 @@ namespace Lanrovo.Mobile.Platforms
             // CancelCurrent replaces any existing matching PendingIntent, so the new extras are
             // the ones delivered.
             var flags = PendingIntentFlags.CancelCurrent | PendingIntentFlags.Immutable;
-            var pendingIntent = PendingIntent.GetActivity(this, DEFAULT_NOTIFICATION_ID, intent, flags);
+            var pendingIntent = PendingIntent.GetActivity(this, messageId, intent, flags);
             var color = AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.splashscreen_background);
 
             var notificationBuilder = new AndroidX.Core.App.NotificationCompat.Builder(this, DroidPushNotificationsHelper.NOTIFICATIONS_CHANNEL_ID)
@@ -189,7 +186,7 @@ namespace Lanrovo.Mobile.Platforms
                 // cancel the one before.
                 if (DeviceInfo.Version >= new Version(10, 0))
                 {
-                    AddActionButtons(category, notificationBuilder, data);
+                    AddActionButtons(category, notificationBuilder, data, messageId);
                 }
 
                 if (image != null) //If we have an image, add it below the standard notification.
@@ -215,7 +212,7 @@ namespace Lanrovo.Mobile.Platforms
             }
         }
 
-        void AddActionButtons(string category, AndroidX.Core.App.NotificationCompat.Builder notificationBuilder, IDictionary<string, string> data)
+        void AddActionButtons(string category, AndroidX.Core.App.NotificationCompat.Builder notificationBuilder, IDictionary<string, string> data, int messageId)
         {
             // An empty category adds no buttons.
             if (!string.IsNullOrEmpty(category))
@@ -226,43 +223,43 @@ namespace Lanrovo.Mobile.Platforms
                 switch (category)
                 {
                     case "AddToWatchList":
-                        actions = CreateActions(new[] { "AddToWatchList" }, data);
+                        actions = CreateActions(new[] { "AddToWatchList" }, data, messageId);
                         break;
                     case "AddToWatchListviewTrailer":
-                        actions = CreateActions(new[] { "AddToWatchList", "ViewTrailer" }, data);
+                        actions = CreateActions(new[] { "AddToWatchList", "ViewTrailer" }, data, messageId);
                         break;
                     case "BookNow":
-                        actions = CreateActions(new[] { "BookNow" }, data);
+                        actions = CreateActions(new[] { "BookNow" }, data, messageId);
                         break;
                     case "GetTickets":
-                        actions = CreateActions(new[] { "GetTickets" }, data);
+                        actions = CreateActions(new[] { "GetTickets" }, data, messageId);
                         break;
                     case "Info":
-                        actions = CreateActions(new[] { "LearnMore", "GetTickets" }, data);
+                        actions = CreateActions(new[] { "LearnMore", "GetTickets" }, data, messageId);
                         break;
                     case "LearnMore":
-                        actions = CreateActions(new[] { "LearnMore" }, data);
+                        actions = CreateActions(new[] { "LearnMore" }, data, messageId);
                         break;
                     case "OrderNow3Pd":
-                        actions = CreateActions(new[] { "OrderNow3Pd" }, data);
+                        actions = CreateActions(new[] { "OrderNow3Pd" }, data, messageId);
                         break;
                     case "OrderNowFb":
-                        actions = CreateActions(new[] { "OrderNowFb" }, data);
+                        actions = CreateActions(new[] { "OrderNowFb" }, data, messageId);
                         break;
                     case "RedeemNow":
-                        actions = CreateActions(new[] { "RedeemNow" }, data);
+                        actions = CreateActions(new[] { "RedeemNow" }, data, messageId);
                         break;
                     case "ShopNow":
-                        actions = CreateActions(new[] { "ShopNow" }, data);
+                        actions = CreateActions(new[] { "ShopNow" }, data, messageId);
                         break;
                     case "TicketsOnSale":
-                        actions = CreateActions(new[] { "ViewTrailer", "GetTickets" }, data);
+                        actions = CreateActions(new[] { "ViewTrailer", "GetTickets" }, data, messageId);
                         break;
                     case "UpgradeNow":
-                        actions = CreateActions(new[] { "UpgradeNow" }, data);
+                        actions = CreateActions(new[] { "UpgradeNow" }, data, messageId);
                         break;
                     case "ViewTrailer":
-                        actions = CreateActions(new[] { "ViewTrailer" }, data);
+                        actions = CreateActions(new[] { "ViewTrailer" }, data, messageId);
                         break;
                     default:
                         actions = new List<AndroidX.Core.App.NotificationCompat.Action>();
@@ -276,14 +273,14 @@ namespace Lanrovo.Mobile.Platforms
             }
         }
 
-        List<AndroidX.Core.App.NotificationCompat.Action> CreateActions(IEnumerable<string> actionNames, IDictionary<string, string> data)
+        List<AndroidX.Core.App.NotificationCompat.Action> CreateActions(IEnumerable<string> actionNames, IDictionary<string, string> data, int messageId)
         {
             var actions = new List<AndroidX.Core.App.NotificationCompat.Action>();
             foreach (var actionName in actionNames)
             {
                 // Names without a title case are labelled "Action". OrderNow3Pd and OrderNowFb
                 // share the label "Order Now" but stay apart through their identifiers.
-                actions.Add(CreateAction(actionName, GetActionTitle(actionName), data));
+                actions.Add(CreateAction(actionName, GetActionTitle(actionName), data, messageId));
             }
             return actions;
         }
@@ -330,7 +327,7 @@ namespace Lanrovo.Mobile.Platforms
             return title;
         }
 
-        AndroidX.Core.App.NotificationCompat.Action CreateAction(string identifier, string title, IDictionary<string, string> data)
+        AndroidX.Core.App.NotificationCompat.Action CreateAction(string identifier, string title, IDictionary<string, string> data, int messageId)
         {
             using var intent = new Intent(this, typeof(MainActivity));
             // The identifier is the action name, e.g. "GetTickets". Request code and extras alone
@@ -343,7 +340,7 @@ namespace Lanrovo.Mobile.Platforms
             }
 
             var flags = PendingIntentFlags.CancelCurrent | PendingIntentFlags.Immutable;
-            var pendingIntent = PendingIntent.GetActivity(this, DEFAULT_NOTIFICATION_ID, intent, flags);
+            var pendingIntent = PendingIntent.GetActivity(this, messageId, intent, flags);
 
             return new AndroidX.Core.App.NotificationCompat.Action(Resource.Drawable.notification_icon_small, title, pendingIntent);
         }
