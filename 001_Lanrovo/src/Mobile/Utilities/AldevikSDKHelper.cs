@@ -109,7 +109,7 @@ namespace Lanrovo.Mobile.Utilities
                     attributes.Add("clientcustomerid", CustomerId);
                     attributes.Add("confirmationref", ticketConfirmation.Confirmation.ToString());
                     attributes.Add("transactionid", ticketConfirmation.TransactionId.ToString());
-                    attributes.Add("amount", ticketConfirmation.Amount.ToString());
+                    attributes.Add("amount", ticketConfirmation.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     attributes.Add("zipcode", ticketConfirmation?.Theater?.ZipCode);
                     attributes.Add("currency", "USD");
                     attributes.Add("language", "EN");
@@ -143,7 +143,7 @@ namespace Lanrovo.Mobile.Utilities
                     attributes.Add("clientcustomerid", CustomerId);
                     attributes.Add("confirmationref", confirmation.Confirmation.ToString());
                     attributes.Add("transactionid", confirmation.TransactionId.ToString());
-                    attributes.Add("amount", confirmation.Amount.ToString());
+                    attributes.Add("amount", confirmation.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     attributes.Add("zipcode", confirmation?.Theater?.ZipCode);
                     attributes.Add("currency", "USD");
                     attributes.Add("language", "EN");

@@ -104,11 +104,11 @@ public class DroidGooglePay : IGooglePay
     {
         GooglePaymentRequest paymentRequest = GetBaseRequest();
         
-        // TotalPrice is decimal.ToString() as is, so its scale is kept: 12.50m becomes "12.50" and
-        // 12.5m becomes "12.5".
+        // TotalPrice is decimal.ToString() with the invariant culture, so its scale is kept:
+        // 12.50m becomes "12.50" and 12.5m becomes "12.5".
         paymentRequest.TransactionInfo = new TalvabexTransactionInfo()
         {
-            TotalPrice = total.ToString(), 
+            TotalPrice = total.ToString(System.Globalization.CultureInfo.InvariantCulture), 
             TotalPriceStatus = "FINAL", 
             CurrencyCode = currencyCode
         };
