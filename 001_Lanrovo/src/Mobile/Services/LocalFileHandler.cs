@@ -105,9 +105,9 @@ public class LocalFileHandler : ILocalFileHandler, IFileHandler
     /// Returns the filenames of the files in the specified directory which match the search pattern.
     /// Search pattern is file glob.
     ///
-    public string[] GetFileNames(string directory, string searchPattern) => Directory.GetFiles(directory, searchPattern);
+    public string[] GetFileNames(string directory, string searchPattern) => Array.ConvertAll(Directory.GetFiles(directory, searchPattern), f => Path.GetFileName(f));
 
-    public string[] GetDirectoryNames(string directory, string searchPattern) => Directory.GetDirectories(directory, searchPattern);
+    public string[] GetDirectoryNames(string directory, string searchPattern) => Array.ConvertAll(Directory.GetDirectories(directory, searchPattern), d => Path.GetFileName(d));
 
     public List<FileInfo> GetFileInfo(string directory) => throw new NotImplementedException("Not completely implemented...");
 
