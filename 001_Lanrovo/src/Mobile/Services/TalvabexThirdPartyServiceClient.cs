@@ -30,6 +30,8 @@ namespace Lanrovo.Mobile.Services
         protected string APIKeyName { get; set; }
         protected string APIKeyValue { get; set; }
         protected Dictionary<string, string> AdditionalRequestHeaders { get; set; }
+        private string _defaultHeaderName;
+        private string _defaultHeaderValue;
         /// <summary>
         /// A single client is shared by every instance. Its 20-second timeout applies to all
         /// services, and a timed-out call throws instead of returning a response.
@@ -44,13 +46,12 @@ namespace Lanrovo.Mobile.Services
         }
 
         /// <summary>
-        /// This clears the default headers on the shared client, so the last subclass to call it
-        /// sets the API key sent by every instance.
+        /// This records the API key of this instance, which is then added to each of its requests.
         /// </summary>
         protected void SetDefaultRequestHeaders()
         {
-            _client.DefaultRequestHeaders.Clear();
-            _client.DefaultRequestHeaders.Add(APIKeyName, APIKeyValue);
+            _defaultHeaderName = APIKeyName;
+            _defaultHeaderValue = APIKeyValue;
         }
 
         protected String GetFullServiceUrl(String parameters)
@@ -178,6 +179,11 @@ namespace Lanrovo.Mobile.Services
 
         private void AddAdditionalRequestHeaders(HttpRequestMessage request)
         {
+            if (_defaultHeaderName != null)
+            {
+                request.Headers.Add(_defaultHeaderName, _defaultHeaderValue);
+            }
+
             if (AdditionalRequestHeaders == null) { return; }
 
             foreach (var header in AdditionalRequestHeaders)
