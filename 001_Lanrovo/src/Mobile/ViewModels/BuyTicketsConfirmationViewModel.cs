@@ -571,7 +571,7 @@ namespace Lanrovo.Mobile.ViewModels
             // barcode page as HoldScreenBrightness.
             if (TicketConfirmationViewModel is not null && TicketConfirmationViewModel.IsRefund == false)
             {
-                ConfirmationShowtimeViewModel showtimeViewModel = TicketConfirmationViewModel?.Showtimes[0];
+                ConfirmationShowtimeViewModel showtimeViewModel = TicketConfirmationViewModel?.Showtimes?.FirstOrDefault();
                 if (showtimeViewModel != null)
                 {
                     var localDateTime = showtimeViewModel.Showtime.StartTime;

@@ -98,7 +98,7 @@ namespace Lanrovo.Mobile.Services.Teal
         {
             // Returns an empty map when there is no confirmation or no showtimes, so callers never
             // receive null.
-            if (ticketConfirmationViewModel?.TicketConfirmation == null || ticketConfirmationViewModel?.TicketConfirmation?.Showtimes == null) return new Dictionary<string, object>();
+            if (ticketConfirmationViewModel?.TicketConfirmation == null || ticketConfirmationViewModel?.TicketConfirmation?.Showtimes == null || ticketConfirmationViewModel.TicketConfirmation.Showtimes.Count == 0) return new Dictionary<string, object>();
             int theaterId = theaterViewModel?.Theater == null ? 0 : theaterViewModel.Theater.Id;
             // Only the first showtime's tickets are counted toward product_quantity, even when
             // several showtimes are listed.
@@ -235,10 +235,8 @@ namespace Lanrovo.Mobile.Services.Teal
         {
             if (concessionConfirmationViewModel == null || concessionConfirmationViewModel?.Confirmation == null) return new Dictionary<string, object>();
             int theaterId = theaterViewModel?.Theater == null ? 0 : theaterViewModel.Theater.Id;
-            // Reads AdjustedConcessionItems only to seed the count that GetConcessionAttributes
-            // then adds to.
-            List<ConfirmationConcessionItemViewModel> concessionItems = concessionConfirmationViewModel != null ? concessionConfirmationViewModel.AdjustedConcessionItems.ToList() : null;
-            int concessionItemCount = concessionItems == null ? 0 : concessionItems.Count;
+            // The count starts at zero and GetConcessionAttributes adds one per item.
+            int concessionItemCount = 0;
             decimal discountAmount = concessionConfirmationViewModel?.Confirmation == null ? 0.0m : concessionConfirmationViewModel.Confirmation.SubscriptionsSavings.Sum(x => x.Amount);
             List<string> prices = new List<string>();
             List<string> productIds = new List<string>();
