@@ -86,7 +86,7 @@ namespace Lanrovo.Mobile.Services.Teal
                 new TealiumPageEvent
                 {
                      ViewModelName = "ChangeShippingAddressViewModel",
-                     PageName = "change seats",
+                     PageName = "shipping address",
                      PageType = "account"
                 },
                 new TealiumPageEvent
