@@ -15,7 +15,7 @@ namespace Lanrovo.Mobile.Services.Teal
         /// <summary>
         /// Cached copy of TealiumPageConfiguration.GetPagesToTrack(). It is filled lazily, both
         /// here and by the lookup methods, and is never cleared. Events returned from it are shared
-        /// objects, so their Attributes dictionaries carry over between calls for the same page.
+        /// objects, so their Attributes dictionaries are copied before per-call values are added.
         /// </summary>
         private static List<TealiumPageEvent> _tealiumKeyValuePairLookup;
         /// <summary>
@@ -193,22 +193,22 @@ namespace Lanrovo.Mobile.Services.Teal
 
             if (pageEvent != null)
             {
-                // The attributes are written into the cached event itself, so extra data from an
-                // earlier call can still be present on a later call.
-                pageEvent.Attributes ??= new();
+                // The attributes are written into a copy of the cached event's attributes, so
+                // extra data from one call does not carry over to a later call.
+                var attributes = pageEvent.Attributes != null ? new Dictionary<string, object>(pageEvent.Attributes) : new Dictionary<string, object>();
 
-                pageEvent.Attributes.SafeAdd("page_type", pageEvent.PageType);
-                pageEvent.Attributes.SafeAdd("page_name", pageEvent.PageName);
+                attributes.SafeAdd("page_type", pageEvent.PageType);
+                attributes.SafeAdd("page_name", pageEvent.PageName);
 
                 if (extraData != null && extraData.Count > 0)
                 {
                     foreach (var attribute in extraData)
                     {
-                        pageEvent.Attributes.SafeAdd(attribute.Key, attribute.Value);
+                        attributes.SafeAdd(attribute.Key, attribute.Value);
                     }
                 }
 
-                TrackViewEvent(pageEvent.EventToTrackName, pageEvent.Attributes);
+                TrackViewEvent(pageEvent.EventToTrackName, attributes);
             }
         }
 
@@ -227,20 +227,20 @@ namespace Lanrovo.Mobile.Services.Teal
 
             if (pageEvent is not null)
             {
-                pageEvent.Attributes ??= new();
+                var attributes = pageEvent.Attributes != null ? new Dictionary<string, object>(pageEvent.Attributes) : new Dictionary<string, object>();
 
-                pageEvent.Attributes.SafeAdd("page_type", pageEvent.PageType);
-                pageEvent.Attributes.SafeAdd("page_name", pageEvent.PageName);
+                attributes.SafeAdd("page_type", pageEvent.PageType);
+                attributes.SafeAdd("page_name", pageEvent.PageName);
 
                 if (extraData != null && extraData.Count > 0)
                 {
                     foreach (var attribute in extraData)
                     {
-                        pageEvent.Attributes.SafeAdd(attribute.Key, attribute.Value);
+                        attributes.SafeAdd(attribute.Key, attribute.Value);
                     }
                 }
 
-                TrackViewEvent(pageEvent.EventToTrackName, pageEvent.Attributes);
+                TrackViewEvent(pageEvent.EventToTrackName, attributes);
             }
         }
 
