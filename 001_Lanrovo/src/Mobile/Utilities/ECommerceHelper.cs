@@ -68,7 +68,7 @@ public static class ECommerceHelper
 					Category3 = ticket.TicketType,
 					Variant = ticket.TicketType,
 					ShowDateString = showtime.StartTime.ToString("dd-MM-yyyy"),
-					ShowTimeString = showtime.StartTime.ToString("hh:mm"),
+					ShowTimeString = showtime.StartTime.ToString("HH:mm"),
 				});
 			}
 
@@ -85,7 +85,7 @@ public static class ECommerceHelper
 					Price = CalculatePerItemPrice(concessionItem.ProductSubTotal, concessionItem.Quantity),
 					Quantity = concessionItem.Quantity,
 					ShowDateString = showtime.StartTime.ToString("dd-MM-yyyy"),
-					ShowTimeString = showtime.StartTime.ToString("hh:mm"),
+					ShowTimeString = showtime.StartTime.ToString("HH:mm"),
 				});
 			}
 		}
@@ -121,7 +121,7 @@ public static class ECommerceHelper
 				Price = CalculatePerItemPrice(concessionItem.ProductSubTotal, concessionItem.Quantity),
 				Quantity = concessionItem.Quantity,
 				ShowDateString = confirmation.StartTime.ToString("dd-MM-yyyy"),
-				ShowTimeString = confirmation.StartTime.ToString("hh:mm"),
+				ShowTimeString = confirmation.StartTime.ToString("HH:mm"),
 			});
 		}
 
