@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Maui.Controls.Shapes;
 
 namespace Lanrovo.Mobile.Utilities;
@@ -21,7 +22,7 @@ public static class TalvabexGeometryHelper
 		var s1x = halfWidth - halfCurveWidth;
 		var s2x = s1x + curveWidth;
 
-		var geometryString = $"M 0,0 L {s1x},0 S {halfWidth},{curveHeight} {s2x},0 L {fullbleedWidthConstrainst},0 V {fullbleedHeightConstrainst} L {s2x}, {fullbleedHeightConstrainst} S {halfWidth},{fullbleedHeightConstrainst - curveHeight} {s1x},{fullbleedHeightConstrainst} L 0,{fullbleedHeightConstrainst} V 0";
+		var geometryString = FormattableString.Invariant($"M 0,0 L {s1x},0 S {halfWidth},{curveHeight} {s2x},0 L {fullbleedWidthConstrainst},0 V {fullbleedHeightConstrainst} L {s2x}, {fullbleedHeightConstrainst} S {halfWidth},{fullbleedHeightConstrainst - curveHeight} {s1x},{fullbleedHeightConstrainst} L 0,{fullbleedHeightConstrainst} V 0");
 		return (Geometry)new PathGeometryConverter().ConvertFromInvariantString(geometryString);
 	}
 }
