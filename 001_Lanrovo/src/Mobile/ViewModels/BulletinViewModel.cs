@@ -204,6 +204,11 @@ namespace Lanrovo.Mobile.ViewModels
 			else
 			{
 				trackingInfo.Dismissed = _dismissedBulletin;
+				// A newer version starts its view count again, counting the current display.
+				if (bulletin.LastPublishedDate.CompareTo(trackingInfo.LastPublishedDate) > 0)
+				{
+					trackingInfo.NumberOfViews = 1;
+				}
 				// The stored publish date moves forward so the next comparison is against this
 				// version.
 				trackingInfo.LastPublishedDate = bulletin.LastPublishedDate;
