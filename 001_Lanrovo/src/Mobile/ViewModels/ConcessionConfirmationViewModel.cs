@@ -42,9 +42,8 @@ namespace Lanrovo.Mobile.ViewModels
 
         public List<Coupon> Coupons
         {
-            // Reading this with no confirmation throws, because Confirmation itself is
-            // dereferenced.
-            get { return Confirmation.Coupons == null ? [] : Confirmation.Coupons; }
+            // Reading this with no confirmation gives an empty list.
+            get { return Confirmation?.Coupons == null ? [] : Confirmation.Coupons; }
         }
 
         public string OrderNumber
