@@ -87,9 +87,8 @@ namespace Lanrovo.Mobile.ViewModels
                 if (Ticket == null)
                     return false;
 
-                // Seat is not null-checked here, so a ticket with a null Seat throws rather than
-                // returning a value.
-                if (Ticket.Seat.Contains("General"))
+                // A ticket with a null Seat carries no seat information and counts as not reserved.
+                if (Ticket.Seat == null || Ticket.Seat.Contains("General"))
                 {
                     return false;
                 }
