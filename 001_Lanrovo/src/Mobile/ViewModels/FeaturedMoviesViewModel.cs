@@ -102,9 +102,11 @@ namespace Lanrovo.Mobile.ViewModels
             {
                 Tracer.TraceDebug(nameof(FeaturedMoviesViewModel), "Unregistering Evergage recommended movies handler");
                 // Clearing both handlers stops callbacks from arriving after the view is left. The
-                // registered flags are not reset here.
+                // registered flags are reset so the next PreLoad registers the handlers again.
                 _recommendationEngine.SetRecommendedMoviesHandler(null);
                 _recommendationEngine.SetTrendingMoviesHandler(null);
+                _hasRegisteredForRecommendations = false;
+                _hasRegisteredForTrendingMovies = false;
             }
         }
 
@@ -208,9 +210,9 @@ namespace Lanrovo.Mobile.ViewModels
                 // Adjust movies per Evergage recommendations
                 if (_hasRegisteredForRecommendations)
                 {
-                    // Integration runs whenever the handler was ever registered, even if waiting
-                    // was skipped or timed out. In that case it uses whatever list the callback
-                    // last stored, or the empty list created in the constructor.
+                    // Integration runs whenever the handler was registered since the last Stop,
+                    // even if waiting was skipped or timed out. In that case it uses whatever list
+                    // the callback last stored, or the empty list created in the constructor.
                     await WaitForRecommendedMovies();
                     IntegrateRecommendedMovies(combinedMovies!);
                 }
