@@ -518,6 +518,7 @@ public partial class HomeViewModel : TalvabexViewModel, ITalvabexTabViewModel
                 if (HomeLocationDisplayViewModel == null)
                 {
                     SetupSupportViewModels();
+                    SetupMessagesAndEvents();
                 }
 
                 if (ShowHotMovieView)
