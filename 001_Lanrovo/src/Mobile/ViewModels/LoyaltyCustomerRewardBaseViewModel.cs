@@ -218,7 +218,7 @@ namespace Lanrovo.Mobile.ViewModels
                 // only when a pre-state text is set too.
                 if (!string.IsNullOrWhiteSpace(CustomerReward.RedeemPreStateText))
                 {
-                    return CustomerReward.RedeemPostStateText.ToUpper();
+                    return CustomerReward.RedeemPostStateText?.ToUpper() ?? "OPEN";
                 }
                 return "OPEN";
             }
