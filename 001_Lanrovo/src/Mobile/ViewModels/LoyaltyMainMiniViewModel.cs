@@ -164,12 +164,19 @@ public partial class LoyaltyMainMiniViewModel : TalvabexViewModel, ICloseOnSignO
 
 	/// <summary>
 	/// The account summary is refreshed before reloading, so the reload reads the updated customer.
-	/// This is an async void event handler, and exceptions from the refresh are not caught here.
+	/// This is an async void event handler, so exceptions from the refresh are caught and logged here.
 	/// </summary>
 	private async void Reward_Redeemed(object sender, LoyaltyRedemptionResult e)
 	{
-		await Account.Instance.RefreshAccountSummary(false);
-		await GetData();
+		try
+		{
+			await Account.Instance.RefreshAccountSummary(false);
+			await GetData();
+		}
+		catch (Exception error)
+		{
+			MobileApp.Instance.LogException(error);
+		}
 	}
 
 	public async Task LoadData(int customerId, Framework.Enums.Mobile.Platform platform)
