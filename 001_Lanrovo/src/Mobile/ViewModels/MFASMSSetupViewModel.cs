@@ -21,6 +21,8 @@ public partial class MFASMSSetupViewModel : TalvabexViewModel
 
     private readonly ICustomerClient _customerClient;
 
+    private bool _profileSaved;
+
     /// <summary>
     /// Static, so a handler stays attached across instances until it is removed.
     /// </summary>
@@ -106,9 +108,11 @@ public partial class MFASMSSetupViewModel : TalvabexViewModel
 
         await DoUpdateProfile();
 
-        // Raised after DoUpdateProfile returns. Its errors are caught inside, so this also fires
-        // after a failed save.
-        PhoneNumberUpdated?.Invoke(this, new EventArgs());
+        // Raised after DoUpdateProfile returns, and only when the save succeeded.
+        if (_profileSaved)
+        {
+            PhoneNumberUpdated?.Invoke(this, new EventArgs());
+        }
     }
 
     public async Task DoUpdateProfile()
@@ -116,6 +120,7 @@ public partial class MFASMSSetupViewModel : TalvabexViewModel
         try
         {
             IsBusy = true;
+            _profileSaved = false;
             // The other fields are resent from the loaded profile so they stay unchanged. This
             // needs LoadProfile to have set _customerProfile.
             var request = new ProfileUpdate
@@ -131,6 +136,7 @@ public partial class MFASMSSetupViewModel : TalvabexViewModel
             };
 
             await Account.Instance.UpdateProfileAsync(request);
+            _profileSaved = true;
             await Close();
         }
         catch (Lanrovo.Web.Umbraco.Mobile.ApiClients.RestAuthException ex)
