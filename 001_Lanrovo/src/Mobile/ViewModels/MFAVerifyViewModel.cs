@@ -357,9 +357,9 @@ namespace Lanrovo.Mobile.ViewModels
                                 return;
                             case MFACodeVerificationReponse.Expired:
                                 ShowAlert(title: "", message: "The authentication code has expired. Resend the verification email to receive a new code.", buttonText: "Resend the Verification Email");
-                                // A new email code is sent straight away. false suppresses the
-                                // "sent" toast because the alert already covers it.
-                                await MFASendEmail(false);
+                                // A new code is sent straight away by the chosen method. false
+                                // suppresses the "sent" toast because the alert already covers it.
+                                await (MfaCodeProvider == MfaCodeProvider.Email ? MFASendEmail(false) : MFASendSMS(false));
                                 return;
                             case MFACodeVerificationReponse.AccountLocked:
                                 ShowAlert(title: "", message: $"Your account has been locked out for {response.Data.AccountLockoutDuration} minutes due to multiple failed login attempts.", buttonText: "Okay");
