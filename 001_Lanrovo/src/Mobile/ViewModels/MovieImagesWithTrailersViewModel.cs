@@ -16,10 +16,9 @@ namespace Lanrovo.Mobile.ViewModels
         [ObservableProperty]
         public MovieMetaData movieMetaData;
         /// <summary>
-        /// Reads Trailer without a null check, so this throws when the view model was built with a
-        /// null trailer, unlike the Video command.
+        /// Treats a null trailer the same as a missing URL, like the Video command.
         /// </summary>
-        public bool ShowTrailerOverlay => !string.IsNullOrEmpty(Trailer.Url);
+        public bool ShowTrailerOverlay => !string.IsNullOrEmpty(Trailer?.Url);
         /// <summary>
         /// Screen readers announce a trailer prompt only when a trailer URL exists; otherwise the
         /// item reads as a plain image.
