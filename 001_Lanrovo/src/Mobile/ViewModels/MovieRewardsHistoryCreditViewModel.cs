@@ -152,6 +152,7 @@ public partial class MovieRewardsHistoryCreditViewModel : TalvabexViewModel
 					// its Show flag stays false.
 					if (result.Data.SubscriptionCreditHistoryUpcoming != null && result.Data.SubscriptionCreditHistoryUpcoming.Count > 0)
 					{
+						UpcomingCreditItems.Clear();
 						UpcomingCreditItems.AddRange(result.Data.SubscriptionCreditHistoryUpcoming.Select(x => new SubscriptionCreditHistoryItemViewModel(x)));
 						RaisePropertyChanged(nameof(ShowUpcomingCredits));
 						RaisePropertyChanged(nameof(UpcomingCreditsSectionHeader));
@@ -162,6 +163,7 @@ public partial class MovieRewardsHistoryCreditViewModel : TalvabexViewModel
 						// The full list is kept for paging, and only the first TAKE_COUNT items go
 						// to the bound collection.
 						_availCreditList = result.Data.SubscriptionCreditHistoryAvailable.Select(x => new SubscriptionCreditHistoryItemViewModel(x)).ToList();
+						AvailableCreditItems.Clear();
 						AvailableCreditItems.AddRange(_availCreditList.Skip(0).Take(TAKE_COUNT));
 
 						RaisePropertyChanged(nameof(ShowAvailableCredits));
@@ -172,6 +174,7 @@ public partial class MovieRewardsHistoryCreditViewModel : TalvabexViewModel
 					if (result.Data.SubscriptionCreditHistoryUsed != null && result.Data.SubscriptionCreditHistoryUsed.Count > 0)
 					{
 						_usedCreditList = result.Data.SubscriptionCreditHistoryUsed.Select(x => new SubscriptionCreditHistoryItemViewModel(x)).ToList();
+						UsedCreditItems.Clear();
 						UsedCreditItems.AddRange(_usedCreditList.Skip(0).Take(TAKE_COUNT));
 
 						RaisePropertyChanged(nameof(ShowUsedCredits));
@@ -182,6 +185,7 @@ public partial class MovieRewardsHistoryCreditViewModel : TalvabexViewModel
 					if (result.Data.SubscriptionCreditHistoryExpired != null && result.Data.SubscriptionCreditHistoryExpired.Count > 0)
 					{
 						_expiredCreditList = result.Data.SubscriptionCreditHistoryExpired.Select(x => new SubscriptionCreditHistoryItemViewModel(x)).ToList();
+						ExpiredCreditItems.Clear();
 						ExpiredCreditItems.AddRange(_expiredCreditList.Skip(0).Take(TAKE_COUNT));
 
 						RaisePropertyChanged(nameof(ShowExpiredCredits));
