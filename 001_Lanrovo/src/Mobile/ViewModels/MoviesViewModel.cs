@@ -35,7 +35,7 @@ namespace Lanrovo.Mobile.ViewModels
             {
                 if (App.Current?.SelectedTheme == AppTheme.Dark)
                 {
-                    return "resource://Lanrovo.Mobile.Forms.Images.ic_filter_1.svg?assembly=Lanrovo.Mobile.Forms";
+                    return "resource://Lanrovo.Mobile.Forms.Images.ic_filter_1.svg?assembly=Lanrovo.Mobile";
                 }
                 else
                 {
