@@ -54,6 +54,7 @@ namespace Lanrovo.Mobile.ViewModels
         public PromosViewModel(PromoAd promo, Mode mode)
         {
             CurrentPromo = promo;
+            PromoMode = mode;
             _theaterClient = ServiceHelper.GetService<ITheaterClient>();
             _movieClient = ServiceHelper.GetService<IMovieClient>();
         }
