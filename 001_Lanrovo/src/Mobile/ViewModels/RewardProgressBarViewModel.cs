@@ -27,6 +27,7 @@ namespace Lanrovo.Mobile.ViewModels
         private bool _showCTA;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(ShowProgressRewards))]
         private List<LoyaltyCustomerRewardMini> _progressRewards;
 
         public bool ShowProgressRewards => ProgressRewards?.Count > 0;
