@@ -95,7 +95,10 @@ namespace Lanrovo.Mobile.ViewModels
             SubscriptionSectionHeader = "Your " + ProgramName + " Credits";
             SubscriptionCreditsText = $"You have {_dashboardVM.PointsAvailable}. Your membership credits will not expire while paused.";
 
-            await LoadData();
+            if (_loadData)
+            {
+                await LoadData();
+            }
         }
 
         public void Prepare(Parameters parameters)
