@@ -250,14 +250,14 @@ namespace Lanrovo.Mobile.Helpers
         }
 
         /// <summary>
-        /// The whole URL is unescaped before parsing, so an encoded '&amp;' or '=' inside a value
-        /// splits it. Repeated keys throw, because Add rejects duplicates; parts without '=' are
-        /// skipped. A value holding '=' keeps only the text up to the next '='.
+        /// Each key and value is unescaped after splitting, so an encoded '&amp;' or '=' stays
+        /// inside its value. Repeated keys throw, because Add rejects duplicates; parts without '='
+        /// are skipped. A value holding '=' keeps only the text up to the next '='.
         /// </summary>
         public static Dictionary<string, string> GetUrlQueryParams(string url)
         {
             var queryParams = new Dictionary<string, string>();
-            var myUri = new Uri(Uri.UnescapeDataString(url));
+            var myUri = new Uri(url);
             var queries = myUri.Query.Replace("?", "").Split('&');
             foreach (var query in queries)
             {
@@ -266,7 +266,7 @@ namespace Lanrovo.Mobile.Helpers
                 {
                     continue;
                 }
-                queryParams.Add(keyVal[0], keyVal[1]);
+                queryParams.Add(Uri.UnescapeDataString(keyVal[0]), Uri.UnescapeDataString(keyVal[1]));
             }
             return queryParams;
         }

@@ -211,16 +211,15 @@ namespace Lanrovo.Mobile.ViewModels
         {
             var htmlNames = new Dictionary<string, string>();
 
-            // The whole URL is unescaped before parsing, so an escaped '&' or '=' inside a value
-            // splits it.
-            var unescapedUrl = Uri.UnescapeDataString(url);
-            var urlUri = new Uri(unescapedUrl);
+            // Each key and value is unescaped after splitting, so an escaped '&' or '=' stays
+            // inside its value.
+            var urlUri = new Uri(url);
             // Every pair must contain '='. Add throws on a duplicate key, so repeated parameters
             // are not accepted.
             foreach (var param in urlUri.Query.Replace("?", "").Split("&"))
             {
                 var paramAry = param.Split("=");
-                htmlNames.Add(paramAry[0], paramAry[1]);
+                htmlNames.Add(Uri.UnescapeDataString(paramAry[0]), Uri.UnescapeDataString(paramAry[1]));
             }
 
             return htmlNames;

@@ -269,9 +269,9 @@ namespace Lanrovo.Mobile.ViewModels
         public static Dictionary<string, string> GetUrlQueryParams(string url)
         {
             var retDict = new Dictionary<string, string>();
-            // The whole address is unescaped before parsing, so an encoded '&' or '=' inside a
-            // value will split it. For example, "a=x%26y" yields a=x only.
-            var newUrl = new Uri(Uri.UnescapeDataString(url));
+            // Each key and value is unescaped after splitting, so an encoded '&' or '=' stays
+            // inside its value. For example, "a=x%26y" yields a=x&y.
+            var newUrl = new Uri(url);
             // Every '?' is removed, not just the leading one, so a '?' inside a value is lost.
             var key_values = newUrl.Query.Replace("?", "").Split('&');
             foreach (var kvp in key_values)
@@ -280,7 +280,7 @@ namespace Lanrovo.Mobile.ViewModels
                 // gives "a".
                 var t = kvp.Split('=');
                 if (t.Length < 2) continue;
-                retDict.Add(t[0], t[1]);
+                retDict.Add(Uri.UnescapeDataString(t[0]), Uri.UnescapeDataString(t[1]));
             }
             return retDict;
         }
