@@ -206,9 +206,12 @@ namespace Lanrovo.Mobile.ViewModels
                     // list is not rebuilt in the middle of a load.
                     IsInitialized = false;
 
-                    // Every load resets the shared selected date to today, matching the date the
-                    // new selector is built with.
-                    MobileApp.Instance.SelectedDate = DateTime.Today;
+                    // A load that builds a new selector resets the shared selected date to today,
+                    // matching the date the new selector is built with; a kept selector keeps its
+                    // date.
+                    MobileApp.Instance.SelectedDate = (shouldLoadAll || ShowDateSelector == null)
+                        ? DateTime.Today
+                        : ShowDateSelector.SelectedDate.Date;
 
                     var theaterResult = await _theaterClient.GetAsync(MobileApp.Instance.SelectedTheater.Id);
                     MobileApp.Instance.SetSelectedTheater(theaterResult.Data, true);
@@ -404,6 +407,7 @@ namespace Lanrovo.Mobile.ViewModels
                 }
 
                 ListData.ListItems.ReplaceRange(_listViewModels);
+                _startingPoint = _listViewModels.Count;
             }
             catch (Exception e)
             {
