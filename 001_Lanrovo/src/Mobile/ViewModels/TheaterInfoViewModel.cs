@@ -57,6 +57,7 @@ namespace Lanrovo.Mobile.ViewModels
 				TheaterImages = null;
 				TheaterImages = new ObservableCollection<TheaterImage>(_theater.TheaterImages);
 				MakeThreadSafe(TheaterImages);
+				RaisePropertyChanged(nameof(HasImages));
 			});
 
 			// Read once here. After this, ToggleFavorite only flips it locally.
