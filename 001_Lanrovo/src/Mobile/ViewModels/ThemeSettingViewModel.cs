@@ -51,12 +51,12 @@ public partial class ThemeSettingViewModel : TalvabexViewModel
     }
 
     /// <summary>
-    /// IsLight is always the inverse of IsDark. IsDefault is set independently of both.
+    /// IsLight is the inverse of IsDark unless IsDefault is set, in which case IsLight is false.
     /// </summary>
     void SetThemeProperties(bool isDarkTheme, bool isDefault = false)
     {
         IsDark = isDarkTheme;
-        IsLight = !isDarkTheme;
+        IsLight = !isDarkTheme && !isDefault;
         IsDefault = isDefault;
     }
 
