@@ -456,7 +456,7 @@ public partial class TicketBarcodeScanViewModel : TalvabexViewModel<TicketBarcod
                 //update the assigned seats on each ticket vm where the ticket vm needs updating
                 foreach (var newTicketVM in movieTicketVMs)
                 {
-                    foreach (var oldTicketVM in Tickets)
+                    foreach (var oldTicketVM in Tickets.ToList())
                     {
                         // Only movie tickets with the updated confirmation number and the same
                         // showtime are replaced. Concession and SIAT entries are left untouched.
