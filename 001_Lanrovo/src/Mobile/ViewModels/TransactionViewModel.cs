@@ -34,9 +34,8 @@ namespace Lanrovo.Mobile.ViewModels
 				ConfirmationNumber = (confirmation as SubscriptionConfirmationMini).Confirmation;
 			}
 
-			// Compares the runtime type name to a fixed string, so a subscription confirmation
-			// whose type is named otherwise gets "T".
-			TransType = confirmation.GetType().Name == "SubscriptionConfirmation" ? "S" : "T";			
+			// Subscription confirmations get "S"; every other confirmation type gets "T".
+			TransType = confirmation is SubscriptionConfirmationMini ? "S" : "T";
 		}
 
 		public string ImageUrl { get; protected set; }
