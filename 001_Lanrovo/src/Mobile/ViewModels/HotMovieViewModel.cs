@@ -29,7 +29,15 @@ namespace Lanrovo.Mobile.ViewModels
         public MovieMini MovieMini
         {
             get => _movieMini;
-            private set => SetProperty(ref _movieMini, value);
+            private set
+            {
+                if (SetProperty(ref _movieMini, value))
+                {
+                    OnPropertyChanged(nameof(LanrovoId));
+                    OnPropertyChanged(nameof(HiResMoviePosterUrl));
+                    OnPropertyChanged(nameof(MovieTitle));
+                }
+            }
         }
 
         private bool _showHotMoviePanel;

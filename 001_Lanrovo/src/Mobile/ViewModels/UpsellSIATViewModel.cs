@@ -27,7 +27,15 @@ public class UpsellSIATViewModel : TalvabexViewModel
     public UpsellSiatPanel UpsellSiatPanel
     {
         get { return _upsellSiatPanel; }
-        private set { SetProperty(ref _upsellSiatPanel, value); }
+        private set
+        {
+            if (SetProperty(ref _upsellSiatPanel, value))
+            {
+                OnPropertyChanged(nameof(PromptTitle));
+                OnPropertyChanged(nameof(PromptDetails));
+                OnPropertyChanged(nameof(PromptButtonTitle));
+            }
+        }
     }
 
     private bool _showUpsellSiatPanel;
