@@ -241,7 +241,7 @@ namespace Lanrovo.Mobile.Views
             // Visibility of the refund link comes from ShowRefundLink; when ViewModel is null the
             // default value keeps it hidden.
             RefundLayout
-                .Bind(GetTuple(a => a.RefundCommand,
+                .Bind(GetTuple(a => a.ShowRefundLink,
                                a => a != null
                                     ? (a.ShowRefundLink, true)
                                     : default), ViewModel);
