@@ -39,6 +39,7 @@ public partial class BuyTicketsConfirmationPage : TalvabexContentPage<BuyTickets
         return new DataTemplate(() =>
         {
             var image = new Image();
+            image.SetBinding(Image.SourceProperty, nameof(PrintTypeViewModel.ImageSource));
             image.SetBinding(VisualElement.IsVisibleProperty, nameof(PrintTypeViewModel.ShowImage));
             image.SetBinding(Element.AutomationIdProperty, nameof(PrintTypeViewModel.PrintTypeValue));
 
