@@ -220,7 +220,7 @@ public partial class BuyTicketsConfirmationPage : TalvabexContentPage<BuyTickets
         }
 
         double totalForMovie = 0;
-        if (confirmation.OrderDetails.LineItems != null && confirmation.OrderDetails.LineItems.Any())
+        if (confirmation.OrderDetails?.LineItems != null && confirmation.OrderDetails.LineItems.Any())
         {
             // The movie total sums every line item whose Type is set and is not "concession" in
             // any casing. Items with a null Type are left out, so snacks never count toward the
