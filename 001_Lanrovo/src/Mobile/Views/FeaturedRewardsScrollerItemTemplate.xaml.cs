@@ -61,6 +61,7 @@ public partial class FeaturedRewardsScrollerItemTemplate : ContentView
             else
             {
                 LockedOutImage.IsVisible = vm.ShowLocked;
+                StatusFrame.IsVisible = false;
             }
 
             if (vm.ShowLocked || vm.ShowOutOfQuantity)
