@@ -68,6 +68,7 @@ public partial class LoyaltyMiniRewardItemTemplate : ContentView
 			}
 			else
 			{
+				StatusFrame.IsVisible = false;
 				LockedOutImage.IsVisible = viewModel.IsLocked;
 				LockedOutImage.Opacity = .25;
 			}
@@ -75,6 +76,8 @@ public partial class LoyaltyMiniRewardItemTemplate : ContentView
 			// Locked and sold-out rewards both dim the image to 0.55.
 			if (viewModel.IsLocked || viewModel.ShowOutOfQuantity)
 				FeaturedRewardImage.Opacity = 0.55;
+			else
+				FeaturedRewardImage.Opacity = 1;
 		}
 		ForceLayout();
 	}
