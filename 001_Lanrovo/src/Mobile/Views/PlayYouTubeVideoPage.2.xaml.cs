@@ -26,7 +26,7 @@ public partial class PlayYouTubeVideoPage : TalvabexContentPage<PlayYouTubeVideo
         InitializeComponent();
         // Runs after InitializeComponent, so this fixed color replaces the theme-dependent
         // background set there and won't follow a later theme change.
-        BackgroundColor = DeviceThemeIsDark() ? Colors.Black : Resources["backgroundColor_2"] as Microsoft.Maui.Graphics.Color;
+        BackgroundColor = DeviceThemeIsDark() ? Colors.Black : FindStaticResource("backgroundColor_1") as Microsoft.Maui.Graphics.Color;
 
         RegisterToolbarIcons();
         ResetFocusOnPop = false;

@@ -44,7 +44,7 @@ public partial class TicketConfirmationRefundView : TalvabexContentView
         {
             Label cardNumberName = new()
             {
-                Style = (Style)this.Resources["tl_RewardDescTextStyle"],
+                Style = (Style)Application.Current.Resources["tl_RewardDescTextStyle"],
                 Margin = new Thickness(0, 0, 10, 0)
             };
             cardNumberName.SetBinding(Label.TextProperty, new Binding("PaymentType"));
@@ -53,12 +53,12 @@ public partial class TicketConfirmationRefundView : TalvabexContentView
 
             Label cardNumberValue = new()
             {
-                Style = (Style)this.Resources["tl_RewardDescTextStyle"],
+                Style = (Style)Application.Current.Resources["tl_RewardDescTextStyle"],
                 LineBreakMode = LineBreakMode.WordWrap
             };
             cardNumberValue.SetBinding(Label.TextProperty,
                 new Binding("CardNumber",
-                converter: (IValueConverter)this.Resources["paymentCardNumberConverter"]));
+                converter: (IValueConverter)Application.Current.Resources["paymentCardNumberConverter"]));
 
             mainHorizontalStackLayout.Children.Add(cardNumberValue);
         }
@@ -71,7 +71,7 @@ public partial class TicketConfirmationRefundView : TalvabexContentView
         {
             StyleId = "PaymentLabel",
             HorizontalTextAlignment = TextAlignment.End,
-            Style = (Style)this.Resources["tl_RewardDescTextStyle"],
+            Style = (Style)Application.Current.Resources["tl_RewardDescTextStyle"],
             WidthRequest = 75
         };
         Grid.SetColumn(paymentLabel, 1);
@@ -79,7 +79,7 @@ public partial class TicketConfirmationRefundView : TalvabexContentView
         // field.
         paymentLabel.SetBinding(Label.TextProperty,
             new Binding(".",
-            converter: (IValueConverter)this.Resources["paymentToAmountConverter"]));
+            converter: (IValueConverter)Application.Current.Resources["paymentToAmountConverter"]));
 
         mainGrid.Children.Add(paymentLabel);
 
