@@ -5,6 +5,8 @@ using Lanrovo.Mobile.CustomElements;
 
 public partial class BulletinView : TalvabexContentView<BulletinViewModel>
 {
+    private BulletinViewModel _subscribedViewModel;
+
     public BulletinView()
     {
         InitializeComponent();
@@ -15,9 +17,13 @@ public partial class BulletinView : TalvabexContentView<BulletinViewModel>
         base.OnBindingContextChanged();
 
         // Only a BulletinViewModel context is taken up; any other context leaves the previous
-        // ViewModel and its subscription in place.
+        // subscription in place. A new one replaces the previous subscription.
         if (BindingContext is BulletinViewModel vm)
         {
+            if (_subscribedViewModel != null)
+            {
+                _subscribedViewModel.PropertyChanged -= VM_PropertyChanged;
+            }
             ViewModel = vm;
 
             if (ViewModel != null)
@@ -30,6 +36,7 @@ public partial class BulletinView : TalvabexContentView<BulletinViewModel>
                 }
 
                 ViewModel.PropertyChanged += VM_PropertyChanged;
+                _subscribedViewModel = ViewModel;
             }
         }
     }

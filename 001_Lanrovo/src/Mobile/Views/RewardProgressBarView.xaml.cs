@@ -17,6 +17,7 @@ public partial class RewardProgressBarView : TalvabexContentView<RewardProgressB
     private bool _positiveProgress;
     private Grid _progressGrid; // Progressbars and Milestone Icons should all be in this grid. Each segment are in a column definition.
     private List<ProgressSegment> _progressBarsList = new List<ProgressSegment>(); //Helper to keep track of progressBar segments and milestones
+    private RewardProgressBarViewModel _subscribedViewModel;
 
     public RewardProgressBarView()
     {
@@ -45,6 +46,13 @@ public partial class RewardProgressBarView : TalvabexContentView<RewardProgressB
     
     protected override void OnBindingContextChanged()
     {
+        // ViewModel is already the new context here, so the model subscribed earlier is kept in
+        // its own field to be unsubscribed.
+        if (_subscribedViewModel != null)
+        {
+            _subscribedViewModel.PropertyChanged -= VM_PropertyChanged;
+            _subscribedViewModel = null;
+        }
         base.OnBindingContextChanged();
         if (BindingContext != null)
         {
@@ -52,6 +60,7 @@ public partial class RewardProgressBarView : TalvabexContentView<RewardProgressB
             if (ViewModel != null)
             {
                 ViewModel.PropertyChanged += VM_PropertyChanged;
+                _subscribedViewModel = ViewModel;
                 // Builds the bar right away when the view model already has data at the time it is
                 // attached.
                 if (UpdateNeeded())
