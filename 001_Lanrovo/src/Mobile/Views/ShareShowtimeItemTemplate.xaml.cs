@@ -12,7 +12,7 @@ public partial class ShareShowtimeItemTemplate : Grid
 
     /// <summary>
     /// Runs after each binding-context change, since templates are reused across items.
-    /// Non-spotlighted items keep the XAML theme-based icon and default color.
+    /// Non-spotlighted items get back the XAML theme-based icon and the style's color.
     /// </summary>
     protected override void OnBindingContextChanged()
     {
@@ -25,6 +25,11 @@ public partial class ShareShowtimeItemTemplate : Grid
                 // flag instead of the device theme.
                 ShareImage.Source = movie.IsSpotlightedMovieLightTheme ? (ImageSource)App.Current.NamedResources.share_showtimes_1 : (ImageSource)App.Current.NamedResources.share_showtimes_2;
                 ShareLabel.TextColor = movie.IsSpotlightedMovieLightTheme ? App.Current.NamedResources.lightBlack : App.Current.NamedResources.darkWhite;
+            }
+            else
+            {
+                ShareImage.SetAppTheme<ImageSource>(Image.SourceProperty, (ImageSource)App.Current.NamedResources.share_showtimes_1, (ImageSource)App.Current.NamedResources.share_showtimes_2);
+                ShareLabel.ClearValue(Label.TextColorProperty);
             }
         }
     }
