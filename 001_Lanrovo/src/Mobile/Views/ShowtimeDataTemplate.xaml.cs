@@ -44,6 +44,7 @@ public partial class ShowtimeDataTemplate : Grid
                 ShowtimeBorder.SetAppThemeColor(VisualElement.BackgroundColorProperty, App.Current.NamedResources.lanrovoWhite, App.Current.NamedResources.darkGray);
                 ShowtimeBorder.SetAppThemeColor(Shape.StrokeProperty, App.Current.NamedResources.lightBorder, App.Current.NamedResources.darkGray);
             }
+            ShowtimeLabel.TextDecorations = TextDecorations.None;
             SetStatusStyle(showtimeVM);
         }
     }
@@ -119,7 +120,8 @@ public partial class ShowtimeDataTemplate : Grid
                 {
                     ShowtimeLabel.SetAppThemeColor(Label.TextColorProperty, App.Current.NamedResources.lightGray, App.Current.NamedResources.darkSilver);
                 }
-                // Strikethrough is added only for SoldOut and is never reset here.
+                // Strikethrough is added only for SoldOut; OnBindingContextChanged clears it before
+                // each binding.
                 ShowtimeLabel.TextDecorations = TextDecorations.Strikethrough;
                 return;
             case StatusType.PreSaleOnly:
