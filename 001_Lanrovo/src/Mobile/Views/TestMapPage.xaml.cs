@@ -50,6 +50,11 @@ public partial class TestMapPage : TalvabexContentPage<TestMapViewModel>
     {
         try
         {
+            if (_map is not null)
+            {
+                MapsLayout.Children.Remove(_map);
+            }
+
             // Zoom and scroll are off, so the view stays fixed on the pinned location.
             _map = new()
             {
