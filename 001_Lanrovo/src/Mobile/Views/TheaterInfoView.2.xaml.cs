@@ -118,7 +118,7 @@ public partial class TheaterInfoView : TalvabexContentView<TheaterInfoViewModel>
         };
         Grid.SetRow(starImage, 0);
         Grid.SetColumn(starImage, 0);
-        starImage.SetBinding(Image.SourceProperty, new Binding("IsFavorite", converter: (IValueConverter)FindResource("BoolToObjectConverter")));
+        starImage.SetBinding(Image.SourceProperty, new Binding("IsFavorite", converter: (IValueConverter)FindResource("boolToObjectConverter")));
         starImage.Triggers.Add(new DataTrigger(typeof(Image))
         {
             Binding = new Binding("IsFavorite"),
