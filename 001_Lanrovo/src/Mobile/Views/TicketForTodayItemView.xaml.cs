@@ -116,9 +116,8 @@ public partial class TicketForTodayItemView : ContentView
     {
         var foundOrder = Account.Instance.GetLocalTicketConfirmations(true).Find(confirmation => confirmation.Showtimes.Exists(x => x.StartTime == showtimeViewModel.StartTime));
 
-        // Takes the order's first showtime, not necessarily the tapped one, so an order holding
-        // several showtimes gets the first one's date and id.
-        var confirmationShowtime = foundOrder.Showtimes.FirstOrDefault();
+        // Takes the order's showtime whose start time matches the tapped one.
+        var confirmationShowtime = foundOrder.Showtimes.FirstOrDefault(x => x.StartTime == showtimeViewModel.StartTime);
 
         var parameter = new TicketBarcodeScanViewModel.Parameter()
         {
