@@ -25,8 +25,9 @@ public partial class YourCouponRewardItemView : ContentView
             transformation.BorderSize = 2;
             transformation.BorderHexColor = App.Current.NamedResources.historyImageBorderColor.GetHexValue();
         }
-        // Each binding-context change adds another CircleTransformation; the list is never
-        // cleared, so a recycled row gathers one per rebind.
+        // Each binding-context change replaces the CircleTransformation; the list is
+        // cleared first, so a recycled row keeps only one.
+        itemImage.Transformations.Clear();
         itemImage.Transformations.Add(transformation);
     }
 
