@@ -114,6 +114,12 @@ public class ApiClientTests : IDisposable
         Assert.Equal(new[] { 5, 9 }, response.Data);
         Assert.Equal(1, renewals);
         Assert.Equal(2, _server.Requests.Count);
+
+        // When the token expires again later, it is renewed again.
+        _server.Answer(401, "");
+        _server.Answer(200, "{\"Messages\":[],\"Data\":[3]}");
+        Assert.Equal(new[] { 3 }, (await new CustomerClient().GetCustomerWatchListMovieIds(7)).Data);
+        Assert.Equal(2, renewals);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 namespace Lanrovo.Web.Umbraco.Mobile.ApiClients;
 
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using System;
 
@@ -64,18 +65,23 @@ public class AuthenticatedServiceClient : HttpServiceClient
                 throw initialException;
             }
 
-            // The retry counter is static, so it is shared by all clients. After one renewal, the
-            // next auth failure rethrows and resets it, so a later failure may renew again.
-            if (_retryCount > 0)
+            // The retry counter is static, so it is shared by all clients. While a renewal is in
+            // progress, other auth failures rethrow; it is reset once the renewal ends, so a later
+            // failure may renew again.
+            if (Interlocked.CompareExchange(ref _retryCount, 1, 0) != 0)
             {
-                _retryCount = 0;
                 throw initialException;
             }
 
-            _retryCount++;
-
-            await Task.Delay(1000);
-            await RenewAuthToken();
+            try
+            {
+                await Task.Delay(1000);
+                await RenewAuthToken();
+            }
+            finally
+            {
+                Interlocked.Exchange(ref _retryCount, 0);
+            }
 
         }
         catch (Exception)
