@@ -5,6 +5,7 @@ using Platform = Lanrovo.Framework.Enums.Mobile.Platform;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using static Lanrovo.Web.Umbraco.Mobile.ApiClients.HttpServiceClient;
@@ -66,9 +67,10 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         public async Task<BaseResponse<CustomerTokenModel>> UpdateAsync(ProfileUpdate profileUpdate)
         {
             var response = await InvokeMethodAsync<CustomerTokenModel>(ServiceMethod.POST, $"Update/", profileUpdate, true);
-            // A profile update returns a new token model. It is written over the shared static
-            // token.
-            AuthenticatedServiceClient.Token = response.Data;
+            // A profile update returns a new token model. When present, it is written over the
+            // shared static token.
+            if (response?.Data != null)
+                AuthenticatedServiceClient.Token = response.Data;
             return response;
         }
 
@@ -80,9 +82,10 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         public async Task<BaseResponse<CustomerTokenModel>> UpdateTermsPolicy(int customerId)
         {
             var response = await InvokeMethodAsync<CustomerTokenModel>(ServiceMethod.PUT, $"UpdateTermsPolicy/{customerId}", null, true);
-            // Accepting the terms also returns a token model, which replaces the shared static
-            // token.
-            AuthenticatedServiceClient.Token = response.Data;
+            // Accepting the terms also returns a token model, which, when present, replaces the
+            // shared static token.
+            if (response?.Data != null)
+                AuthenticatedServiceClient.Token = response.Data;
             return response;
         }
 
@@ -349,7 +352,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
 
         public async Task<BaseResponse<WatchListModel>> GetCustomerWatchListByGroup(int customerId,float latitude, float longitude)
         {
-            var response = await InvokeMethodAsync<WatchListModel>(ServiceMethod.GET, $"GetCustomerWatchListByGroup/{customerId}/{latitude}/{longitude}/", null, false);
+            var response = await InvokeMethodAsync<WatchListModel>(ServiceMethod.GET, $"GetCustomerWatchListByGroup/{customerId}/{latitude.ToString(CultureInfo.InvariantCulture)}/{longitude.ToString(CultureInfo.InvariantCulture)}/", null, false);
             
             //Remove blank watchitems
             if (response?.Data?.WatchListGroups != null)
