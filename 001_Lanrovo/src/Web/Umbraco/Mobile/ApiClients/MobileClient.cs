@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using System.Threading.Tasks;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
@@ -49,7 +50,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         {
             // A null latitude or longitude interpolates as an empty segment, giving a path such as
             // "UpdateMobileRegistrationLocation/abc//".
-            return InvokeMethodAsync<MobileRegistration>(ServiceMethod.POST, $"UpdateMobileRegistrationLocation/{deviceId}/{latitude}/{longitude}/");
+            return InvokeMethodAsync<MobileRegistration>(ServiceMethod.POST, $"UpdateMobileRegistrationLocation/{deviceId}/{latitude?.ToString(CultureInfo.InvariantCulture)}/{longitude?.ToString(CultureInfo.InvariantCulture)}/");
         }
 
         public Task<BaseResponse<MobileRegistration>> UpdateMobileRegistrationDeviceSettingsAsync(string deviceId, int platformId, 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using System.Threading.Tasks;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
@@ -77,14 +78,14 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
 
         public Task<BaseResponse<List<MovieShowTimes>>> NearByShowTimesByGeoCoordinates(int movieId, DateTime showDate, float lat, float lon)
         {
-            // float.ToString uses the current culture, so the decimal separator depends on device
-            // settings.
-            return InvokeMethodAsync<List<MovieShowTimes>>(ServiceMethod.GET, $"NearByShowTimesByGeoCoordinates/{movieId}/{showDate.ToUrlString()}/{lat.ToString()}/{lon.ToString()}/");
+            // Floats are written with the invariant culture, so the decimal separator is always
+            // a point.
+            return InvokeMethodAsync<List<MovieShowTimes>>(ServiceMethod.GET, $"NearByShowTimesByGeoCoordinates/{movieId}/{showDate.ToUrlString()}/{lat.ToString(CultureInfo.InvariantCulture)}/{lon.ToString(CultureInfo.InvariantCulture)}/");
         }
 
         public Task<BaseResponse<int>> GetNearestTheaterIdByGeoCoordinates(float lat, float lon)
         {
-            return InvokeMethodAsync<int>(ServiceMethod.GET, $"GetNearestTheaterIdByGeoCoordinates/{lat.ToString()}/{lon.ToString()}/");
+            return InvokeMethodAsync<int>(ServiceMethod.GET, $"GetNearestTheaterIdByGeoCoordinates/{lat.ToString(CultureInfo.InvariantCulture)}/{lon.ToString(CultureInfo.InvariantCulture)}/");
         }
 
         public Task<BaseResponse<List<DateTime>>> MovieShowDatesByZip(int movieId, string zipCode)
@@ -97,7 +98,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         /// </summary>
         public Task<BaseResponse<List<DateTime>>> MovieShowDatesByGeoLocation(int movieId, float lat = 0, float lon = 0 )
         {
-            return InvokeMethodAsync<List<DateTime>>(ServiceMethod.GET, $"MovieShowDatesByGeoLocation/{movieId}/{lat}/{lon}/");
+            return InvokeMethodAsync<List<DateTime>>(ServiceMethod.GET, $"MovieShowDatesByGeoLocation/{movieId}/{lat.ToString(CultureInfo.InvariantCulture)}/{lon.ToString(CultureInfo.InvariantCulture)}/");
         }
 
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using System.Threading.Tasks;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
@@ -35,9 +36,9 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
 
         public Task<BaseResponse<Movies>> GetMoviesByGeoCoordinatesAndCategoryAsync(float latitude, float longitude, string category)
         {
-            // Floats interpolate with the current culture, so a culture that uses a decimal comma
-            // writes "12,5" instead of "12.5".
-            return InvokeMethodAsync<Movies>(ServiceMethod.GET, $"MoviesByGeoCoordinates/{latitude}/{longitude}/{category}");
+            // Floats are written with the invariant culture, so the decimal separator is always
+            // a point, as in "12.5".
+            return InvokeMethodAsync<Movies>(ServiceMethod.GET, $"MoviesByGeoCoordinates/{latitude.ToString(CultureInfo.InvariantCulture)}/{longitude.ToString(CultureInfo.InvariantCulture)}/{category}");
         }
 
         public Task<BaseResponse<List<string>>> GetMovieCategoriesAsync()

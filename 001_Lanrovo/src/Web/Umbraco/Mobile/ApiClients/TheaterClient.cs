@@ -3,6 +3,7 @@ using Lanrovo.Web.Umbraco.Mobile.ApiClients.Interfaces;
 using Lanrovo.Web.Umbraco.Mobile.ApiModels;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using static Lanrovo.Web.Umbraco.Mobile.ApiClients.HttpServiceClient;
 
@@ -22,12 +23,12 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
         {
             // Only leading and trailing spaces are trimmed, so tabs or newlines stay in the path.
             // A null argument throws before any request is made.
-            return InvokeMethodAsync<TheaterSearchResults>(ServiceMethod.GET, $"SearchByCityStateZip/{cityStateZip.Trim(' ')}/{radius}/{maxResults}", null, true);
+            return InvokeMethodAsync<TheaterSearchResults>(ServiceMethod.GET, $"SearchByCityStateZip/{cityStateZip.Trim(' ')}/{radius.ToString(CultureInfo.InvariantCulture)}/{maxResults}", null, true);
         }
 
         public Task<BaseResponse<TheaterSearchResults>> SearchByGeoCoordinatesAsync(float lat, float lon, float radius, int maxResults)
         {
-            return InvokeMethodAsync<TheaterSearchResults>(ServiceMethod.GET, $"SearchByGeoCoordinates/{lat}/{lon}/{radius}/{maxResults}", null, true);
+            return InvokeMethodAsync<TheaterSearchResults>(ServiceMethod.GET, $"SearchByGeoCoordinates/{lat.ToString(CultureInfo.InvariantCulture)}/{lon.ToString(CultureInfo.InvariantCulture)}/{radius.ToString(CultureInfo.InvariantCulture)}/{maxResults}", null, true);
         }
 
         public Task<BaseResponse<TheaterAmenitiesModel>> AmenitiesAsync(int theaterId)
