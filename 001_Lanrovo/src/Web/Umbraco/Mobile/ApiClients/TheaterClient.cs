@@ -50,7 +50,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
             // caching off calls "FeaturedMovies/7/-1".
             if (customerId.HasValue && customerId.Value > 0 || !CheckCacheabilityHandler(EnableOptimizedCacheCalls))
             {
-                return InvokeMethodAsync<FeaturedMoviesModel>(ServiceMethod.GET, $"FeaturedMovies/{theaterId}/{customerId}", null, true);
+                return InvokeMethodAsync<FeaturedMoviesModel>(ServiceMethod.GET, $"FeaturedMovies/{theaterId}/{customerId ?? -1}", null, true);
             }
             return InvokeMethodAsync<FeaturedMoviesModel>(ServiceMethod.GET, $"FeaturedMoviesCS/{theaterId}", null, true);
         }
@@ -60,7 +60,7 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiClients
             // Uses the same route rule as FeaturedMoviesAsync.
             if (customerId.HasValue && customerId.Value > 0 || !CheckCacheabilityHandler(EnableOptimizedCacheCalls))
             {
-                return InvokeMethodAsync<List<PromoAd>>(ServiceMethod.GET, $"TheaterPromos/{theaterId}/{customerId}", null, true);
+                return InvokeMethodAsync<List<PromoAd>>(ServiceMethod.GET, $"TheaterPromos/{theaterId}/{customerId ?? -1}", null, true);
             }
             return InvokeMethodAsync<List<PromoAd>>(ServiceMethod.GET, $"TheaterPromosCS/{theaterId}", null, true);
         }
