@@ -82,9 +82,9 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators
                 // string are all accepted.
                 case ValidationType.CustomerId:
                     int id = 0;
-                    // This case has no try block, so a null Object throws here instead of
-                    // returning a result.
-                    if (Int32.TryParse(request.Object.ToString(), out id))
+                    // This case has no try block; a null Object converts to an empty string and
+                    // fails the parse.
+                    if (Int32.TryParse(Convert.ToString(request.Object), out id))
                     {
                         if (id.IsValidCustomerId())
                         {
@@ -105,8 +105,8 @@ namespace Lanrovo.Web.Umbraco.Mobile.ApiModels.Validators
 
                 case ValidationType.EmployeeId:
                     int employeeId = 0;
-                    // Same parsing as CustomerId; a null Object also throws here.
-                    if (Int32.TryParse(request.Object.ToString(), out employeeId))
+                    // Same parsing as CustomerId; a null Object also fails the parse.
+                    if (Int32.TryParse(Convert.ToString(request.Object), out employeeId))
                     {
                         if (employeeId.IsValidEmployeeId())
                         {
