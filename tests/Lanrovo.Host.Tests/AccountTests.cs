@@ -10,7 +10,7 @@ using Lanrovo.Web.Umbraco.Mobile.ApiClients;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Sign-in, registration, two-factor authentication and the account pages (issue 10). These jobs
+/// Sign-in, registration, two-factor authentication and the account pages. These jobs
 /// need the codes and passwords the server texts to its console, so the app talks to a server of
 /// this class whose console is read (Texted); each test puts the app back on the shared one.
 /// Each test makes its own member and leaves the app signed out.
@@ -405,11 +405,11 @@ public class AccountTests : IDisposable
             await TypeAt("Exp Year", year);
             await _app.Tap("button: Save");
         }
-        // Issue 28, item 2: the row is spaced for the card's own brand (and, once it is deleted, not at all).
+        // The row is spaced for the card's own brand (and, once it is deleted, not at all).
         await _app.WaitFor("**** **** **** 1111");
         Assert.Equal(JsonValueKind.Object, (await Api("GET", $"Base/Customer/GetPaymentMethod/{m.Id}", token: m.Token)).ValueKind);
 
-        // Issue 24, item 5: the stand-in reads the card the app encrypted with the settings' key.
+        // The stand-in reads the card the app encrypted with the settings' key.
         await TapAt("**** 1111");
         Assert.Contains("entry (): 60601", await _app.WaitFor("picker: 01 of"));
         await _app.Tap("Delete Card");
@@ -419,7 +419,7 @@ public class AccountTests : IDisposable
         await Alert("There is no saved card to delete.");
     }
 
-    // Issue 24, item 7: a seat for unreserved seating, a refund to store credit as the app reads it.
+    // A seat for unreserved seating, a refund to store credit as the app reads it.
     [Fact]
     public async Task AnUnreservedSeatIsGeneralAdmissionAndItsRefundGoesToStoreCredit()
     {
@@ -451,12 +451,12 @@ public class AccountTests : IDisposable
         Assert.Contains("Store Credit", details);
         // The refund's own payments (after the purchase's card): no card number.
         Assert.DoesNotContain("...", details[details.LastIndexOf("Payments")..]);
-        // Issue 28, item 1: the refund's own fees: no upgrades to show, its online fee with the amount.
+        // The refund's own fees: no upgrades to show, its online fee with the amount.
         Assert.DoesNotContain("Premium Upgrades", details);
         Assert.Matches(@"Online Ticket Fees\s+\$1\.50", details);
     }
 
-    // Issue 24, item 7: an unknown gift card number is refused in the stand-in's words.
+    // An unknown gift card number is refused in the stand-in's words.
     [Fact]
     public async Task AnUnknownGiftCardNumberIsRefusedWithTheServersMessage()
     {

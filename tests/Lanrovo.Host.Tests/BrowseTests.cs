@@ -6,7 +6,7 @@ using Plugin.Maui.CalendarStore;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Browsing (issue 8): the home tab, theatres near a ZIP code, a theatre's home with its details,
+/// Browsing: the home tab, theatres near a ZIP code, a theatre's home with its details,
 /// amenities, bulletins and showtimes, movies and their sort and filter, a movie's detail, trailers,
 /// the watch list, search, adding a showtime to the calendar and sharing showtimes.
 /// </summary>

@@ -16,7 +16,7 @@ using Microsoft.Maui.Graphics;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Notifications, the More menu's information and settings screens, and the prompts (issue 9):
+/// Notifications, the More menu's information and settings screens, and the prompts:
 /// pushes listed, opened, read and deleted; About, contact, theme, FAQs, benefits, flash cards;
 /// the agreement, the tracking prompt, a plain web page, the rating prompt and the new-version page.
 /// </summary>

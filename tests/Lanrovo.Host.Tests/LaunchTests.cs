@@ -6,7 +6,7 @@ using Lanrovo.Mobile.Tests;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Launches of the app (issues 7, 18, 20 and 25) that need a fresh start: with the server down and then
+/// Launches of the app that need a fresh start: with the server down and then
 /// back, with a theme already chosen, from a tapped notification, with terms changed since a
 /// member agreed, after a restart with a member signed in, and with the phone's position.
 /// </summary>

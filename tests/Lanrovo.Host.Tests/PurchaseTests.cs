@@ -11,9 +11,9 @@ using Plugin.Maui.CalendarStore;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Buying (issue 13): tickets for a showtime on the checkout web page and their confirmation with
+/// Buying: tickets for a showtime on the checkout web page and their confirmation with
 /// its QR code, calendar entry, texted tickets and barcode page; food for the show (a guest's kept
-/// on the phone, issue 25); past orders, a refund and a change of seats; gift cards and the gift
+/// on the phone); past orders, a refund and a change of seats; gift cards and the gift
 /// card shop. Tickets are bought for tomorrow's 7:00 PM show of The Long Harbor at Lanrovo
 /// Lakeshore 14, so that the show has not started whenever the tests run. Tests that sign in
 /// register their own customer and sign out.
@@ -314,7 +314,7 @@ public class PurchaseTests
             Assert.Contains("Invalid Gift Card", refused.Replace("Invalid Gift Card Name", ""));
 
             await TypeAfter("Name Your Card", "Birthday card");
-            // Issue 28, item 5: a number typed with spaces, as the app takes it.
+            // A number typed with spaces, as the app takes it.
             await TypeAfter("Card Number", "6006 4900 0000 0002");
             await _app.Tap("Save");
             string cards = await _app.WaitFor("Birthday card");

@@ -4,7 +4,7 @@ using Lanrovo.Mobile;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// The push path (issue 4): a message the messaging service receives becomes a shown
+/// The push path: a message the messaging service receives becomes a shown
 /// notification and an entry on the notifications page, and tapping it opens the app on them.
 /// </summary>
 [Collection("Phone")]

@@ -4,7 +4,7 @@ using Lanrovo.Mobile;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// What MauiProgram registers resolves in the running app (issues 4, 6, 7): each page comes up with
+/// What MauiProgram registers resolves in the running app: each page comes up with
 /// its view model and XAML, and the platform services with their dependencies.
 /// </summary>
 [Collection("Phone")]

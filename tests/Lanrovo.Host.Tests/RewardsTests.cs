@@ -9,7 +9,7 @@ using Microsoft.Maui.Controls;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// Loyalty rewards (issue 11): points and progress, rewards by category, each kind of redemption
+/// Loyalty rewards: points and progress, rewards by category, each kind of redemption
 /// and its confirmation, history, store credit, the no-rewards page, the member card, the
 /// passes web page and the badges and tier progress web pages. Each test signs in a member of its
 /// own, who earned points by buying tickets on the server's web checkout, and signs out at the end.

@@ -5,11 +5,11 @@ using Microsoft.Maui.Controls;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// What screens ask the API server stand-in for (issue 19): the signed-out Rewards tab's web page
+/// What screens ask the API server stand-in for: the signed-out Rewards tab's web page
 /// and its join links, a guest's featured rewards on Home, the FAQs keyed by the category the app
 /// sends, the cast on a movie's detail, and a plan change that waits for the next billing date
 /// until Cancel Change drops it (the sample member kim@movieclub.example has one pending); and
-/// (issue 24) the Gifts page's web page, a guest's gift card balance check, About's public address.
+/// the Gifts page's web page, a guest's gift card balance check, About's public address.
 /// </summary>
 [Collection("Phone")]
 public class ServerPagesTests

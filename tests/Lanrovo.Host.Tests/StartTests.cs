@@ -6,7 +6,7 @@ using Microsoft.Maui.Controls;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// The start (issue 7): the app comes up on its main tabs with the home tab's data from the
+/// The start: the app comes up on its main tabs with the home tab's data from the
 /// server, and an app link opens its page.
 /// </summary>
 [Collection("Phone")]

@@ -6,7 +6,7 @@ using Lanrovo.Mobile;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// The movie-club membership (issue 12): sign-up on the plans web page, the membership with its
+/// The movie-club membership: sign-up on the plans web page, the membership with its
 /// credits and their history, plan change, pause, resume, cancel and reactivation, the payment
 /// update, and the forced pause with its failed payment and delayed billing after a renewal the
 /// stand-in's billing answers unpaid. Each test registers its own customer, or signs in as one of

@@ -11,7 +11,7 @@ using SkiaSharp.Extended.UI.Controls;
 namespace Lanrovo.Host.Tests;
 
 /// <summary>
-/// The in-app test screens (issue 14). Nothing in the app opens them from a normal start (the test
+/// The in-app test screens. Nothing in the app opens them from a normal start (the test
 /// environment page comes up before start-up only in its makers' builds), so each test opens it as
 /// the host's testenv command does and goes on from there as its makers would.
 /// </summary>
