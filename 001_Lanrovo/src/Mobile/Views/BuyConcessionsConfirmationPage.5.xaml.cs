@@ -9,10 +9,10 @@ public partial class BuyConcessionsConfirmationPage : TalvabexContentPage<BuyCon
 	{
 		InitializeComponent();
 
-        var edicion = DependencyService.Get<IFingerPrintBehaviour>();
-        if (edicion != null)
+        var fingerPrintBehaviour = DependencyService.Get<IFingerPrintBehaviour>();
+        if (fingerPrintBehaviour != null)
         {
-            _ = edicion.Update_Screen();
+            _ = fingerPrintBehaviour.Update_Screen();
         }
     }
 

@@ -1,7 +1,7 @@
 namespace Lanrovo.Mobile.Views;
 
 /// <summary>
-/// The named lists and the row-template holders (jp, jq, jr, js) that the code-built layout of
+/// The named lists and the row-template holders (ConcessionItemTemplateLoader, CouponTemplateLoader, SubscriptionSavingTemplateLoader, PaymentTemplateLoader) that the code-built layout of
 /// SIATConfirmationPurchaseView.xaml.cs uses; each row is built by the matching piece.
 /// </summary>
 public partial class SIATConfirmationPurchaseView
@@ -12,7 +12,7 @@ public partial class SIATConfirmationPurchaseView
     /// <summary>
     /// A food or drink line (SIATConfirmationPurchaseView.xaml.g.cs).
     /// </summary>
-    private sealed class jp
+    private sealed class ConcessionItemTemplateLoader
     {
         internal SIATConfirmationPurchaseView root;
         internal object[] parentValues;
@@ -23,7 +23,7 @@ public partial class SIATConfirmationPurchaseView
     /// <summary>
     /// A coupon line (SIATConfirmationPurchaseView.2.xaml.cs).
     /// </summary>
-    private sealed class jq
+    private sealed class CouponTemplateLoader
     {
         internal SIATConfirmationPurchaseView root;
         internal object[] parentValues;
@@ -34,7 +34,7 @@ public partial class SIATConfirmationPurchaseView
     /// <summary>
     /// A Movie Club savings line (SIATConfirmationPurchaseView.3.xaml.cs).
     /// </summary>
-    private sealed class jr
+    private sealed class SubscriptionSavingTemplateLoader
     {
         internal SIATConfirmationPurchaseView root;
         internal object[] parentValues;
@@ -45,7 +45,7 @@ public partial class SIATConfirmationPurchaseView
     /// <summary>
     /// A payment of the order: its type and card, and the amount.
     /// </summary>
-    private sealed class js
+    private sealed class PaymentTemplateLoader
     {
         internal SIATConfirmationPurchaseView root;
         internal object[] parentValues;

@@ -58,7 +58,7 @@ public partial class SIATConfirmationPurchaseView : TalvabexContentView
 		ConcessionItemsRepeater.StyleId = "ConcessionItemsRepeater";
 		ConcessionItemsRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.OriginalConcessionItems");
 		var concessionItemTemplate = new DataTemplate();
-		concessionItemTemplate.LoadTemplate = new jp
+		concessionItemTemplate.LoadTemplate = new ConcessionItemTemplateLoader
 		{
 			root = this,
 			parentValues = new object[] { concessionItemTemplate, ConcessionItemsRepeater, content, border, this }
@@ -174,7 +174,7 @@ public partial class SIATConfirmationPurchaseView : TalvabexContentView
 		var couponsRepeater = new VerticalStackLayout { Spacing = 0 };
 		couponsRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.Coupons");
 		var couponTemplate = new DataTemplate();
-		couponTemplate.LoadTemplate = new jq
+		couponTemplate.LoadTemplate = new CouponTemplateLoader
 		{
 			root = this,
 			parentValues = new object[] { couponTemplate, couponsRepeater, couponsSection, content, border, this }
@@ -198,7 +198,7 @@ public partial class SIATConfirmationPurchaseView : TalvabexContentView
 		SubscriptionSavingsItemsRepeater.StyleId = "SubscriptionSavingsItemsRepeater";
 		SubscriptionSavingsItemsRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.Confirmation.SubscriptionsSavings");
 		var subscriptionSavingTemplate = new DataTemplate();
-		subscriptionSavingTemplate.LoadTemplate = new jr
+		subscriptionSavingTemplate.LoadTemplate = new SubscriptionSavingTemplateLoader
 		{
 			root = this,
 			parentValues = new object[] { subscriptionSavingTemplate, SubscriptionSavingsItemsRepeater, subscriptionSavingsSection, content, border, this }
@@ -223,7 +223,7 @@ public partial class SIATConfirmationPurchaseView : TalvabexContentView
 		};
 		paymentsRepeater.SetBinding(BindableLayout.ItemsSourceProperty, "ConfirmationViewModel.Confirmation.Payments");
 		var paymentTemplate = new DataTemplate();
-		paymentTemplate.LoadTemplate = new js
+		paymentTemplate.LoadTemplate = new PaymentTemplateLoader
 		{
 			root = this,
 			parentValues = new object[] { paymentTemplate, paymentsRepeater, content, border, this }

@@ -2,7 +2,7 @@ namespace Lanrovo.Mobile.Views;
 
 public partial class SIATFullRefundDetailView : global::Lanrovo.Mobile.Views.Base.TalvabexContentView
 {
-	private sealed partial class jv
+	private sealed partial class SavingsRowTemplate
 	{
 		/// <summary>
 		/// Builds one savings line per item: the title fills the star column and wraps, while the

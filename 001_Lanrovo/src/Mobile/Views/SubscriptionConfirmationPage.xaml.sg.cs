@@ -6,7 +6,7 @@ namespace Lanrovo.Mobile.Views
 {
     public partial class SubscriptionConfirmationPage : global::Lanrovo.Mobile.Views.TalvabexContentPage<global::Lanrovo.Mobile.ViewModels.SubscriptionConfirmationViewModel>
     {
-        private sealed partial class mn
+        private sealed partial class PaymentRowTemplate
         {
             internal object LoadDataTemplate()
             {

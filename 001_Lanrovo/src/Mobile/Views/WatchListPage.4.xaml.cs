@@ -31,7 +31,7 @@ public partial class WatchListPage : TalvabexContentPage<WatchListViewModel>
         });
     }
 
-    private sealed partial class kv
+    private sealed partial class WatchListItemTemplate
     {
         /// <summary>
         /// Builds one watch-list row: a swipeable poster/title/details grid followed by a separator
