@@ -17,8 +17,8 @@ public partial class LoyaltyMiniRewardItemTemplate : ContentView
 	{
 		base.OnBindingContextChanged();
 
-		var placeholder = ((App)App.Current).NamedResources.rewardStillPlaceholder_1;
-		var mediumPlaceholder = ((App)App.Current).NamedResources.rewardStillPlaceholder_1;
+		var placeholder = App.Current.NamedResources.rewardStillPlaceholder_1;
+		var mediumPlaceholder = App.Current.NamedResources.rewardStillPlaceholder_1;
 
 		if (BindingContext is LoyaltyCustomerRewardMiniViewModel viewModel)
 		{
@@ -42,7 +42,7 @@ public partial class LoyaltyMiniRewardItemTemplate : ContentView
 			// fit per row. At 400 wide: 360 or 170.
 			var width = viewModel.IsPrimary ? App.Current.ScreenWidth - 40 : (App.Current.ScreenWidth / 2) - 30;
 
-			FeaturedRewardImage.ResizeKeepingAspectRatio(width, 1.7777777777777777);
+			FeaturedRewardImage.ResizeKeepingAspectRatio(width, ImageRatio);
 			FeaturedRewardImage.DownsampleWidth = width;
 
 			// Height is a fixed multiple of width: 360 gives about 299, 170 gives about 197;

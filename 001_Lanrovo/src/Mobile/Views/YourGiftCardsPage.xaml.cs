@@ -19,7 +19,7 @@ public partial class YourGiftCardsPage : TalvabexContentPage<YourGiftCardsViewMo
         {
             // Image is 50 narrower than the screen, e.g. 400 wide gives 350, with height set from
             // 16:9.
-            imageRequestedWidth = (App.Current as App).ScreenWidth - peekValue;
+            imageRequestedWidth = App.Current.ScreenWidth - peekValue;
             imagePeekSet = true;
         }
         if (imageRequestedWidth.HasValue)
