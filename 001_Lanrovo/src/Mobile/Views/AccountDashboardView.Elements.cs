@@ -5,7 +5,7 @@ using ZXing.Net.Maui.Controls;
 namespace Lanrovo.Mobile.Views;
 
 /// <summary>
-/// The named elements of the card that AccountDashboardView.2.xaml.cs builds in code, and the
+/// The named elements of the card that AccountDashboardView.Layout.cs builds in code, and the
 /// template its expiration-message list uses.
 /// </summary>
 public partial class AccountDashboardView
@@ -24,7 +24,8 @@ public partial class AccountDashboardView
     Image ExpandedRewardsImage;
     SectionTryAgainView SectionTryAgainView;
 
-    // The rotating toggle of .3 is not part of the card .2 builds; its handler allows for that.
+    // The rotating toggle of AccountDashboardView.MCPTier.cs is not part of the card that
+    // AccountDashboardView.Layout.cs builds; its handler allows for that.
     DynamicThemeLabel ToggleButton = null;
     VisualElement ToggleFrame = null;
 

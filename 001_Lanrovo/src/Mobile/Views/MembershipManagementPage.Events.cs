@@ -2,7 +2,7 @@ namespace Lanrovo.Mobile.Views;
 
 /// <summary>
 /// Hooks the view model's TerminatingMembership event to handleMembershipCancel
-/// (MembershipManagementPage.2.xaml.cs), so a cancelled membership leaves this screen.
+/// (MembershipManagementPage.MembershipCancel.cs), so a cancelled membership leaves this screen.
 /// </summary>
 public partial class MembershipManagementPage
 {

@@ -10,7 +10,7 @@ public partial class SIATConfirmationPurchaseView
     private VerticalStackLayout SubscriptionSavingsItemsRepeater;
 
     /// <summary>
-    /// A food or drink line (SIATConfirmationPurchaseView.xaml.g.cs).
+    /// A food or drink line (SIATConfirmationPurchaseView.ConcessionItemTemplate.cs).
     /// </summary>
     private sealed class ConcessionItemTemplateLoader
     {
@@ -21,7 +21,7 @@ public partial class SIATConfirmationPurchaseView
     }
 
     /// <summary>
-    /// A coupon line (SIATConfirmationPurchaseView.2.xaml.cs).
+    /// A coupon line (SIATConfirmationPurchaseView.CouponTemplate.cs).
     /// </summary>
     private sealed class CouponTemplateLoader
     {
@@ -32,7 +32,7 @@ public partial class SIATConfirmationPurchaseView
     }
 
     /// <summary>
-    /// A Movie Club savings line (SIATConfirmationPurchaseView.3.xaml.cs).
+    /// A Movie Club savings line (SIATConfirmationPurchaseView.SavingsTemplate.cs).
     /// </summary>
     private sealed class SubscriptionSavingTemplateLoader
     {

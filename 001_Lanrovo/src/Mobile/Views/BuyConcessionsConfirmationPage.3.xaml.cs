@@ -1,8 +1,0 @@
-using Lanrovo.Mobile.ViewModels;
-
-namespace Lanrovo.Mobile.Views;
-
-public partial class BuyConcessionsConfirmationPage : TalvabexContentPage<BuyConcessionsConfirmationViewModel>
-{
-    
-}

@@ -1,7 +1,0 @@
-using Lanrovo.Mobile.ViewModels;
-namespace Lanrovo.Mobile.Views
-{
-    public partial class BuyTicketsConfirmationPage : TalvabexContentPage<BuyTicketsConfirmationViewModel>
-    {
-    }
-}
