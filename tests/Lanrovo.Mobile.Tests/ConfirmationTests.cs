@@ -21,4 +21,17 @@ public class ConfirmationTests
         Assert.Equal("1 Nachos", order.ConcessionsString());
         Assert.Equal(2, order.ConcessionItems[0].Quantity);
     }
+
+    [Fact]
+    public void ARefundIsSharedOutOverLinesOfTheSameProduct()
+    {
+        var order = new ConcessionConfirmation();
+        order.ConcessionItems.Add(new ConcessionItem { ProductName = "Nachos", Quantity = 1 });
+        order.ConcessionItems.Add(new ConcessionItem { ProductName = "Nachos", Quantity = 2 });
+        var refund = new RefundConfirmation();
+        refund.ConcessionItems.Add(new ConcessionItem { ProductName = "Nachos", Quantity = 2 });
+        order.Refunds.Add(refund);
+
+        Assert.Equal("1 Nachos", order.ConcessionsString());
+    }
 }

@@ -201,24 +201,25 @@ public static class ConfirmationExtensions
                 {
                     foreach (var cons in show.ConcessionItems)
                     {
+                        int refunded = cons.Quantity;
                         foreach (var item in adjustedConcessions)
                         {
                             // An item with a variant name is matched on the variant name;
-                            // otherwise it is matched on the product name. Every matching entry in
-                            // the list is reduced by the full refunded quantity, and only refunds
-                            // for the given showtime count.
+                            // otherwise it is matched on the product name. The refunded quantity is
+                            // shared out over the matching entries in turn, and only refunds for
+                            // the given showtime count.
                             if (!string.IsNullOrEmpty(item.ConcessionItem.ProductVariantName))
                             {
                                 if (item.ConcessionItem.ProductVariantName == cons.ProductVariantName)
                                 {
-                                    item.ConcessionItem.Quantity = item.ConcessionItem.Quantity - cons.Quantity;
+                                    item.ConcessionItem.Quantity = item.ConcessionItem.Quantity - TakeRefunded(ref refunded, item.ConcessionItem.Quantity);
                                 }
                             }
                             else
                             {
                                 if (item.ConcessionItem.ProductName == cons.ProductName)
                                 {
-                                    item.ConcessionItem.Quantity = item.ConcessionItem.Quantity - cons.Quantity;
+                                    item.ConcessionItem.Quantity = item.ConcessionItem.Quantity - TakeRefunded(ref refunded, item.ConcessionItem.Quantity);
                                 }
                             }
                         }
@@ -249,6 +250,7 @@ public static class ConfirmationExtensions
         {
             foreach (var refundConsessions in refund.ConcessionItems)
             {
+                int refunded = refundConsessions.Quantity;
                 foreach (var originalItem in adjustedConcessions)
                 {
                     if (!string.IsNullOrEmpty(originalItem.ConcessionItem.ProductVariantName))
@@ -259,7 +261,7 @@ public static class ConfirmationExtensions
                         if (originalItem.ConcessionItem.ProductVariantName == refundConsessions.ProductVariantName)
                         {
                             originalItem.ConcessionItem.Quantity =
-                                originalItem.ConcessionItem.Quantity - refundConsessions.Quantity;
+                                originalItem.ConcessionItem.Quantity - TakeRefunded(ref refunded, originalItem.ConcessionItem.Quantity);
                         }
                     }
                     else
@@ -267,7 +269,7 @@ public static class ConfirmationExtensions
                         if (originalItem.ConcessionItem.ProductName == refundConsessions.ProductName)
                         {
                             originalItem.ConcessionItem.Quantity =
-                                originalItem.ConcessionItem.Quantity - refundConsessions.Quantity;
+                                originalItem.ConcessionItem.Quantity - TakeRefunded(ref refunded, originalItem.ConcessionItem.Quantity);
                         }
                     }
                 }
@@ -275,6 +277,17 @@ public static class ConfirmationExtensions
         }
         // return only concession items witn quantity after computing refunds
         return adjustedConcessions.Where(x => x.ConcessionItem.Quantity > 0).ToList();
+    }
+
+    /// <summary>
+    /// The part of a refunded quantity that one order line of the product gives up: the line's
+    /// quantity at most, so that lines of one product with different quantities share the refund.
+    /// </summary>
+    private static int TakeRefunded(ref int refunded, int quantity)
+    {
+        int taken = Math.Min(refunded, quantity);
+        refunded -= taken;
+        return taken;
     }
 
     public static List<ConcessionItem> CreateAdjustedShowtimeConcessions(int showtimeId, TicketConfirmation ticketConfirmation, List<ConcessionItem> originalConcessions)
@@ -301,6 +314,7 @@ public static class ConfirmationExtensions
                 {
                     foreach (var cons in show.ConcessionItems)
                     {
+                        int refunded = cons.Quantity;
                         foreach (var item in adjustedConcessions)
                         {
                             // A variant name takes precedence when matching; the product name is
@@ -309,14 +323,14 @@ public static class ConfirmationExtensions
                             {
                                 if (item.ProductVariantName == cons.ProductVariantName)
                                 {
-                                    item.Quantity = item.Quantity - cons.Quantity;
+                                    item.Quantity = item.Quantity - TakeRefunded(ref refunded, item.Quantity);
                                 }
                             }
                             else
                             {
                                 if (item.ProductName == cons.ProductName)
                                 {
-                                    item.Quantity = item.Quantity - cons.Quantity;
+                                    item.Quantity = item.Quantity - TakeRefunded(ref refunded, item.Quantity);
                                 }
                             }
                         }
@@ -325,8 +339,8 @@ public static class ConfirmationExtensions
             }
         }
 
-        // Unlike the other adjust methods, this does not filter, so zero or negative quantities
-        // remain. ConcessionsString drops them before it groups and sums by product name.
+        // Unlike the other adjust methods, this does not filter, so zero quantities remain.
+        // ConcessionsString drops them before it groups and sums by product name.
         return adjustedConcessions;
     }
 
@@ -355,20 +369,21 @@ public static class ConfirmationExtensions
         {
             foreach (var refundConcessions in refund.ConcessionItems)
             {
+                int refunded = refundConcessions.Quantity;
                 foreach (var originalItem in adjustedConcessions)
                 {
                     if (!string.IsNullOrEmpty(originalItem.ProductVariantName))
                     {
                         if (originalItem.ProductVariantName == refundConcessions.ProductVariantName)
                         {
-                            originalItem.Quantity = originalItem.Quantity - refundConcessions.Quantity;
+                            originalItem.Quantity = originalItem.Quantity - TakeRefunded(ref refunded, originalItem.Quantity);
                         }
                     }
                     else
                     {
                         if (originalItem.ProductName == refundConcessions.ProductName)
                         {
-                            originalItem.Quantity = originalItem.Quantity - refundConcessions.Quantity;
+                            originalItem.Quantity = originalItem.Quantity - TakeRefunded(ref refunded, originalItem.Quantity);
                         }
                     }
                 }
