@@ -110,7 +110,27 @@ public class PurchaseTests
         await OpenUpcomingTickets();
         await TapOrder(cnum);
         await _app.WaitFor(cnum);
-        await _app.Home();
+
+        // Signing in on the list reloads it: the phone's order is listed once, not again beside
+        // the rows of the guest's list.
+        await _app.Back();
+        await _app.Tap("SignIn");
+        await _app.Type("emailAddressEntry", "tester@mail.example");
+        await _app.Type("passwordEntry", "secret123");
+        await _app.Tap("button: Sign In");
+        try
+        {
+            await _app.WaitFor("Tickets & Orders");
+            Assert.Equal(1, await _app.Ui.Invoke(() =>
+            {
+                _screen.Render();
+                return _screen.Targets.Count(t => t.BindingContext is TransactionViewModel vm && vm.ConfirmationNumber.ToString() == cnum && t is not Button);
+            }));
+        }
+        finally
+        {
+            await _app.SignOut();
+        }
     }
 
     [Fact]

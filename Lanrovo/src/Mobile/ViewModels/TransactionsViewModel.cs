@@ -290,9 +290,12 @@ namespace Lanrovo.Mobile.ViewModels
 
         private async Task LoadData()
         {
-            // A fresh load starts from the first page. ReloadData keeps _skipCount, so "try again"
-            // retries the page that failed.
+            // A fresh load starts from the first page, with paging on and no groups of an earlier
+            // load. ReloadData keeps _skipCount, so "try again" retries the page that failed.
             _skipCount = 0;
+            RemainingItemsThreshold = REMAINING_ITEMS_THRESHOLD;
+            FutureGroupedTransactions.Clear();
+            PastGroupedTransactions.Clear();
             ListData.ListItems.Clear();
             await LoadDataHelper();
         }
@@ -465,8 +468,7 @@ namespace Lanrovo.Mobile.ViewModels
             }
 
             // The header is only added when the list is empty, meaning on the first page. Later
-            // pages append only groups. AddRange then appends the whole of
-            // FutureGroupedTransactions and PastGroupedTransactions, not only the new groups.
+            // pages append only the past groups that the list does not hold yet.
             if (FutureGroupedTransactions.Count > 0 && ListData.ListItems.Count < 1)
             {
                 _listViewModels.Add(new SectionHeaderViewModel() { SectionHeaderText = _upcomingSectionHeader });
@@ -477,7 +479,7 @@ namespace Lanrovo.Mobile.ViewModels
             {
                 if (ListData.ListItems.Count < 1)
                     _listViewModels.Add(new SectionHeaderViewModel() { SectionHeaderText = _pastSectionHeader });
-                _listViewModels.AddRange(PastGroupedTransactions);
+                _listViewModels.AddRange(PastGroupedTransactions.Where(g => !ListData.ListItems.Contains(g)));
             }
 
             ListData.ListItems?.AddRange(_listViewModels, NotifyCollectionChangedAction.Add);
