@@ -75,6 +75,7 @@ namespace Lanrovo.Mobile.Views
             // only when a new CastMembers collection is raised or the collection itself reports
             // changes.
             castList.SetBinding(global::Microsoft.Maui.Controls.ItemsView.ItemsSourceProperty, "Movie.CastMembers");
+            castList.ItemTemplate = new global::Microsoft.Maui.Controls.DataTemplate(LoadCastMemberTemplate);
 
             var castDivider = new global::Microsoft.Maui.Controls.BoxView();
             castDivider.SetBinding(global::Microsoft.Maui.Controls.VisualElement.IsVisibleProperty, "IsCastVisible");

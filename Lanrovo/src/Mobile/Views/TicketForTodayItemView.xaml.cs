@@ -85,7 +85,7 @@ public partial class TicketForTodayItemView : ContentView
         {
             var todayShowing = (ConfirmationShowtimeMiniViewModel)BindingContext;
 
-            dashboardVM?.ShowTodaysTicketBarcodeCommand.Execute(todayShowing);
+            todayShowing.OrderConcessionsCommand.Execute(null);
         }
         catch (Exception ex)
         {
