@@ -456,9 +456,9 @@ namespace Lanrovo.Mobile.ViewModels
                 }
             }
 
-            // Groups are appended on every page load and the collections are cleared only by
-            // Refresh, so later pages can add groups out of order. A new collection replaces the
-            // old one, so MakeThreadSafe has to be applied to it again.
+            // Groups are appended on every page load and the collections are cleared only by a
+            // fresh load (LoadData), so later pages can add groups out of order. A new collection
+            // replaces the old one, so MakeThreadSafe has to be applied to it again.
             if (FutureGroupedTransactions.Count > 1)
             {
                 List<GroupedTransactionsViewModel> sortedFutureTransactions = FutureGroupedTransactions.ToList();
