@@ -83,13 +83,17 @@ public class PurchaseTests
             await _app.Browse("web:", joined);
             await _app.WaitFor("Welcome to Movie Club!");
 
-            var (page, _) = await Buy(WebAddress(await OpenCheckout()), "email=member@example.com&q111=2&credit=1&card=4111111111111111");
+            // The credit saves the price of one Adult ticket, which depends on the show's day.
+            string url = WebAddress(await OpenCheckout());
+            string adult = Regex.Match(await Web.GetStringAsync(url), @"Adult \((\$\d+\.\d\d)\)").Groups[1].Value;
+            Assert.StartsWith("$", adult);
+            var (page, _) = await Buy(url, "email=member@example.com&q111=2&credit=1&card=4111111111111111");
             Assert.Contains("Your progress to Movie Club Platinum", page);
             Assert.Contains("28 more tickets or 19 more visits this year to reach Movie Club Platinum.", page);
             Assert.Contains("#LearnMoreButton", page);
 
             string details = await _app.Tap("DetailsButton");
-            Assert.Matches(@"Movie Club Savings\s+Redeemed using Movie Club credit\s+\$9\.00", details);
+            Assert.Matches(@"Movie Club Savings\s+Redeemed using Movie Club credit\s+" + Regex.Escape(adult) + @"\s", details);
             Assert.Matches(@"Movie Club Credit\s+1\s", details);
         }
         finally
