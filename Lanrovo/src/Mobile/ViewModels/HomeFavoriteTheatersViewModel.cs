@@ -88,7 +88,7 @@ namespace Lanrovo.Mobile.ViewModels
         private async Task NavigateHandler(TheaterViewModel viewModel)
         {
             await this.NavigateModal<TheatersViewModel, TheatersViewModel.Parameters>(
-                new TheatersViewModel.Parameters { SelectedTag = Account.Instance.Favorites.Count > 5 ? TheatersViewModel.FavoritesTag : "NearbyTag" }, true);
+                new TheatersViewModel.Parameters { SelectedTag = Account.Instance.Favorites.Count > 5 ? TheatersViewModel.FavoritesTag : TheatersViewModel.NearbyTag }, true);
         }
 
         private void OnFavoriteTheaterToggled(object sender, FavoriteTheaterToggledArgs e)
