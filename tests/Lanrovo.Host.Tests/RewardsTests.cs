@@ -602,6 +602,7 @@ public class RewardsTests
 
     private async Task<string> ActAt(string text, int step, Action<Screen, int> act)
     {
+        await _app.WaitFor(text); // lists may load after the page has settled
         var screen = new Screen(_phone.Phone);
         await _app.Ui.Invoke(() =>
         {
